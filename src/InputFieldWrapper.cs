@@ -1,0 +1,49 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+
+public class InputFieldWrapper : InputField, ISelectHandler
+{
+    protected override void Awake()
+    {
+        onValueChanged.AddListener(inputEnd);
+    }
+
+
+    public void inputEnd(string value)
+    {
+        string c = text;
+        Regex reg = new Regex(@"\p{Cs}");
+        // This reads text, not value. Assigning text can raise onValueChanged again, and that pass
+        // finds no surrogates.
+        if (reg.IsMatch(c) && c.Length == 3)
+        {
+            text = null;
+        }
+        else
+        {
+            c = Regex.Replace(c, @"\p{Cs}", string.Empty);
+            text = c;
+        }
+
+
+    }
+
+    public override void OnSelect(BaseEventData eventData)
+    {
+        base.OnSelect(eventData);
+        StartCoroutine(MoveTextEnd_NextFrame());
+    }
+
+    IEnumerator MoveTextEnd_NextFrame()
+    {
+        // Waits so the caret move comes after the base selection, putting the caret at the end
+        // without selecting.
+        yield return new WaitForFixedUpdate();
+        MoveTextEnd(false);
+    }
+}
