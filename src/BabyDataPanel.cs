@@ -57,12 +57,12 @@ public class BabyDataPanel : MonoBehaviour
         // Set only after Refresh has filled the fields; until the first Open, saving and the sex
         // toggles do nothing.
         _handleAble = true;
-        BroadcastManager.AddListener<string>((ushort)EGameEvent.onAvatersCallBack, OnAvaterCallBack);
+        BroadcastManager.AddListener<string>((ushort)BroadcastCmd.AvatarResult, OnAvaterCallBack);
     }
 
     public void Close()
     {
-        BroadcastManager.RemoveListener<string>((ushort)EGameEvent.onAvatersCallBack, OnAvaterCallBack);
+        BroadcastManager.RemoveListener<string>((ushort)BroadcastCmd.AvatarResult, OnAvaterCallBack);
         gameObject.SetActive(false);
     }
 

@@ -191,7 +191,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 
 	private void LoadArticleAssetDone(AssetItem item)
 	{
-		if (item.AssetStage == EASSETSTAGE.LoadFinished)
+		if (item.AssetStage == EASSETSTAGE.RESOURCES_OBJECT_LOADED)
 		{
 			if (this._articaleSprite == null)
 			{
@@ -214,7 +214,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 
 	private void LoadColorSoundAssetDone(AssetItem item)
 	{
-		if (item.AssetStage == EASSETSTAGE.LoadFinished)
+		if (item.AssetStage == EASSETSTAGE.RESOURCES_OBJECT_LOADED)
 		{
 			if (this._colorClip == null)
 			{
@@ -236,7 +236,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 
 	private void LoadStepSoundAssetDone(AssetItem item)
 	{
-		if (item.AssetStage == EASSETSTAGE.LoadFinished)
+		if (item.AssetStage == EASSETSTAGE.RESOURCES_OBJECT_LOADED)
 		{
 			if (this._stepClicp == null)
 			{

@@ -19,7 +19,8 @@ public class Client : MonoSingleton<Client>
     {
         Developing,
         QA,
-        Release
+        Release,
+        LocalMode
     }
 
     /// <summary>
@@ -85,7 +86,7 @@ public class Client : MonoSingleton<Client>
         }
         else
         {
-            BroadcastManager.Broadcast((ushort)BroadCastType.APPDIDFINISH);
+            BroadcastManager.Broadcast((ushort)BroadcastCmd.AppDidFinish);
         }
     }
 }

@@ -168,7 +168,7 @@ public static class CmdRequestData
 
         // Broadcast runs even when the result failed to parse, so listeners refresh with whatever
         // data was stored before.
-        UnityFramework.BroadcastManager.Broadcast<String>(EBroadcast.Discover_RefreshValue, index);
+        UnityFramework.BroadcastManager.Broadcast<String>((ushort)EBROADCASTEVENT_UI.Discovery_TablePage, index);
     }
 
     //家长中心广告

@@ -175,18 +175,18 @@ public class ColorPictureStep : GameStepBase, IGameStep
     {
         // Every listener added here must be removed with the same signature in QuitStep, or it
         // will still fire after the step ends.
-        BroadcastManager.AddListener((ushort)NotificationDefine.请求主页按钮, OnHomeClick);
-        BroadcastManager.AddListener((ushort)NotificationDefine.请求返回按钮, OnReturnBtnClicked);
-        BroadcastManager.AddListener((ushort)NotificationDefine.请求拍照按钮, OnTakePhotoBtnClicked);
-        BroadcastManager.AddListener<string>((ushort)NotificationDefine.发送选图, ChoosePic);
-        BroadcastManager.AddListener<Color, int>((ushort)NotificationDefine.请求改变画笔颜色, OnColorChanged);
-        BroadcastManager.AddListener<ETOOLNAME, Texture>((ushort)NotificationDefine.请求改变画笔工具, OnToolChanged);
-        BroadcastManager.AddListener<Sprite>((ushort)NotificationDefine.请求改变画笔Sprite, OnTagChanged);
-        BroadcastManager.AddListener<Vector2>((ushort)NotificationDefine.设置印章, SpawnTag);
-        BroadcastManager.AddListener((ushort)NotificationDefine.接受截图成功, ScreenShotOver);
-        BroadcastManager.AddListener<bool>((ushort)NotificationDefine.发送作画计时开关, TimeSwich);
-        BroadcastManager.AddListener((ushort)NotificationDefine.发送总用时, SendTime);
-        BroadcastManager.AddListener<string, bool>((ushort)NotificationDefine.播放UI音效, PlayUIAudio);
+        BroadcastManager.AddListener((ushort)EBROADCASTEVENT_UI.PictureStep_HomeBtnClick, OnHomeClick);
+        BroadcastManager.AddListener((ushort)EBROADCASTEVENT_UI.PictureStep_ReturnBtnClick, OnReturnBtnClicked);
+        BroadcastManager.AddListener((ushort)EBROADCASTEVENT_UI.PictureStep_TakePhotoBtnClick, OnTakePhotoBtnClicked);
+        BroadcastManager.AddListener<string>((ushort)EBROADCASTEVENT_UI.PictureStep_ChoosePicture, ChoosePic);
+        BroadcastManager.AddListener<Color, int>((ushort)EBROADCASTEVENT_UI.PictureStep_ColorChange, OnColorChanged);
+        BroadcastManager.AddListener<ETOOLNAME, Texture>((ushort)EBROADCASTEVENT_UI.PictureStep_ToolChange, OnToolChanged);
+        BroadcastManager.AddListener<Sprite>((ushort)EBROADCASTEVENT_UI.PictureStep_TagChange, OnTagChanged);
+        BroadcastManager.AddListener<Vector2>((ushort)EBROADCASTEVENT_GAME.SpawnTag, SpawnTag);
+        BroadcastManager.AddListener((ushort)EBROADCASTEVENT_GAME.ColorPicture_ScreenShotOver, ScreenShotOver);
+        BroadcastManager.AddListener<bool>((ushort)BroadcastCmd.PaintTimerSwitch, TimeSwich);
+        BroadcastManager.AddListener((ushort)EBROADCASTEVENT_UI.PictureStep_GetTime, SendTime);
+        BroadcastManager.AddListener<string, bool>((ushort)EBROADCASTEVENT_UI.PictureStep_PlayAudio, PlayUIAudio);
 
         // The colour UI opens only after the waiting screen has appeared; see UIWaitingAppeared.
         UIManager.Instance.OpenUI(EUITYPE.Waiting, UIWaitingAppeared);
@@ -205,19 +205,19 @@ public class ColorPictureStep : GameStepBase, IGameStep
         _picName = string.Empty;
         _roleIndex = -1;
         UIManager.Instance.CloseUI(EUITYPE.ColorPicture);
-        BroadcastManager.RemoveListener((ushort)NotificationDefine.请求主页按钮, OnHomeClick);
-        BroadcastManager.RemoveListener((ushort)NotificationDefine.请求返回按钮, OnReturnBtnClicked);
-        BroadcastManager.RemoveListener((ushort)NotificationDefine.请求拍照按钮, OnTakePhotoBtnClicked);
-        BroadcastManager.RemoveListener<string>((ushort)NotificationDefine.发送选图, ChoosePic);
-        BroadcastManager.RemoveListener<Color, int>((ushort)NotificationDefine.请求改变画笔颜色, OnColorChanged);
-        BroadcastManager.RemoveListener<ETOOLNAME, Texture>((ushort)NotificationDefine.请求改变画笔工具, OnToolChanged);
-        BroadcastManager.RemoveListener<Sprite>((ushort)NotificationDefine.请求改变画笔Sprite, OnTagChanged);
-        BroadcastManager.RemoveListener<Vector2>((ushort)NotificationDefine.设置印章, SpawnTag);
+        BroadcastManager.RemoveListener((ushort)EBROADCASTEVENT_UI.PictureStep_HomeBtnClick, OnHomeClick);
+        BroadcastManager.RemoveListener((ushort)EBROADCASTEVENT_UI.PictureStep_ReturnBtnClick, OnReturnBtnClicked);
+        BroadcastManager.RemoveListener((ushort)EBROADCASTEVENT_UI.PictureStep_TakePhotoBtnClick, OnTakePhotoBtnClicked);
+        BroadcastManager.RemoveListener<string>((ushort)EBROADCASTEVENT_UI.PictureStep_ChoosePicture, ChoosePic);
+        BroadcastManager.RemoveListener<Color, int>((ushort)EBROADCASTEVENT_UI.PictureStep_ColorChange, OnColorChanged);
+        BroadcastManager.RemoveListener<ETOOLNAME, Texture>((ushort)EBROADCASTEVENT_UI.PictureStep_ToolChange, OnToolChanged);
+        BroadcastManager.RemoveListener<Sprite>((ushort)EBROADCASTEVENT_UI.PictureStep_TagChange, OnTagChanged);
+        BroadcastManager.RemoveListener<Vector2>((ushort)EBROADCASTEVENT_GAME.SpawnTag, SpawnTag);
 
-        BroadcastManager.RemoveListener((ushort)NotificationDefine.接受截图成功, ScreenShotOver);
-        BroadcastManager.RemoveListener<bool>((ushort)NotificationDefine.发送作画计时开关, TimeSwich);
-        BroadcastManager.RemoveListener((ushort)NotificationDefine.发送总用时, SendTime);
-        BroadcastManager.RemoveListener<string, bool>((ushort)NotificationDefine.播放UI音效, PlayUIAudio);
+        BroadcastManager.RemoveListener((ushort)EBROADCASTEVENT_GAME.ColorPicture_ScreenShotOver, ScreenShotOver);
+        BroadcastManager.RemoveListener<bool>((ushort)BroadcastCmd.PaintTimerSwitch, TimeSwich);
+        BroadcastManager.RemoveListener((ushort)EBROADCASTEVENT_UI.PictureStep_GetTime, SendTime);
+        BroadcastManager.RemoveListener<string, bool>((ushort)EBROADCASTEVENT_UI.PictureStep_PlayAudio, PlayUIAudio);
 
         // On a restart the clips stay loaded; they are unloaded only when the step is left for
         // good.
@@ -427,7 +427,7 @@ public class ColorPictureStep : GameStepBase, IGameStep
 
     void OnHomeClick()
     {
-        BroadcastManager.Broadcast<int>((ushort)NotificationDefine.切换游戏步骤, 0);
+        BroadcastManager.Broadcast<int>((ushort)EBROADCASTEVENT_GAME.JumpToStep, 0);
     }
 
     void ChoosePic(string name)
@@ -483,13 +483,13 @@ public class ColorPictureStep : GameStepBase, IGameStep
             index = UnityEngine.Random.Range(1, 6);
         }
         colorTime = 0;
-        BroadcastManager.Broadcast<int>((ushort)NotificationDefine.发送截图成功, index);
+        BroadcastManager.Broadcast<int>((ushort)EBROADCASTEVENT_GAME.ColorPictureCoinCount, index);
     }
 
     public void ScreenShot()
     {
         // Needs a character on stage because it uses _currentChar.Hand.
-        BroadcastManager.Broadcast<GameObject, Vector3>((ushort)NotificationDefine.发送替换UI, _canvasBase.gameObject, _currentChar.Hand.position);
+        BroadcastManager.Broadcast<GameObject, Vector3>((ushort)EBROADCASTEVENT_GAME.ColorPictureScreenShotKey, _canvasBase.gameObject, _currentChar.Hand.position);
 
         FixPNG.Instance.TakePhoto(_canvasBase.gameObject);
     }
@@ -631,7 +631,7 @@ public class ColorPictureStep : GameStepBase, IGameStep
 
     void SendTime()
     {
-        BroadcastManager.Broadcast<int>((ushort)NotificationDefine.发送作画时间,colorTime);
+        BroadcastManager.Broadcast<int>((ushort)EBROADCASTEVENT_GAME.ColorPictureTime,colorTime);
     }
 
     void GetEnterRole()
@@ -670,12 +670,12 @@ public class ColorPictureStep : GameStepBase, IGameStep
         _currentChar.PlayAni(CharState.WalkFront);
         // The expect animation and the ask audio start once the walk-in has finished.
         Invoke("CharExpectAni", _currentChar.walkTime);
-        BroadcastManager.Broadcast<bool>((ushort)NotificationDefine.发送进出消息, true);
+        BroadcastManager.Broadcast<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureMask, true);
     }
 
     void CharExpectAni()
     {
-        BroadcastManager.Broadcast<bool>((ushort)NotificationDefine.发送进出消息, true);
+        BroadcastManager.Broadcast<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureMask, true);
         _currentChar.PlayAni(CharState.Expect);
         AudioManager.Instance.PlaySound(_askClip[_roleIndex]);
         Invoke("CharWaitAni", _askClip[_roleIndex].length);
@@ -683,14 +683,14 @@ public class ColorPictureStep : GameStepBase, IGameStep
 
     void CharWaitAni()
     {
-        BroadcastManager.Broadcast<bool>((ushort)NotificationDefine.发送进出消息, false);
-        BroadcastManager.Broadcast<bool>((ushort)NotificationDefine.拿画笔角色进入, true);
+        BroadcastManager.Broadcast<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureMask, false);
+        BroadcastManager.Broadcast<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureResetGuideTime, true);
         _currentChar.PlayAni(CharState.Wait);
 
         // The guide is shown and voiced only the first time; after that, flag 1 is set.
         if (!ProxyPlayer.Instance.Guide(1))
         {
-            BroadcastManager.Broadcast<bool>((ushort)NotificationDefine.显示操作提示, true);
+            BroadcastManager.Broadcast<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureGuideFirst, true);
             ProxyPlayer.Instance.BeGuide(1);
 
             PlayUIAudio(_clipName[1]);
@@ -699,7 +699,7 @@ public class ColorPictureStep : GameStepBase, IGameStep
 
     void CharHappyAni()
     {
-        BroadcastManager.Broadcast<bool>((ushort)NotificationDefine.发送进出消息, true);
+        BroadcastManager.Broadcast<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureMask, true);
         _currentChar.PlayAni(CharState.Happy);
         // The praise audio starts 0.5 s into the happy animation, and the character leaves at 5.5
         // s.
@@ -714,7 +714,7 @@ public class ColorPictureStep : GameStepBase, IGameStep
 
     void CharOut()
     {
-        BroadcastManager.Broadcast((ushort)NotificationDefine.发送擦除某些UI);
+        BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.ColorPictureMoveCoin);
         _currentChar.PlayAni(CharState.WalkBack);
         Invoke("HaidChar", _currentChar.walkTime);
     }

@@ -83,7 +83,7 @@ public class DrawBoard : MonoBehaviour
     /// <param name="stayTime">保持时间</param>
     public void ScreenShot(float stayTime)
     {
-        BroadcastManager.Broadcast<GameObject, float>(UnityFramework.GameEvent.MESSAGE, gameObject, stayTime);
+        BroadcastManager.Broadcast<GameObject, float>((ushort)EBROADCASTEVENT_UI.ScreenShotKey, gameObject, stayTime);
         FixPNG.Instance.TakePhoto(gameObject);
     }
 

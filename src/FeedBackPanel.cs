@@ -9,7 +9,6 @@ using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using UnityFrame;
 using System.Text.RegularExpressions;
 
 /// <summary>

@@ -51,8 +51,8 @@ public class GameManager : ManagerBase, ISingleton
     public void OnSingletonInit()
     {
         _inited = false;
-        BroadcastManager.AddListener<int>((ushort)EGameMangerMsg.GotoStep, JumpToStep);
-        BroadcastManager.AddListener<bool>((ushort)EGameMangerMsg.NextOrRestart, RestartOrNextStep);
+        BroadcastManager.AddListener<int>((ushort)EBROADCASTEVENT_GAME.JumpToStep, JumpToStep);
+        BroadcastManager.AddListener<bool>((ushort)EBROADCASTEVENT_GAME.RestartOrNextStep, RestartOrNextStep);
 
      }
 
@@ -72,7 +72,7 @@ public class GameManager : ManagerBase, ISingleton
         yield return ShowWaitingUI();
 
         //播放欢迎视频后不关闭启动广告页面
-        BroadcastManager.AddListener((ushort)EVideoMsg.INFO_FINISHEDVIDEO, LogoInfoFinished);
+        BroadcastManager.AddListener((ushort)BroadcastCmd.AppDidFinish, LogoInfoFinished);
 
         //获取数据
         ProxyNetData.Instance.InitNetData();
@@ -180,7 +180,7 @@ public class GameManager : ManagerBase, ISingleton
 
         // The start ad is shown only outside local mode, with a network, and once its data has
         // arrived; otherwise startup goes straight on.
-        if (Client.Instance.mode != EProcedureMode.LocalMode)
+        if (Client.Instance.mode != Client.ClientMode.LocalMode)
         {
             // fix crash when start for first time beacuse http request slow
             if (DeviceManager.Instance.NetworkStage != ENETWORKTYPE.None && ProxyNetData.Instance.StartAd != null)
@@ -233,7 +233,7 @@ public class GameManager : ManagerBase, ISingleton
         // Without a mode, a network or version data the update check is skipped and startup
         // continues at once.
         bool needUpdate = false;
-        if (Client.Instance.mode != EProcedureMode.LocalMode && DeviceManager.Instance.NetworkStage != ENETWORKTYPE.None && ProxyNetData.Instance.verUpInfo != null)
+        if (Client.Instance.mode != Client.ClientMode.LocalMode && DeviceManager.Instance.NetworkStage != ENETWORKTYPE.None && ProxyNetData.Instance.verUpInfo != null)
         {
             UIDownloadApk.EAPKUPDATESTATE apkUpdateState = UIDownloadApk.EAPKUPDATESTATE.none;
             apkUpdateState = UIDownloadApk.CheckNeedUpdate(ProxyNetData.Instance.verUpInfo.Version, ProxyNetData.Instance.verUpInfo.Force);
@@ -242,7 +242,7 @@ public class GameManager : ManagerBase, ISingleton
                 needUpdate = true;
                 // The update dialog reports back through this message; the listener is removed
                 // again in DownloadApkCheckDone.
-                BroadcastManager.AddListener((ushort)DWNAPK.DOWNLOADAPKCHECKDONE, DownloadApkCheckDone);
+                BroadcastManager.AddListener((ushort)EBROADCASTEVENT_UI.DownLoadApkCheckDone, DownloadApkCheckDone);
 
                 this.StartCoroutine(HideWelcomeVideo());//交互的那个视频播放完成之后关闭，仅在弹出是否更新游戏界面时有效
 
@@ -258,7 +258,7 @@ public class GameManager : ManagerBase, ISingleton
 
     private void DownloadApkCheckDone()
     {
-        BroadcastManager.RemoveListener((ushort)DWNAPK.DOWNLOADAPKCHECKDONE, DownloadApkCheckDone);
+        BroadcastManager.RemoveListener((ushort)EBROADCASTEVENT_UI.DownLoadApkCheckDone, DownloadApkCheckDone);
 
         // May start a second waiter besides those already running; each only calls
         // HideWelcomeVideo after the video flag is set.
@@ -453,7 +453,7 @@ public class GameManager : ManagerBase, ISingleton
     //加载关卡预设
     private void LoadStepDone(AssetItem loadItem)
     {
-        if (loadItem.AssetStage == EASSETSTAGE.Object)
+        if (loadItem.AssetStage == EASSETSTAGE.RESOURCES_OBJECT_LOADED)
         {
             for (int i = 0; i < loadItem.AssetNameList.Count; i++)
             {
@@ -484,7 +484,7 @@ public class GameManager : ManagerBase, ISingleton
     //加载拍照相关预设
     private void LoadTakePhotoDone(AssetItem loadItem)
     {
-        if (loadItem.AssetStage == EASSETSTAGE.Object)
+        if (loadItem.AssetStage == EASSETSTAGE.RESOURCES_OBJECT_LOADED)
         {
             GameObject obj = GameObject.Instantiate((loadItem.AssetObjectDic[loadItem.AssetNameList[0]] as GameObject));
             obj.ReplaceNameWithoutClone();

@@ -129,9 +129,9 @@ public class LaunchBallStep : GameStepBase, IGameStep {
             Guide.gameObject.SetActive(false);
         }
         _screenShot = false;
-        BroadcastManager.AddListener(BROADCASTID.SCREEN_SHOT, ScreenShot);
-        BroadcastManager.AddListener(BROADCASTID.HOME_CLICK, OnHomeClick);
-        BroadcastManager.AddListener(BROADCASTID.SCREENSHOT_OVER_STEP1, ScreenShotOver);
+        BroadcastManager.AddListener((ushort)EBROADCASTEVENT_GAME.LaunchBallScreenShotKey, ScreenShot);
+        BroadcastManager.AddListener((ushort)EBROADCASTEVENT_UI.LaunchBallStep_HomeBtnClick, OnHomeClick);
+        BroadcastManager.AddListener((ushort)EBROADCASTEVENT_GAME.LaunchBallStep_ScreenShotOver, ScreenShotOver);
     }
     public override void QuitStep(bool isRestart = false) {
         CancelInvoke();
@@ -152,9 +152,9 @@ public class LaunchBallStep : GameStepBase, IGameStep {
         _isGuide = false;
         welcomeAudio = false;
         UIManager.Instance.CloseUI(EUITYPE.LaunchBall);
-        BroadcastManager.RemoveListener(BROADCASTID.SCREEN_SHOT, ScreenShot);
-        BroadcastManager.RemoveListener(BROADCASTID.HOME_CLICK, OnHomeClick);
-        BroadcastManager.RemoveListener(BROADCASTID.SCREENSHOT_OVER_STEP1, ScreenShotOver);
+        BroadcastManager.RemoveListener((ushort)EBROADCASTEVENT_GAME.LaunchBallScreenShotKey, ScreenShot);
+        BroadcastManager.RemoveListener((ushort)EBROADCASTEVENT_UI.LaunchBallStep_HomeBtnClick, OnHomeClick);
+        BroadcastManager.RemoveListener((ushort)EBROADCASTEVENT_GAME.LaunchBallStep_ScreenShotOver, ScreenShotOver);
         // Clips are kept on restart so Prepare's cached AssetItems stay usable; only a full quit
         // unloads audio data.
         if (!isRestart) {
@@ -178,7 +178,7 @@ public class LaunchBallStep : GameStepBase, IGameStep {
     }
 
     void LoadColorSoundAssetDone(AssetItem item) {
-        if (item.AssetStage == EASSETSTAGE.LOADED) {
+        if (item.AssetStage == EASSETSTAGE.RESOURCES_OBJECT_LOADED) {
             // Clip order follows _colordata order, which PlayColorSound indexes by Id - 10001.
             if (_colorClip == null) {
                 _colorClip = new AudioClip[_colordata.Count];
@@ -194,7 +194,7 @@ public class LaunchBallStep : GameStepBase, IGameStep {
         }
     }
     void LoadStepSoundAssetDone(AssetItem item) {
-        if (item.AssetStage == EASSETSTAGE.LOADED) {
+        if (item.AssetStage == EASSETSTAGE.RESOURCES_OBJECT_LOADED) {
             if (_stepClicp == null) {
                 _stepClicp = new Dictionary<string, AudioClip>();
             for (int i = 0; i < _clipName.Length; i++) {
@@ -320,7 +320,7 @@ public class LaunchBallStep : GameStepBase, IGameStep {
         // After the 15th shot, when the picture is half done, the mask event is broadcast; after
         // the last, the step ends half a second later.
         if (_launchSchedule == 15) {
-            BroadcastManager.Broadcast(BROADCASTID.MASK_APPEARED);
+            BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.LaunchBallScheduleKey);
         }
         else if (_launchSchedule == _totalCount) {
             Invoke("StepEnd", 0.5f);
@@ -585,7 +585,7 @@ public class LaunchBallStep : GameStepBase, IGameStep {
         AudioManager.Instance.PlaySound(_stepClicp["end0"],true);
     }
     void OnHomeClick() {
-        BroadcastManager.Broadcast(BROADCASTID.GO_NEXT, 0);
+        BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.JumpToStep, 0);
     }
     private void ScreenShotOver() {
         AudioManager.Instance.PlaySound(_stepClicp["end2"],true);

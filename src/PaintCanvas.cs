@@ -131,14 +131,14 @@ public class PaintCanvas : CanvasBase, IPointerDownHandler, IPointerUpHandler, I
         if(_painter.Pressed) { return; }
 
         _painter.Pressed = true;
-        BroadcastManager.Broadcast(GameEvent.ShowSound, false);
+        BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.ColorPictureHideUI, false);
         _painter.SetCurCanvas(this);
 
         _in = true;
         _brushLerpSize = _painter.Brush.Texture.height * 0.2f; //半径*0.2
         _rainbowLerpSize = _painter.Brush.Texture.height * 0.25f;
 
-        if (_painter.Brush.ColType == EBRUSHCOLORTYPE.Rainbow)
+        if (_painter.Brush.ColType == EBRUSHCOLORTYPE.Rainbown)
         {
             // Anchor for rainbow color changes; Paint switches color after every _rainbowLerpSize
             // of travel from here.
@@ -146,13 +146,13 @@ public class PaintCanvas : CanvasBase, IPointerDownHandler, IPointerUpHandler, I
         }
         else if (_painter.Brush.ToolName == ETOOLNAME.Paint)
         {
-            BroadcastManager.Broadcast(GameEvent.TagBrushColor);
+            BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.ChangePaintTexture);
         }
         else if (_painter.Brush.ToolName == ETOOLNAME.Seal)
         {
             //判断贴纸是否存在
-            BroadcastManager.Broadcast(GameEvent.SpawnTag, eventData.position);
-            BroadcastManager.Broadcast(GameEvent.ShowSound, true);
+            BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.SpawnTag, eventData.position);
+            BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.ColorPictureHideUI, true);
             // Stamping only spawns a tag and draws nothing, so brush setup and painting are
             // skipped.
             return; //敲完章就直接返回
@@ -177,7 +177,7 @@ public class PaintCanvas : CanvasBase, IPointerDownHandler, IPointerUpHandler, I
         // Pointer up clears the stroke state and releases the painter lock taken on pointer down.
         _painter.SetCurCanvas(null);
         _painter.Pressed = false;
-        BroadcastManager.Broadcast(GameEvent.ShowSound, true);
+        BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.ColorPictureHideUI, true);
         _in = false;
         // Zero marks "no previous point", so the next stroke does not join this one.
         _lastPoint = Vector2.zero;
@@ -248,7 +248,7 @@ public class PaintCanvas : CanvasBase, IPointerDownHandler, IPointerUpHandler, I
     private void Paint(Vector2 point)
     {
         Vector2 uv = GetUVPos(point);
-        if(_painter.Brush.ColType == EBRUSHCOLORTYPE.Rainbow)
+        if(_painter.Brush.ColType == EBRUSHCOLORTYPE.Rainbown)
         {
             float dis = Vector2.Distance(point, _colFirstPoint);
             if(dis >= _rainbowLerpSize)
@@ -260,7 +260,7 @@ public class PaintCanvas : CanvasBase, IPointerDownHandler, IPointerUpHandler, I
         _painter.Brush.PaintBrushMat.SetVector("_UV", uv);
         // Reads and writes the same texture to stamp one dab at _UV.
         Graphics.Blit(_renderTex, _renderTex, _painter.Brush.PaintBrushMat);
-        BroadcastManager.Broadcast(GameEvent.PaintSound, false);
+        BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.ColorPictureResetGuideTime, false);
     }
 
     private Vector2 GetUVPos(Vector2 screenPoint)

@@ -89,7 +89,7 @@ public class Painter : MonoBehaviour
         // assigned either way.
         if (Brush.ToolName != toolName)
         {
-            BroadcastManager.Broadcast(GameEvent.PlaySound, "tool", true);
+            BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_UI.PictureStep_PlayAudio, "tool", true);
             switch (toolName)
             {
                 case ETOOLNAME.ThickPen:

@@ -32,7 +32,7 @@ public class PermissionManager
     /// coroutines wait forever.
     /// </summary>
     public void StartUp() {
-        UnityFramework.BroadcastManager.AddListener<string>((ushort)MobileAssistantEvents.RequestPermission, RequestPermissionCallback);
+        UnityFramework.BroadcastManager.AddListener<string>((ushort)UnityFramework.BroadcastCmd.RequestPermission, RequestPermissionCallback);
     }
 
     /// <summary>
@@ -198,7 +198,7 @@ public class PermissionManager
 
     public void Dispose() {
         // The listener must be removed with the same handler that StartUp added.
-        UnityFramework.BroadcastManager.RemoveListener<string>((ushort)MobileAssistantEvents.RequestPermission, RequestPermissionCallback);
+        UnityFramework.BroadcastManager.RemoveListener<string>((ushort)UnityFramework.BroadcastCmd.RequestPermission, RequestPermissionCallback);
         m_instance = null;
     }
 }

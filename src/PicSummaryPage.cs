@@ -55,19 +55,19 @@ public class PicSummaryPage : MonoBehaviour
 	private void CloseOnClick()
 	{
 		gameObject.SetActive(false);
-		BroadcastManager.Broadcast((ushort)EUIEventDefine.DEFINE_UI_PICSUMMARY_CLOSE,true);
+		BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_UI.PictureStep_UIAble,true);
 	}
 
 	private void PageDownOnClick()
 	{
 		_picSummaryScroll.NextScreen();
-		BroadcastManager.Broadcast((ushort)EAudioEventDefine.DEFINE_AUDIO_CLICKBTN,"page",true);
+		BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_UI.PictureStep_PlayAudio,"page",true);
 	}
 
 	private void PageUpOnClick()
 	{
 		_picSummaryScroll.PreviousScreen();
-		BroadcastManager.Broadcast((ushort)EAudioEventDefine.DEFINE_AUDIO_CLICKBTN,"page",true);
+		BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_UI.PictureStep_PlayAudio,"page",true);
 	}
 
 	private void SetCurrentPage(int index)

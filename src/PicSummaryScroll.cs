@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityFramework;
-using XmlPacket;
 
 /// <summary>
 /// Horizontal pager of six-thumbnail pages that snaps to the nearest page after a drag and eases

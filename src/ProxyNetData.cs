@@ -62,7 +62,7 @@ public class ProxyNetData : ProxyBase
         {
             _startAd = value;
             //广播数据更新
-            BroadcastManager.Broadcast<StartAdInfo>((ushort)EPROXYNETDATAMSG.UpdateStartAd, _startAd);
+            BroadcastManager.Broadcast<StartAdInfo>((ushort)EBROADCASTEVENT_GAME.RequestAdData, _startAd);
         }
     }
 
@@ -113,13 +113,13 @@ public class ProxyNetData : ProxyBase
     {
         base.AddListener();
 
-        BroadcastManager.AddListener<ENETWORKTYPE, ENETWORKTYPE>((ushort)EDEVICEMANAGEMSG.NetworkStageChanged, NetworkStageChanged);
+        BroadcastManager.AddListener<ENETWORKTYPE, ENETWORKTYPE>((ushort)BroadcastCmd.NetWorkTypeChanged, NetworkStageChanged);
     }
 
     protected override void ReleaseListener()
     {
         base.ReleaseListener();
-        BroadcastManager.RemoveListener<ENETWORKTYPE, ENETWORKTYPE>((ushort)EDEVICEMANAGEMSG.NetworkStageChanged, NetworkStageChanged);
+        BroadcastManager.RemoveListener<ENETWORKTYPE, ENETWORKTYPE>((ushort)BroadcastCmd.NetWorkTypeChanged, NetworkStageChanged);
     }
 
     /// <summary>

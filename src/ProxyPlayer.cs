@@ -152,7 +152,7 @@ public class ProxyPlayer : ProxyBase
         PlayerPrefs.Save();
 
         // The stored value is in minutes and is broadcast in seconds, for example 5 gives 300.
-        BroadcastManager.Broadcast<int>(EBroadcast.Second_Timer_Now, _restTime * 60);
+        BroadcastManager.Broadcast<int>((ushort)BroadcastCmd.RestTimeSaved, _restTime * 60);
     }
 
     /// <summary>

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using UnityFrame;
 
 /// <summary>
 /// 版本：3.0 应用推荐面板

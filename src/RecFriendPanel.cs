@@ -169,7 +169,7 @@ public class RecFriendPanel : SettingChildPanelBase
         {
             // Broadcasts the button's current sprite, which is the downloaded QR once
             // GetDownLoadQRPic has run. Unlike the shares, it leaves _handleAble set.
-            UnityFramework.BroadcastManager.Broadcast<Sprite>((ushort)BroadcastCmd.DownLoadQRCode, DownLoadQRBtn.GetComponent<Image>().sprite);
+            UnityFramework.BroadcastManager.Broadcast<Sprite>((ushort)EBROADCASTEVENT_UI.OpenBigImgPanelKey, DownLoadQRBtn.GetComponent<Image>().sprite);
         }
     }
 
@@ -177,7 +177,7 @@ public class RecFriendPanel : SettingChildPanelBase
     {
         if (_handleAble)
         {
-            UnityFramework.BroadcastManager.Broadcast<Sprite>((ushort)BroadcastCmd.DownLoadQRCode, WeChatQRBtn.GetComponent<Image>().sprite);
+            UnityFramework.BroadcastManager.Broadcast<Sprite>((ushort)EBROADCASTEVENT_UI.OpenBigImgPanelKey, WeChatQRBtn.GetComponent<Image>().sprite);
         }
     }
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityFrame;
 
 /// <summary>
 /// 版本：3.0 休息时间面板

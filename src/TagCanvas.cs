@@ -50,14 +50,14 @@ public class TagCanvas : CanvasBase, IPointerDownHandler, IPointerUpHandler
         // pool can reuse it.
         if(_painter.Brush.ToolName == ETOOLNAME.Seal)
         {
-            BroadcastManager.Broadcast(GameEvent.SpawnTag, eventData.position);
+            BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.SpawnTag, eventData.position);
         }
         else if(_painter.Brush.ToolName == ETOOLNAME.Eraser)
         {
             gameObject.SetActive(false);
         }
         
-        BroadcastManager.Broadcast(GameEvent.PaintSound, false);
+        BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.ColorPictureResetGuideTime, false);
     }
 
     /// <summary>

@@ -102,7 +102,7 @@ public class TagItem : MonoBehaviour
 			sequence.Append(LockIcon.transform.DOLocalMoveX(-5f,0.2f));
 			sequence.Append(LockIcon.transform.DOLocalMoveX(0,0.1f));
 			sequence.Play();
-			BroadcastManager.Broadcast((ushort)EAudioEventDefine.DEFINE_AUDIO_CLICKBTN,"lack",false);
+			BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_UI.PictureStep_PlayAudio,"lack",false);
 			callback(false);
 		}
 		else
@@ -119,7 +119,7 @@ public class TagItem : MonoBehaviour
             sequence.Append(LockIcon.transform.DOScale(1.0f,0.2f));
             sequence.Play();
 
-			BroadcastManager.Broadcast((ushort)EGameEventDefine.DEFINE_EVENT_SELFIE_UPDATETATGCOUNT,LockObj.transform,expendCount);
+			BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_UI.PictureStep_UnLock,LockObj.transform,expendCount);
 			callback(true);
 		}
 	}

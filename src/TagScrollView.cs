@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityFramework;
-using XmlPacket;
 
 public class TagScrollView : BtnScrollView
 {

@@ -73,7 +73,7 @@ public class ToolItem : MonoBehaviour
 		{
 			// Only the Paint tool listens for refreshes; RemoveAction must mirror this or the
 			// listener stays registered.
-			BroadcastManager.AddListener(EBROADCASTTYPE.PaintRefresh, ChangePaintTexture);
+			BroadcastManager.AddListener((ushort)EBROADCASTEVENT_GAME.ChangePaintTexture, ChangePaintTexture);
 		}
 	}
 
@@ -82,7 +82,7 @@ public class ToolItem : MonoBehaviour
 		_toolAction = null;
 		if(_toolName == ETOOLNAME.Paint)
 		{
-			BroadcastManager.RemoveListener(EBROADCASTTYPE.PaintRefresh, ChangePaintTexture);
+			BroadcastManager.RemoveListener((ushort)EBROADCASTEVENT_GAME.ChangePaintTexture, ChangePaintTexture);
 		}
 	}
 
@@ -152,7 +152,7 @@ public class ToolItem : MonoBehaviour
 			s.Append(LockIcon.transform.DOLocalMoveX(-5f, 0.2f));
 			s.Append(LockIcon.transform.DOLocalMoveX(0f, 0.1f));
 			s.Play();
-			BroadcastManager.Broadcast(EBROADCASTTYPE.NotifyMessage, "lack", false);
+			BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_UI.PictureStep_PlayAudio, "lack", false);
 			return false;
 		}
 		else
@@ -168,7 +168,7 @@ public class ToolItem : MonoBehaviour
 			s.Append(LockIcon.transform.DOScale(1.2f, 0.3f));
 			s.Append(LockIcon.transform.DOScale(1.0f, 0.2f));
 			s.Play();
-			BroadcastManager.Broadcast(EBROADCASTTYPE.UseTool, LockObj.transform, expendCount);
+			BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_UI.PictureStep_UnLock, LockObj.transform, expendCount);
 			return true;
 		}
 		

@@ -27,8 +27,8 @@ public class UICleanUp : UIBase
         // The mask is hidden on every show so a finished state from an earlier visit does not
         // carry over.
         Mask.gameObject.SetActive(false);
-        BroadcastManager.AddListener<int>((ushort)ENoticeType.Module1_ClickScheduleInfor, ScheduleHandle);
-        BroadcastManager.AddListener((ushort)ENoticeType.Module1_TotalClean, OverHandle);
+        BroadcastManager.AddListener<int>((ushort)EBROADCASTEVENT_GAME.CleanUpScheduleKey, ScheduleHandle);
+        BroadcastManager.AddListener((ushort)EBROADCASTEVENT_GAME.CleanUpOver, OverHandle);
     }
 
     public override void OnStop()
@@ -36,8 +36,8 @@ public class UICleanUp : UIBase
         base.OnStop();
         // Listeners removed here must match those added in OnVisible, otherwise repeat visits
         // would register the handlers twice.
-        BroadcastManager.RemoveListener<int>((ushort)ENoticeType.Module1_ClickScheduleInfor, ScheduleHandle);
-        BroadcastManager.RemoveListener((ushort)ENoticeType.Module1_TotalClean, OverHandle);
+        BroadcastManager.RemoveListener<int>((ushort)EBROADCASTEVENT_GAME.CleanUpScheduleKey, ScheduleHandle);
+        BroadcastManager.RemoveListener((ushort)EBROADCASTEVENT_GAME.CleanUpOver, OverHandle);
     }
 
     public override void OnResume()

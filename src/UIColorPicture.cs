@@ -91,16 +91,16 @@ public class UIColorPicture : UIBase
 
         // Every listener added here is removed in OnStop with the same event and signature. Both
         // lists must change together or handlers pile up across visits.
-        BroadcastManager.AddListener<GameObject, Vector3>((ushort)EventDefine.TakePhoto, TakePhotoCallBack);
-        BroadcastManager.AddListener<bool>((ushort)EventDefine.MaskActive, MaskHandle);
-        BroadcastManager.AddListener<int>((ushort)EventDefine.GetCoinNum, GetCoinCount);
-        BroadcastManager.AddListener((ushort)EventDefine.MoveCoin, MoveCoin);
-        BroadcastManager.AddListener<int>((ushort)EventDefine.SubmitPicture, GetColorTime);
-        BroadcastManager.AddListener<Transform, int>((ushort)EventDefine.Unlock, UnlockTool);
-        BroadcastManager.AddListener<bool>((ushort)EventDefine.GuideFirst, GuideFirst);
-        BroadcastManager.AddListener<bool>((ushort)EventDefine.CleanTime, SetTimeToZore);
-        BroadcastManager.AddListener<bool>((ushort)EventDefine.HideUI, HideUIHandle);
-        BroadcastManager.AddListener<bool>((ushort)EventDefine.PageActiveAble, HandleAble);
+        BroadcastManager.AddListener<GameObject, Vector3>((ushort)EBROADCASTEVENT_GAME.ColorPictureScreenShotKey, TakePhotoCallBack);
+        BroadcastManager.AddListener<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureMask, MaskHandle);
+        BroadcastManager.AddListener<int>((ushort)EBROADCASTEVENT_GAME.ColorPictureCoinCount, GetCoinCount);
+        BroadcastManager.AddListener((ushort)EBROADCASTEVENT_GAME.ColorPictureMoveCoin, MoveCoin);
+        BroadcastManager.AddListener<int>((ushort)EBROADCASTEVENT_GAME.ColorPictureTime, GetColorTime);
+        BroadcastManager.AddListener<Transform, int>((ushort)EBROADCASTEVENT_UI.PictureStep_UnLock, UnlockTool);
+        BroadcastManager.AddListener<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureGuideFirst, GuideFirst);
+        BroadcastManager.AddListener<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureResetGuideTime, SetTimeToZore);
+        BroadcastManager.AddListener<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureHideUI, HideUIHandle);
+        BroadcastManager.AddListener<bool>((ushort)EBROADCASTEVENT_UI.PictureStep_UIAble, HandleAble);
 
         // GuideFirstRepeat starts here only while the part 1 guide condition holds. Otherwise it
         // starts when Part2to1 runs.
@@ -120,16 +120,16 @@ public class UIColorPicture : UIBase
     public override void OnStop()
     {
         base.OnStop();
-        BroadcastManager.RemoveListener<GameObject, Vector3>((ushort)EventDefine.TakePhoto, TakePhotoCallBack);
-        BroadcastManager.RemoveListener<bool>((ushort)EventDefine.MaskActive, MaskHandle);
-        BroadcastManager.RemoveListener<int>((ushort)EventDefine.GetCoinNum, GetCoinCount);
-        BroadcastManager.RemoveListener((ushort)EventDefine.MoveCoin, MoveCoin);
-        BroadcastManager.RemoveListener<int>((ushort)EventDefine.SubmitPicture, GetColorTime);
-        BroadcastManager.RemoveListener<Transform, int>((ushort)EventDefine.Unlock, UnlockTool);
-        BroadcastManager.RemoveListener<bool>((ushort)EventDefine.GuideFirst, GuideFirst);
-        BroadcastManager.RemoveListener<bool>((ushort)EventDefine.CleanTime, SetTimeToZore);
-        BroadcastManager.RemoveListener<bool>((ushort)EventDefine.HideUI, HideUIHandle);
-        BroadcastManager.RemoveListener<bool>((ushort)EventDefine.PageActiveAble, HandleAble);
+        BroadcastManager.RemoveListener<GameObject, Vector3>((ushort)EBROADCASTEVENT_GAME.ColorPictureScreenShotKey, TakePhotoCallBack);
+        BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureMask, MaskHandle);
+        BroadcastManager.RemoveListener<int>((ushort)EBROADCASTEVENT_GAME.ColorPictureCoinCount, GetCoinCount);
+        BroadcastManager.RemoveListener((ushort)EBROADCASTEVENT_GAME.ColorPictureMoveCoin, MoveCoin);
+        BroadcastManager.RemoveListener<int>((ushort)EBROADCASTEVENT_GAME.ColorPictureTime, GetColorTime);
+        BroadcastManager.RemoveListener<Transform, int>((ushort)EBROADCASTEVENT_UI.PictureStep_UnLock, UnlockTool);
+        BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureGuideFirst, GuideFirst);
+        BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureResetGuideTime, SetTimeToZore);
+        BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureHideUI, HideUIHandle);
+        BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_UI.PictureStep_UIAble, HandleAble);
     }
 
     public override void OnResume()
@@ -168,7 +168,7 @@ public class UIColorPicture : UIBase
 
     private void OnSelectColorChanged(Color col, int id)
     {
-        BroadcastManager.Broadcast<Color, int>((ushort)EventDefine.onColorChanged, col, id); ;
+        BroadcastManager.Broadcast<Color, int>((ushort)EBROADCASTEVENT_UI.PictureStep_ColorChange, col, id); ;
         SetTimeToZore();
     }
 
@@ -208,13 +208,13 @@ public class UIColorPicture : UIBase
             _currentTool = toolName;
         }
 
-        BroadcastManager.Broadcast<ETOOLNAME, Texture>((ushort)EventDefine.onToolChanged, toolName, tex);
+        BroadcastManager.Broadcast<ETOOLNAME, Texture>((ushort)EBROADCASTEVENT_UI.PictureStep_ToolChange, toolName, tex);
         SetTimeToZore();
     }
 
     private void OnSelectTagChanged(Sprite sprite)
     {
-        BroadcastManager.Broadcast<Sprite>((ushort)EventDefine.onTagChanged, sprite);
+        BroadcastManager.Broadcast<Sprite>((ushort)EBROADCASTEVENT_UI.PictureStep_TagChange, sprite);
         SetTimeToZore();
     }
 
@@ -227,7 +227,7 @@ public class UIColorPicture : UIBase
         UIManager.Instance.PlayCommonSound("icon");
         // Page input is disabled until the dialog closes. CancelBackFun re-enables it, and
         // OkBackFun leaves it to Part2to1 and the timers.
-        BroadcastManager.Broadcast<bool>((ushort)EventDefine.PageActiveAble, false);
+        BroadcastManager.Broadcast<bool>((ushort)EBROADCASTEVENT_UI.PictureStep_UIAble, false);
         isTip = false;
         UIManager.Instance.OpenUI(EUITYPE.TipWindow, SetTipWindowData);
         UmengHandle.Instance.Event(UmengEvent.Module_3_S2_Return);
@@ -246,7 +246,7 @@ public class UIColorPicture : UIBase
     private void CancelBackFun()
     {
         UIManager.Instance.CloseUI(EUITYPE.TipWindow);
-        BroadcastManager.Broadcast<bool>((ushort)EventDefine.PageActiveAble, true);
+        BroadcastManager.Broadcast<bool>((ushort)EBROADCASTEVENT_UI.PictureStep_UIAble, true);
         isTip = true;
     }
 
@@ -254,7 +254,7 @@ public class UIColorPicture : UIBase
     {
         UIManager.Instance.CloseUI(EUITYPE.TipWindow);
         Part2to1();
-        BroadcastManager.Broadcast((ushort)EventDefine.OnCreatCup);
+        BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_UI.PictureStep_ReturnBtnClick);
 
         // Both tweens are set together in GuideCamera, so checking either one is enough before
         // killing both. The scale is reset because a killed tween leaves the button mid-pulse.
@@ -273,7 +273,7 @@ public class UIColorPicture : UIBase
 
     private void OnTakePhotoBtnClicked()
     {
-        BroadcastManager.Broadcast((ushort)EventDefine.OnTakePhoto);
+        BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_UI.PictureStep_GetTime);
         UmengHandle.Instance.Event(UmengEvent.Module_3_S2_Camera);
     }
 
@@ -283,11 +283,11 @@ public class UIColorPicture : UIBase
         // Above 15 it submits straight away.
         if (colorTime > 15)
         {
-            BroadcastManager.Broadcast((ushort)EventDefine.OnColorDone);
+            BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_UI.PictureStep_TakePhotoBtnClick);
         }
         else
         {
-            BroadcastManager.Broadcast<bool>((ushort)EventDefine.PageActiveAble, false);
+            BroadcastManager.Broadcast<bool>((ushort)EBROADCASTEVENT_UI.PictureStep_UIAble, false);
             isTip = false;
             UIManager.Instance.OpenUI(EUITYPE.TipWindow, SetTipWindowDataX);
         }
@@ -303,14 +303,14 @@ public class UIColorPicture : UIBase
     private void CancelBackFunX()
     {
         UIManager.Instance.CloseUI(EUITYPE.TipWindow);
-        BroadcastManager.Broadcast<bool>((ushort)EventDefine.PageActiveAble, true);
+        BroadcastManager.Broadcast<bool>((ushort)EBROADCASTEVENT_UI.PictureStep_UIAble, true);
         isTip = true;
     }
 
     private void OkBackFunX()
     {
         UIManager.Instance.CloseUI(EUITYPE.TipWindow);
-        BroadcastManager.Broadcast((ushort)EventDefine.OnColorDone);
+        BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_UI.PictureStep_TakePhotoBtnClick);
     }
     #endregion
 
@@ -394,7 +394,7 @@ public class UIColorPicture : UIBase
             // The wait covers the last launch plus its flight. With 5 coins that is 0.25 + 0.5 =
             // 0.75 s, so coins are destroyed only after they arrive.
             StartCoroutine(CleanList(0.05f * coinList.Count + 0.5f));
-            BroadcastManager.Broadcast<string, bool>((ushort)EventDefine.PlayAudio, "unlock", true);
+            BroadcastManager.Broadcast<string, bool>((ushort)EBROADCASTEVENT_UI.PictureStep_PlayAudio, "unlock", true);
         }
 
         
@@ -488,7 +488,7 @@ public class UIColorPicture : UIBase
         // it would cancel that timer too.
         Part1to2();
         _picName = name;
-        BroadcastManager.Broadcast<string>((ushort)EventDefine.onPicSelected, name);
+        BroadcastManager.Broadcast<string>((ushort)EBROADCASTEVENT_UI.PictureStep_ChoosePicture, name);
 
         // The very first visit flags firstGuide, which makes GuideSecRepeat repeat the hint every
         // 9 s instead of every 19 s until the player acts.
@@ -580,7 +580,7 @@ public class UIColorPicture : UIBase
         yield return new WaitForSeconds(waitTime);
 
         ScreenShotMask.SetActive(false);
-        BroadcastManager.Broadcast((ushort)EventDefine.BackShowPic);
+        BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.ColorPicture_ScreenShotOver);
         Part2to1();
 
         objCopy.transform.SetParent(this.transform);
@@ -685,7 +685,7 @@ public class UIColorPicture : UIBase
             s.Play();
         }
         StartCoroutine(UnlockEnd(1f, tool));
-        BroadcastManager.Broadcast<string, bool>((ushort)EventDefine.PlayAudio, "unlock", true);
+        BroadcastManager.Broadcast<string, bool>((ushort)EBROADCASTEVENT_UI.PictureStep_PlayAudio, "unlock", true);
     }
 
     private IEnumerator UnlockEnd(float waitTime, Transform tool)
@@ -841,7 +841,7 @@ public class UIColorPicture : UIBase
 
     private void PlayGuideAudio()
     {
-        BroadcastManager.Broadcast<string, bool>((ushort)EventDefine.PlayAudio, "guide_2", false);
+        BroadcastManager.Broadcast<string, bool>((ushort)EBROADCASTEVENT_UI.PictureStep_PlayAudio, "guide_2", false);
     }
 
     private void HandleAble(bool isAble)
@@ -870,7 +870,7 @@ public class UIColorPicture : UIBase
                 {
                     _guideTimeX = 0f;
                     GuideFirst();
-                    BroadcastManager.Broadcast<string, bool>((ushort)EventDefine.PlayAudio, "guide_1", false);
+                    BroadcastManager.Broadcast<string, bool>((ushort)EBROADCASTEVENT_UI.PictureStep_PlayAudio, "guide_1", false);
                 }
             }
             else
@@ -879,7 +879,7 @@ public class UIColorPicture : UIBase
                 {
                     _guideTimeX = 0f;
                     GuideFirst();
-                    BroadcastManager.Broadcast<string, bool>((ushort)EventDefine.PlayAudio, "guide_1", false);
+                    BroadcastManager.Broadcast<string, bool>((ushort)EBROADCASTEVENT_UI.PictureStep_PlayAudio, "guide_1", false);
                 }
             }
         }

@@ -100,7 +100,7 @@ public class UIDownloadApk : UIBase
             StopLoad();
         }
 
-        if (newType == ENETWORKTYPE.NONE)
+        if (newType == ENETWORKTYPE.None)
         {
             ShowNoneNetworkTipWindow();
         }else if (newType == ENETWORKTYPE.Mobile)
@@ -117,7 +117,7 @@ public class UIDownloadApk : UIBase
 
     public void PrepareLoad()
     {
-        if (DeviceManager.Instance.NetworkStage == ENETWORKTYPE.NONE)
+        if (DeviceManager.Instance.NetworkStage == ENETWORKTYPE.None)
         {
             ShowNoneNetworkTipWindow();
         }else if (DeviceManager.Instance.NetworkStage == ENETWORKTYPE.Mobile)

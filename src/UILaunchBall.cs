@@ -35,15 +35,15 @@ public class UILaunchBall : UIBase
         // Hidden until the schedule notice arrives, so the button cannot be pressed before the
         // level allows it.
         ScreenShot.gameObject.SetActive(false);
-        BroadcastManager.AddListener((ushort)ENoticeType.Module_1_Schedule, ScheduleHandle);
-        BroadcastManager.AddListener<GameObject, float>((ushort)ENoticeType.Module_1_ScreenShot, ScreenShotHandle);
+        BroadcastManager.AddListener((ushort)EBROADCASTEVENT_GAME.LaunchBallScheduleKey, ScheduleHandle);
+        BroadcastManager.AddListener<GameObject, float>((ushort)EBROADCASTEVENT_UI.ScreenShotKey, ScreenShotHandle);
     }
 
     public override void OnStop()
     {
         base.OnStop();
-        BroadcastManager.RemoveListener((ushort)ENoticeType.Module_1_Schedule, ScheduleHandle);
-        BroadcastManager.RemoveListener<GameObject, float>((ushort)ENoticeType.Module_1_ScreenShot, ScreenShotHandle);
+        BroadcastManager.RemoveListener((ushort)EBROADCASTEVENT_GAME.LaunchBallScheduleKey, ScheduleHandle);
+        BroadcastManager.RemoveListener<GameObject, float>((ushort)EBROADCASTEVENT_UI.ScreenShotKey, ScreenShotHandle);
     }
 
     public override void OnResume()
@@ -64,7 +64,7 @@ public class UILaunchBall : UIBase
     {
         if (_handelAble == true)
         {
-            BroadcastManager.Broadcast((ushort)ENoticeType.Module_1_ClickSchedule);
+            BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.LaunchBallScreenShotKey);
             UmengHandle.Instance.Event(UmengEvent.Module_1_Camera, null);
         }
     }
@@ -141,6 +141,6 @@ public class UILaunchBall : UIBase
         // Relies on _boardCopy being set in ScreenShotHandle, which happens in the same frame the
         // coroutine starts, before its first wait ends.
         _boardCopy.SetActive(false);
-        BroadcastManager.Broadcast((ushort)ENoticeType.Module_1_ScreenShotOver);
+        BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.LaunchBallStep_ScreenShotOver);
     }
 }

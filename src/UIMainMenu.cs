@@ -94,7 +94,7 @@ public class UIMainMenu : UIBase
         // Clears any lock request left from an earlier visit, so a lock result only counts after
         // this screen opens the lock.
         isHandleParentLock = false;
-        BroadcastManager.AddListener<bool>(Constant.PARENT_LOCK_RESULT, ParentLockResult);
+        BroadcastManager.AddListener<bool>((ushort)EBROADCASTEVENT_UI.ParentLockResult, ParentLockResult);
         InitMainMenuNav();
         InitMainMenuBtn();
         // isAni is never reset, so the intro plays only on the first OnVisible and later visits
@@ -122,7 +122,7 @@ public class UIMainMenu : UIBase
     public override void OnStop()
 	{
 		base.OnStop();
-        BroadcastManager.RemoveListener<bool>(Constant.PARENT_LOCK_RESULT, ParentLockResult);
+        BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_UI.ParentLockResult, ParentLockResult);
     }
 
     public override void OnResume()
@@ -316,7 +316,7 @@ public class UIMainMenu : UIBase
             MainMenuMask.SetActive(true);
             UIManager.Instance.PlayCommonSound("gameicon", true);
 
-            BroadcastManager.Broadcast(Constant.CHANGE_GAME_STEP, stepIndex);
+            BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.JumpToStep, stepIndex);
 
             // Converts the int to EGAMESTEP and matches on its name. Only three steps send an
             // analytics event, and any other step does nothing here.
@@ -325,7 +325,7 @@ public class UIMainMenu : UIBase
                 case "LaunchBall":
                     UmengHandle.Instance.Event(UmengEvent.homepage_Module_1);
                     break;
-                case "ClearUp":
+                case "CleanUp":
                     UmengHandle.Instance.Event(UmengEvent.homepage_Module_2);
                     break;
                 case "ColorPicture":
@@ -390,7 +390,7 @@ public class UIMainMenu : UIBase
 
     private void LoadAssetDone(AssetItem item)
     {
-        if (item.AssetStage == EASSETSTAGE.DONE)
+        if (item.AssetStage == EASSETSTAGE.RESOURCES_OBJECT_LOADED)
         {
             if (_welcomeAudio == null)
             {

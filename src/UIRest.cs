@@ -78,7 +78,7 @@ public class UIRest : UIBase
         AudioManager.Instance.PushMusic();
         CloseRest.onClick.AddListener(StopRest);
 
-        BroadcastManager.AddListener<bool>(Constant.PARENT_LOCK_RESULT, ParentLockResult);
+        BroadcastManager.AddListener<bool>((ushort)EBROADCASTEVENT_UI.ParentLockResult, ParentLockResult);
     }
 
 	public override void OnStop()
@@ -91,9 +91,9 @@ public class UIRest : UIBase
         CoroutineManager.Instance.onApplicationPause -= onApplicationPause;
 
         //取消杀死动物消息
-        BroadcastManager.Broadcast(Constant.MONSTER_DEATH_MANAGERMENT_CANCEL);
+        BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_UI.UIRestPanelClosed);
         //播放主菜单背景音
-        BroadcastManager.RemoveListener<bool>(Constant.PARENT_LOCK_RESULT, ParentLockResult);
+        BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_UI.ParentLockResult, ParentLockResult);
         if (UIManager.Instance.LastMusic == "bgm_game")
         {
             UIManager.Instance.PlayCommonSound("bgm_game");
@@ -244,7 +244,7 @@ public class UIRest : UIBase
 	private void LoadAssetDone(AssetItem item)
 	{
 		Debug.Log("rest LoadAssetDone");
-		if(item.AssetStage == EASSETSTAGE.DONE)
+		if(item.AssetStage == EASSETSTAGE.RESOURCES_OBJECT_LOADED)
 		{
 			if(_restAudio == null)
 			{

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using MiniJSON;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityFramework;
@@ -61,7 +60,7 @@ public class UITransition : UIBase
 	public override void OnBackPressed()
 	{
 		// Step 0 is broadcast as the return target. CurrentStep is read after this broadcast.
-		BroadcastManager.Broadcast(Constant.CHANGE_GAME_STEP, 0);
+		BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.JumpToStep, 0);
         UIManager.Instance.CloseUI(this);
 
         if (GameManager.Instance.CurrentStep.StepName == "LaunchBall")
@@ -73,14 +72,14 @@ public class UITransition : UIBase
     //重玩
     void OnRestart()
     {
-        BroadcastManager.Broadcast(Constant.RESTART_OR_NEXTWORD, false);
+        BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.RestartOrNextStep, false);
         UIManager.Instance.CloseUI(this);
     }
 
     //下一个
     void OnNext()
     {
-        BroadcastManager.Broadcast(Constant.RESTART_OR_NEXTWORD, true);
+        BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.RestartOrNextStep, true);
         UIManager.Instance.CloseUI(this);
     }
 

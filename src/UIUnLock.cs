@@ -93,17 +93,17 @@ public class UIUnLock : UIBase
         _handleAble = true;
         // These listeners are paired with the removals in OnStop, so share results and network
         // changes reach this screen only while it is shown.
-        BroadcastManager.AddListener<bool>((ushort)BroadCastType.USE_CUSTOMSHAREIFACEBACKRESULT, SetShareBackAble);
-        BroadcastManager.AddListener<ENETWORKTYPE, ENETWORKTYPE>((ushort)BroadCastType.APP_NETWORKSTATECHANGED, NetworkStageChanged);
+        BroadcastManager.AddListener<bool>((ushort)EBROADCASTEVENT_UI.ShareBackKey, SetShareBackAble);
+        BroadcastManager.AddListener<ENETWORKTYPE, ENETWORKTYPE>((ushort)BroadcastCmd.NetWorkTypeChanged, NetworkStageChanged);
     }
 
     public override void OnStop()
     {
         base.OnStop();
         _handleAble = false;
-        BroadcastManager.RemoveListener<bool>((ushort)BroadCastType.USE_CUSTOMSHAREIFACEBACKRESULT, SetShareBackAble);
-        BroadcastManager.RemoveListener<ENETWORKTYPE, ENETWORKTYPE>((ushort)BroadCastType.APP_NETWORKSTATECHANGED, NetworkStageChanged);
-        BroadcastManager.Broadcast<bool>((ushort)BroadCastType.PLAY_MOSQUITOMUSIC, true);
+        BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_UI.ShareBackKey, SetShareBackAble);
+        BroadcastManager.RemoveListener<ENETWORKTYPE, ENETWORKTYPE>((ushort)BroadcastCmd.NetWorkTypeChanged, NetworkStageChanged);
+        BroadcastManager.Broadcast<bool>((ushort)BroadcastCmd.PlayMosquitoMusic, true);
 
     }
     public override void OnResume()
@@ -188,7 +188,7 @@ public class UIUnLock : UIBase
         if(_shareSuccess)
         {
             ProxyPlayer.Instance.SavePicVersion(version);
-            BroadcastManager.Broadcast((ushort)BroadCastType.SHOWLOCKEFFECT);
+            BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_UI.PictureUnlock);
             DeviceEventHandle.Instance.CallFunction("MakeToast", "全新图案已开启！感谢支持！");
         }
     }
@@ -196,7 +196,7 @@ public class UIUnLock : UIBase
     {
         UIManager.Instance.CloseUI(EUITYPE.UnLock);
         ProxyPlayer.Instance.SavePicVersion(version);
-        BroadcastManager.Broadcast( (ushort)BroadCastType.SHOWLOCKEFFECT );
+        BroadcastManager.Broadcast( (ushort)EBROADCASTEVENT_UI.PictureUnlock );
         DeviceEventHandle.Instance.CallFunction( "MakeToast","全新图案已开启！感谢支持！" );
     }
 
@@ -225,7 +225,7 @@ public class UIUnLock : UIBase
     private void NetworkStageChanged(ENETWORKTYPE lastStage, ENETWORKTYPE currentType)
     {
         // Share content is reloaded only on a change from no network to some network.
-        if (lastStage == ENETWORKTYPE.NONE && currentType != ENETWORKTYPE.NONE) //没有网络到有网络
+        if (lastStage == ENETWORKTYPE.None && currentType != ENETWORKTYPE.None) //没有网络到有网络
         {
             InitShareContent();
         }
