@@ -1,0 +1,93 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace UnityFramework
+{
+    /// <summary>
+    /// 声音管理器：一个循环的背景音乐，音效各用一个空闲的 AudioSource
+    /// </summary>
+    public class AudioManager : MonoSingleton<AudioManager>
+    {
+        private AudioSource _music;
+        private List<AudioSource> _sounds = new List<AudioSource>();
+
+        private void Awake()
+        {
+            _music = gameObject.AddComponent<AudioSource>();
+            _music.loop = true;
+        }
+
+        /// <summary>
+        /// 换成这首背景音乐并从头播放
+        /// </summary>
+        public void PlayMusic(AudioClip clip)
+        {
+            _music.clip = clip;
+            _music.Play();
+        }
+
+        /// <summary>
+        /// 继续 PushMusic 暂停的背景音乐（暂停时 Play 接着播放）
+        /// </summary>
+        public void PlayMusic()
+        {
+            _music.Play();
+        }
+
+        /// <summary>
+        /// 暂停背景音乐
+        /// </summary>
+        public void PushMusic()
+        {
+            _music.Pause();
+        }
+
+        /// <summary>
+        /// 播放音效；不循环且有 finishAction 时，播完调用它
+        /// </summary>
+        public void PlaySound(AudioClip clip, bool loop = false, float volume = 1f, Callback finishAction = null)
+        {
+            AudioSource source = null;
+            for (int i = 0; i < _sounds.Count; i++)
+            {
+                if (!_sounds[i].isPlaying)
+                {
+                    source = _sounds[i];
+                    break;
+                }
+            }
+            if (source == null)
+            {
+                source = gameObject.AddComponent<AudioSource>();
+                _sounds.Add(source);
+            }
+            source.clip = clip;
+            source.loop = loop;
+            source.volume = volume;
+            source.Play();
+
+            if (!loop && finishAction != null)
+            {
+                StartCoroutine(WaitSoundEnd(clip.length, finishAction));
+            }
+        }
+
+        /// <summary>
+        /// 停止所有音效
+        /// </summary>
+        public void StopSound()
+        {
+            for (int i = 0; i < _sounds.Count; i++)
+            {
+                _sounds[i].Stop();
+            }
+        }
+
+        private IEnumerator WaitSoundEnd(float length, Callback finishAction)
+        {
+            yield return new WaitForSeconds(length);
+            finishAction();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace UnityFramework
+{
+    /// <summary>
+    /// 系统事件
+    /// </summary>
+    public interface IUISystemEvent
+    {
+        void OnBackPressed();
+    }
+}

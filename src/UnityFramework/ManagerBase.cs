@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace UnityFramework
+{
+    /// <summary>
+    /// 管理器基类
+    /// </summary>
+    public abstract class ManagerBase : MonoBehaviour
+    {
+    }
+}
