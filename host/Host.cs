@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 using UnityFramework;
@@ -7,10 +8,40 @@ using UnityFramework;
 /// The start: plays the Unity player's part. It fills the prefab placeholder table (what the project's prefabs
 /// would carry), creates the boot object and runs the loop until Application.Quit() or the given seconds.
 /// </summary>
-public static class Host
+public static partial class Host
 {
+    /// <summary>
+    /// Scene data: what a prefab's inspector would hold beyond its blank references (list entries, child objects).
+    /// The Scene*.cs files beside this one add to it, one area each.
+    /// </summary>
+    private static readonly Dictionary<string, Action<GameObject>> _scene = new Dictionary<string, Action<GameObject>>();
+
+    private static void Scene(string path, Action<GameObject> setup)
+    {
+        Action<GameObject> before;
+        _scene[path] = _scene.TryGetValue(path, out before) ? before + setup : setup;
+    }
+
+    private static void Register(string path, Type script, Action<GameObject> setup = null)
+    {
+        PrefabTable.Register(path, script, go =>
+        {
+            Action<GameObject> scene;
+            setup?.Invoke(go);
+            if (_scene.TryGetValue(path, out scene))
+            {
+                scene(go);
+            }
+        });
+    }
+
     public static void FillPrefabs()
     {
+        _scene.Clear();
+        SceneActivities();
+        SceneColorPicture();
+        SceneMenu();
+        SceneNet();
         foreach (EUITYPE type in Enum.GetValues(typeof(EUITYPE)))
         {
             Type script = typeof(UIBase).Assembly.GetType("UI" + type);
@@ -19,18 +50,26 @@ public static class Host
                 continue;
             }
             EUILEVELTYPE level = LevelOf(type);
-            PrefabTable.Register(UIManager.UIPath(type), script, go => go.GetComponent<UIBase>().UILevelType = level);
+            Register(UIManager.UIPath(type), script, go => go.GetComponent<UIBase>().UILevelType = level);
         }
-        PrefabTable.Register("pfb/step/None", typeof(GameStepBase));
-        PrefabTable.Register("pfb/step/LaunchBall", typeof(LaunchBallStep));
-        PrefabTable.Register("pfb/step/CleanUp", typeof(CleanUpStep));
-        PrefabTable.Register("pfb/step/ColorPicture", typeof(ColorPictureStep));
-        PrefabTable.Register("Game/GameStep", typeof(GameStepRoot), go =>
+        Register("pfb/step/None", typeof(GameStepBase));
+        Register("pfb/step/LaunchBall", typeof(LaunchBallStep));
+        Register("pfb/step/CleanUp", typeof(CleanUpStep));
+        Register("pfb/step/ColorPicture", typeof(ColorPictureStep));
+        Register("Game/GameStep", typeof(GameStepRoot), go =>
         {
-            new GameObject("HideRoot", typeof(RectTransform)).transform.SetParent(go.transform, false);
-            new GameObject("ShowRoot", typeof(RectTransform)).transform.SetParent(go.transform, false);
+            Child(go, "HideRoot");
+            Child(go, "ShowRoot");
         });
-        PrefabTable.Register("gameobject/takephoto/takephoto", typeof(FixPNG));
+        Register("gameobject/takephoto/takephoto", typeof(FixPNG));
+    }
+
+    /// <summary>
+    /// A child object with the given name and components, as a prefab's hierarchy holds it.
+    /// </summary>
+    private static GameObject Child(GameObject parent, string name, params Type[] components)
+    {
+        return PrefabTable.AddChild(parent, name, components);
     }
 
     private static EUILEVELTYPE LevelOf(EUITYPE type)

@@ -12,7 +12,7 @@ using BigGustave;
 public static class Server
 {
     static string _host;
-    static string _dataPath = Path.Combine(AppContext.BaseDirectory, "data");
+    public static string DataPath = Path.Combine(AppContext.BaseDirectory, "data");
 
     public static void Main(string[] args)
     {
@@ -27,7 +27,7 @@ public static class Server
         HttpListener listener = new HttpListener();
         listener.Prefixes.Add(_host + "/");
         listener.Start();
-        Console.WriteLine("Game server stand-in listening on " + _host + "/ (data: " + _dataPath + ")");
+        Console.WriteLine("Game server stand-in listening on " + _host + "/ (data: " + DataPath + ")");
         Thread thread = new Thread(() =>
         {
             try
@@ -96,9 +96,9 @@ public static class Server
             else if (kv[0] == "p" && kv.Length > 1)
                 page = kv[1];
         }
-        string file = Path.Combine(_dataPath, ac + "_" + page + ".json");
+        string file = Path.Combine(DataPath, ac + "_" + page + ".json");
         if (page == null || !File.Exists(file))
-            file = Path.Combine(_dataPath, ac + ".json");
+            file = Path.Combine(DataPath, ac + ".json");
         if (!File.Exists(file))
         {
             response.StatusCode = 404;

@@ -119,6 +119,16 @@ namespace UnityEngine
             Resources.s_Cache.Clear();
         }
 
+        // For a setup: a child of a prefab asset named name, with the scripts, their references filled as the prefab's are.
+        public static GameObject AddChild(GameObject parent, string name, params Type[] scripts)
+        {
+            GameObject child = new GameObject(name, true, true);
+            child.m_Transform.Link(parent.m_Transform);
+            foreach (Type script in scripts)
+                Fill(child.AddComponent(script), child, 1);
+            return child;
+        }
+
         // An asset GameObject with the script; its serialized references are filled with blank objects, those of a
         // component type on a child named after the field; arrays and lists stay empty.
         internal static GameObject Build(string path)

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Scene data for ColorPicture and unlocking pictures.
+/// </summary>
+public static partial class Host
+{
+    private static void SceneColorPicture()
+    {
+    }
+}
