@@ -119,6 +119,7 @@ namespace UnityFramework
             }
             else
             {
+                Debug.Log("UIManager: 打开 " + type);
                 _appearList.Add(ui);
                 RefreshFocus();
                 ui.OnVisible();
@@ -162,6 +163,7 @@ namespace UnityFramework
                 _uiDic.Remove(ui.UIType);
             }
 
+            Debug.Log("UIManager: 关闭 " + ui.UIType);
             ui.DisappearAnimation(delegate
             {
                 ui.OnStop();
