@@ -1,0 +1,152 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityFramework;
+using Xunit;
+
+public class ActivityTests
+{
+    /// <summary>
+    /// Taps the game icon once the menu's intro is over, closing the first-run popups as a child would, and waits
+    /// through the waiting screen until the step takes taps (its mask is off).
+    /// </summary>
+    private static T Play<T>(int icon, GameObject mask) where T : GameStepBase
+    {
+        Assert.True(GameRun.Until(() => GameRun.Screen<UIMainMenu>() != null && GameRun.Screen<UIMainMenu>().Icons.activeSelf), "no menu icons");
+        GameRun.Run(1f);
+        Assert.True(GameRun.Until(() =>
+        {
+            foreach (UIBase tip in new UIBase[] { GameRun.Screen<UICharacteristic>(), GameRun.Screen<UITipAd>(), GameRun.Screen<UIMoreApp>() })
+            {
+                if (tip != null)
+                {
+                    tip.OnBackPressed();
+                    return false;
+                }
+            }
+            UIMainMenu menu = GameRun.Screen<UIMainMenu>();
+            menu.JumpToStep(icon);
+            return menu.MainMenuMask.activeSelf;
+        }), "the menu never took the tap");
+        return Started<T>(mask);
+    }
+
+    private static T Started<T>(GameObject mask) where T : GameStepBase
+    {
+        Assert.True(GameRun.Until(() => GameRun.Screen<UIWaiting>() != null), "no waiting screen");
+        Assert.True(GameRun.Until(() => GameRun.Screen<UIWaiting>() == null && GameManager.Instance.CurrentStep is T && !mask.activeSelf), "the step never started");
+        GameRun.Run(1f);
+        return (T)GameManager.Instance.CurrentStep;
+    }
+
+    private static IEnumerable<string> Sounds()
+    {
+        return AudioManager.Instance.GetComponentsInChildren<AudioSource>().Where(s => s.clip != null).Select(s => s.clip.name);
+    }
+
+    [Fact]
+    public void LaunchBallFiresThirtyColoursAndSavesThePhoto()
+    {
+        GameRun.ToMainMenu();
+        LaunchBallStep step = GameManager.Instance.StepRoot.GetComponentInChildren<LaunchBallStep>(true);
+        Play<LaunchBallStep>(1, step.Mask);
+        UILaunchBall ui = GameRun.Screen<UILaunchBall>();
+        ui.homeBtn.GetComponent<Button>().onClick.Invoke();
+        Assert.True(GameRun.Until(() => GameRun.Screen<UIMainMenu>() != null && GameRun.Screen<UILaunchBall>() == null), "home did not return to the menu");
+
+        Play<LaunchBallStep>(1, step.Mask);
+        ui = GameRun.Screen<UILaunchBall>();
+        Transform board = step.drawBoard.BulletParent;
+        List<Colordata> colours = XmlManager.Instance.ColorData.List;
+        for (int i = 0; i < 30; i++)
+        {
+            Assert.Equal(i >= 15, ui.ScreenShot.gameObject.activeSelf);
+            Color next = step.Shell.color;
+            step.OnPointerDown();
+            GameRun.Run(0.2f);
+            step.OnPointerUp();
+            GameRun.Run(1.5f);
+            Assert.Equal(i + 1, board.childCount);
+            Image ball = board.GetChild(i).GetComponent<ColorBullet>()._img;
+            Assert.Equal(next, ball.color);
+            Assert.Contains("color_" + colours.First(c => c.Color.Equals(next)).Id, Sounds());
+        }
+        Assert.Equal(colours.Count, Enumerable.Range(0, 30).Select(i => board.GetChild(i).GetComponent<ColorBullet>()._img.color).Distinct().Count());
+
+        Assert.True(GameRun.Until(() => GameRun.Screen<UITransition>() != null, 30f), "no transition screen");
+        string photo = Path.Combine(MyWorkFile.SavePath, MyWorkFile.Instance.WorkList.Single());
+        Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(photo).Take(4));
+        Assert.Empty(GameRun.Errors);
+    }
+
+    [Fact]
+    public void CleanUpAsksTwentyQuestionsAndCountsRightAnswers()
+    {
+        GameRun.ToMainMenu();
+        CleanUpStep step = GameManager.Instance.StepRoot.GetComponentInChildren<CleanUpStep>(true);
+        Play<CleanUpStep>(2, step.Mask);
+        UICleanUp ui = GameRun.Screen<UICleanUp>();
+        for (int i = 0; i < 20; i++)
+        {
+            ArticaleQuestion question = i % 2 == 0 ? step.ArticaleQus_1 : step.ArticaleQus_2;
+            int answer = step.ArticalePath[i].Color;
+            Assert.Contains(XmlManager.Instance.ArticleData.List, a => a == step.ArticalePath[i]);
+            ArticaleOption wrong = question.articaleOption.First(o => o.ColorID != answer);
+            wrong.GetComponent<Button>().onClick.Invoke();
+            Assert.True(GameRun.Until(() => !step.Mask.activeSelf), "a wrong answer kept the mask");
+            Assert.Equal((i + 1) + "/20", ui.ScheduleText.text);
+            question.articaleOption.Single(o => o.ColorID == answer).GetComponent<Button>().onClick.Invoke();
+            Assert.True(GameRun.Until(() => !step.Mask.activeSelf || GameRun.Screen<UITransition>() != null), "a right answer never moved on");
+        }
+        Assert.True(ui.Mask.activeSelf);
+        Assert.NotNull(GameRun.Screen<UITransition>());
+        Assert.Empty(GameRun.Errors);
+    }
+
+    /// <summary>
+    /// Fires 15 balls and takes the photo with the camera button, which ends LaunchBall at the transition screen.
+    /// </summary>
+    private static UITransition HalfBoardPhoto(LaunchBallStep step)
+    {
+        for (int i = 0; i < 15; i++)
+        {
+            step.OnPointerDown();
+            GameRun.Run(0.1f);
+            step.OnPointerUp();
+            GameRun.Run(1f);
+        }
+        GameRun.Screen<UILaunchBall>().ScreenShot.onClick.Invoke();
+        Assert.True(GameRun.Until(() => GameRun.Screen<UITransition>() != null, 30f), "no transition screen");
+        return GameRun.Screen<UITransition>();
+    }
+
+    [Fact]
+    public void TransitionAddsCoinsAndRestartsNextsOrCloses()
+    {
+        GameRun.ToMainMenu();
+        LaunchBallStep step = GameManager.Instance.StepRoot.GetComponentInChildren<LaunchBallStep>(true);
+        Play<LaunchBallStep>(1, step.Mask);
+        int coins = ProxyPlayer.Instance.CoinCount;
+        UITransition transition = HalfBoardPhoto(step);
+        Assert.Equal(coins + 3, PlayerPrefs.GetInt("Coin"));
+        Assert.True(GameRun.Until(() => transition.CoinCount.text == (coins + 3).ToString()), "the coins shown never rose");
+
+        transition.RestartBtn.onClick.Invoke();
+        Assert.Same(step, Started<LaunchBallStep>(step.Mask));
+        Assert.Null(GameRun.Screen<UITransition>());
+        Assert.Equal(0, step.drawBoard.BulletParent.childCount);
+        HalfBoardPhoto(step).CloseBtn.onClick.Invoke();
+        Assert.True(GameRun.Until(() => GameRun.Screen<UIMainMenu>() != null && GameRun.Screen<UITransition>() == null), "close did not return to the menu");
+        Assert.Null(GameManager.Instance.CurrentStep);
+
+        Play<LaunchBallStep>(1, step.Mask);
+        HalfBoardPhoto(step).NextBtn.onClick.Invoke();
+        Started<CleanUpStep>(GameManager.Instance.StepRoot.GetComponentInChildren<CleanUpStep>(true).Mask);
+        Assert.NotNull(GameRun.Screen<UICleanUp>());
+        Assert.Null(GameRun.Screen<UILaunchBall>());
+        Assert.Equal(coins + 9, PlayerPrefs.GetInt("Coin"));
+        Assert.Empty(GameRun.Errors);
+    }
+}
