@@ -62,8 +62,6 @@ public class PicScrollView : MonoBehaviour
 			}
 		}
         
-		// With exactly one new picture, the second Range(0,0) call returns 0 on an empty list, so
-		// indexing fails.
 		if(List.Count>0)
 		{
 
@@ -72,9 +70,14 @@ public class PicScrollView : MonoBehaviour
 			// Texture lookup assumes picture ids start at 1 and match texture order.
 			PicObj_1.InitPicture(PicOnClick,pictureTexture[List[index].Id-1],9999);
 			List.RemoveAt(index);
+			// With exactly one new picture, the second one is one the player already has.
+			if(List.Count==0)
+			{
+				List = cortureList.FindAll(p => p.Version <= ProxyPlayer.Instance.PicVersion);
+			}
 			index = UnityEngine.Random.Range(0,List.Count);
 			PicObj_2.name = List[index].Shape;
-			PicObj_2.InitPicture(PicOnClick,pictureTexture[List[index].Id-1],9999);
+			PicObj_2.InitPicture(PicOnClick,pictureTexture[List[index].Id-1],List[index].Version > ProxyPlayer.Instance.PicVersion ? 9999 : 0);
 		}
 		else
 		{

@@ -30,5 +30,17 @@ namespace UnityEngine
         {
             _values[name] = value;
         }
+
+        public Color GetColor(string name)
+        {
+            object value;
+            return _values.TryGetValue(name, out value) ? (Color)value : default(Color);
+        }
+
+        public Vector4 GetVector(string name)
+        {
+            object value;
+            return _values.TryGetValue(name, out value) ? (Vector4)value : default(Vector4);
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Unity stand-in: UnityEngine.Input (no mouse or touch device here; a test can press a key for one frame).
+// Unity stand-in: UnityEngine.Input (no mouse or touch device here; a test can press a key for one frame or tap).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,25 +12,37 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> s_Pressed = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
+        static bool s_TapPending, s_MouseDown, s_MouseUp;
+        static Vector3 s_MousePosition;
 
         public static Vector3 mousePosition
         {
-            get { return Vector3.zero; }
+            get { return s_MousePosition; }
         }
 
         public static bool GetMouseButton(int button)
         {
-            return false;
+            return button == 0 && s_MouseDown;
         }
 
         public static bool GetMouseButtonDown(int button)
         {
-            return false;
+            return button == 0 && s_MouseDown;
         }
 
         public static bool GetMouseButtonUp(int button)
         {
-            return false;
+            return button == 0 && s_MouseUp;
+        }
+
+        // The stand-in's: a tap at position: the left button is down during the next frame and up during the one after.
+        public static void Tap(Vector3 position)
+        {
+            lock (s_Pressed)
+            {
+                s_MousePosition = position;
+                s_TapPending = true;
+            }
         }
 
         public static bool GetKeyDown(KeyCode key)
@@ -51,6 +63,9 @@ namespace UnityEngine
             {
                 s_Down.UnionWith(s_Pressed);
                 s_Pressed.Clear();
+                s_MouseUp = s_MouseDown;
+                s_MouseDown = s_TapPending;
+                s_TapPending = false;
             }
         }
 
@@ -64,6 +79,7 @@ namespace UnityEngine
             lock (s_Pressed)
                 s_Pressed.Clear();
             s_Down.Clear();
+            s_TapPending = s_MouseDown = s_MouseUp = false;
         }
     }
 }

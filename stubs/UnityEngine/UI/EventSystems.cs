@@ -1,6 +1,7 @@
 // Unity stand-in: UnityEngine.EventSystems (EventSystem, event data, handler interfaces). Nothing is
-// drawn, so a raycast hits nothing.
+// drawn, so a raycast hits only what a test tapped.
 using System.Collections.Generic;
+using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems
 {
@@ -26,7 +27,20 @@ namespace UnityEngine.EventSystems
             }
         }
 
+        readonly List<GameObject> _underPointer = new List<GameObject>();
+
         public GameObject currentSelectedGameObject { get; private set; }
+
+        // The stand-in's (not Unity API): a tap on target as the input module gives it: the Button or Toggle it sits in
+        // is selected, a raycast finds target and its parents, and the mouse taps at its position.
+        public void Tap(GameObject target)
+        {
+            _underPointer.Clear();
+            for (Transform t = target.transform; t != null; t = t.parent)
+                _underPointer.Add(t.gameObject);
+            SetSelectedGameObject(_underPointer.Find(go => go.GetComponent<Selectable>() != null));
+            Input.Tap(target.transform.position);
+        }
 
         public void SetSelectedGameObject(GameObject selected)
         {
@@ -43,6 +57,8 @@ namespace UnityEngine.EventSystems
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
+            foreach (GameObject go in _underPointer)
+                raycastResults.Add(new RaycastResult { gameObject = go });
         }
     }
 
