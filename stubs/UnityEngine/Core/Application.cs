@@ -85,10 +85,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width
-        {
-            get { return 1920; }
-        }
+        // The setter is the stand-in's: a test tries other screen widths.
+        public static int width { get; set; } = 1920;
 
         public static int height
         {
