@@ -102,7 +102,7 @@ public class PersonCenterPanel : SettingChildPanelBase
 
     private void SetName(string name)
     {
-        Text text = NameBtn.GetComponentInChildren<Text>();
+        Text text = NameBtn.GetComponentInChildren<Text>(true);
         Regex reg = new Regex(@"\p{Cs}");
         // Empty names and 3-unit names with a surrogate show the placeholder. Otherwise surrogate
         // units are removed, so 3 letters plus one emoji (5 units) show as 3 letters.

@@ -199,7 +199,7 @@ public class RecAppScroll : MonoBehaviour
 			// callback.
 			if (url != null && url.Contains("http"))
 			{
-				DeviceEventHandle.Instance.CallFunction("ShowWebView", url, title);
+				_onRecommendClick(url, title);
 			}
 		}
 	}

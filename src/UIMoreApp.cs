@@ -176,7 +176,7 @@ public class UIMoreApp : UIBase
     public static bool CheckShowTimes()
     {
         // Passing no argument reads the count and stores it again without changing it.
-        return TodayShowedTimes() < ProxyNetData.Instance.AppRecommend.ShowNumber;
+        return ProxyNetData.Instance.AppRecommend != null && TodayShowedTimes() < ProxyNetData.Instance.AppRecommend.ShowNumber;
     }
 
     private void Init()
