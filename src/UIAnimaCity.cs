@@ -88,7 +88,7 @@ public class UIAnimaCity : UIBase
 
     private void ShowWebView()
     {
-        DeviceEventHandle.Instance.CallFunction("ShowWebView", "http://m.4399er.com", "动画城");
+        DeviceEventHandle.Instance.CallFunction("ShowWebView", URL, "动画城");
     }
 
     #endregion

@@ -109,6 +109,7 @@ public class UIDiscovery : UIBase
             _tableCells.RemoveAt(i);
         }
         var infos = ProxyNetData.Instance.DiscoveryValue["1"];
+        _currentTablePage = 1;
         CloneTableCell(infos.Count);
 
         for (int i = 0; i < infos.Count; i++)

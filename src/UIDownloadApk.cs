@@ -263,6 +263,7 @@ public class UIDownloadApk : UIBase
     {
         if (_loadDoneKey)
         {
+            _loadDoneKey = false;
             VerUpInfo verInfo = ProxyNetData.Instance.verUpInfo;
             string fullPath = FileTool.GetFullPath(Define_Path.ApkPath, verInfo.Version + ".apk");
             InstallApk(fullPath);
