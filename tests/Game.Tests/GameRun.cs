@@ -27,6 +27,8 @@ public static class GameRun
 
     static GameRun()
     {
+        // The in-process server's answers and the game's reads share the thread pool; enough threads keep both moving.
+        ThreadPool.SetMinThreads(32, 32);
         Application.logMessageReceived += (condition, stackTrace, type) =>
         {
             if (type == LogType.Error || type == LogType.Exception)
@@ -66,9 +68,9 @@ public static class GameRun
     /// </summary>
     public static void Server(bool on)
     {
+        global::Server.DataPath = Path.Combine(AppContext.BaseDirectory, "data");
         if (on && _server == null)
         {
-            global::Server.DataPath = Path.Combine(AppContext.BaseDirectory, "data");
             _server = global::Server.Start(8090);
         }
         else if (!on && _server != null)

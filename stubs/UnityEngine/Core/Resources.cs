@@ -113,12 +113,6 @@ namespace UnityEngine
             Resources.s_Cache.Clear();
         }
 
-        public static void Clear()
-        {
-            s_Entries.Clear();
-            Resources.s_Cache.Clear();
-        }
-
         // For a setup: a child of a prefab asset named name, with the scripts, their references filled as the prefab's are.
         public static GameObject AddChild(GameObject parent, string name, params Type[] scripts)
         {

@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         public float x;
         public float y;
-        public float z;
-        public float w;
 
         public static implicit operator Vector4(Vector2 v)
         {

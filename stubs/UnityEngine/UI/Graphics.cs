@@ -1,4 +1,4 @@
-// Unity stand-in: UnityEngine.UI graphics (Graphic, MaskableGraphic, Image, RawImage, Text); nothing is drawn.
+// Unity stand-in: UnityEngine.UI graphics (Graphic, Image, RawImage, Text); nothing is drawn.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
@@ -23,11 +23,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite { get; set; }
         public float alphaHitTestMinimumThreshold { get; set; }
@@ -39,7 +35,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         public Texture texture { get; set; }
 
@@ -50,7 +46,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         string _text = "";
 

@@ -18,7 +18,7 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : UIBehaviour
     {
-        public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
-        public Vector2 spacing { get; set; }
+        public Vector2 cellSize { get; } = new Vector2(100f, 100f);
+        public Vector2 spacing { get; }
     }
 }
