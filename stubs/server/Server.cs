@@ -110,11 +110,7 @@ public static class Server
 
     static byte[] BlankPng(int width, int height)
     {
-        PngBuilder builder = PngBuilder.Create(width, height, false);
-        for (int y = 0; y < height; y++)
-            for (int x = 0; x < width; x++)
-                builder.SetPixel(255, 255, 255, x, y);
-        return builder.Save();
+        return PngBuilder.Create(width, height, false).Save();
     }
 
     // 2 MB of zeros in 64 KB pieces, a little apart, so the game's progress can follow the length.
