@@ -21,14 +21,7 @@ namespace UnityFramework
 
         public EASSETSTAGE AssetStage { get; set; }
 
-        /// <summary>
-        /// 是否可热更新（这里没有热更新包，都从 Resources 加载）
-        /// </summary>
-        public bool HotUpdate { get; private set; }
-
         public Callback<AssetItem> FinishCallBack { get; private set; }
-        public Callback<float> ProgressCallBack { get; private set; }
-        public Callback<string> ErrorCallBack { get; private set; }
 
         public AssetItem(string path, params string[] names)
         {
@@ -37,20 +30,20 @@ namespace UnityFramework
             AssetObjectDic = new Dictionary<string, UnityEngine.Object>();
         }
 
+        /// <summary>
+        /// 这里没有热更新包，都从 Resources 加载
+        /// </summary>
         public AssetItem SetHotUpdate(bool hotUpdate = true)
         {
-            HotUpdate = hotUpdate;
             return this;
         }
 
         /// <summary>
-        /// 加载结束（成功或失败）调用 finish，看 AssetStage 判断；progress 报告 0~1 的进度；error 报告取不到的资源名
+        /// 加载结束（成功或失败）调用 finish，看 AssetStage 判断（调用方不传 progress 与 error）
         /// </summary>
         public AssetItem SetFinishCallBack(Callback<AssetItem> finish, Callback<float> progress = null, Callback<string> error = null)
         {
             FinishCallBack = finish;
-            ProgressCallBack = progress;
-            ErrorCallBack = error;
             return this;
         }
     }

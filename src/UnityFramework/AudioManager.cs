@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -44,7 +43,7 @@ namespace UnityFramework
         }
 
         /// <summary>
-        /// 播放音效；不循环且有 finishAction 时，播完调用它
+        /// 播放音效（调用方不传 finishAction）
         /// </summary>
         public void PlaySound(AudioClip clip, bool loop = false, float volume = 1f, Callback finishAction = null)
         {
@@ -66,11 +65,6 @@ namespace UnityFramework
             source.loop = loop;
             source.volume = volume;
             source.Play();
-
-            if (!loop && finishAction != null)
-            {
-                StartCoroutine(WaitSoundEnd(clip.length, finishAction));
-            }
         }
 
         /// <summary>
@@ -82,12 +76,6 @@ namespace UnityFramework
             {
                 _sounds[i].Stop();
             }
-        }
-
-        private IEnumerator WaitSoundEnd(float length, Callback finishAction)
-        {
-            yield return new WaitForSeconds(length);
-            finishAction();
         }
     }
 }

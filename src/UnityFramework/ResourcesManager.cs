@@ -45,18 +45,10 @@ namespace UnityFramework
                 {
                     failed = true;
                     Debug.LogError("ResourcesManager: 找不到资源 " + item.AssetPath + "/" + name);
-                    if (item.ErrorCallBack != null)
-                    {
-                        item.ErrorCallBack(name);
-                    }
                 }
                 else
                 {
                     item.AssetObjectDic[name] = obj;
-                }
-                if (item.ProgressCallBack != null)
-                {
-                    item.ProgressCallBack((i + 1f) / item.AssetNameList.Count);
                 }
                 yield return null;
             }
