@@ -25,7 +25,11 @@ public static partial class Host
                     step.charArr[i].AniArr[j] = Child(step.charArr[i].gameObject, ((CharState)j).ToString(), typeof(FrameAnima)).GetComponent<FrameAnima>();
                 }
             }
-            Inspect(go.GetComponentInChildren<Painter>(true).Brush, "_rainbowColor", new[] { new Color(1f, 0f, 0f), new Color(1f, 1f, 0f), new Color(0f, 0f, 1f) });
+            Brush brush = go.GetComponentInChildren<Painter>(true).Brush;
+            Inspect(brush, "_rainbowColor", new[] { new Color(1f, 0f, 0f), new Color(1f, 1f, 0f), new Color(0f, 0f, 1f) });
+            // The default tool is the thick pen: one colour, dragged.
+            Inspect(brush, "_defaultColType", EBRUSHCOLORTYPE.OneColor);
+            Inspect(brush, "_defaultCanDrag", true);
         });
 
         string pictures = Path.Combine(AppContext.BaseDirectory, "Resources", "picture.xml");
@@ -35,6 +39,11 @@ public static partial class Host
             {
                 Child(go, "Paint", typeof(PaintCanvas)).GetComponent<RectTransform>().sizeDelta = new Vector2(640f, 640f);
                 Child(go, "Outline", typeof(OutlineCanvas));
+                // Held disabled until the shape is under the canvas root.
+                foreach (CanvasBase canvas in go.GetComponentsInChildren<CanvasBase>(true))
+                {
+                    canvas.enabled = false;
+                }
             });
         }
 
@@ -109,7 +118,12 @@ public static partial class Host
                 apps[i] = Child(go, "App" + i, typeof(SongRecommendUI)).GetComponent<SongRecommendUI>();
                 apps[i].gameObject.SetActive(false);
             }
-            Inspect(go.GetComponent<UIUnLock>(), "Apps", apps);
+            UIUnLock unlock = go.GetComponent<UIUnLock>();
+            Inspect(unlock, "Apps", apps);
+            // The continue button is on the success panel, hidden until a share succeeds.
+            GameObject success = (GameObject)Field(unlock, "SuccessPannel").GetValue(unlock);
+            ((Button)Field(unlock, "GoonBtn").GetValue(unlock)).transform.SetParent(success.transform);
+            success.SetActive(false);
         });
     }
 

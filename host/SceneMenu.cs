@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityFramework;
 
 /// <summary>
 /// Scene data for the main menu, parent lock, settings, rest reminder and my works.
@@ -11,6 +12,7 @@ public static partial class Host
 {
     private static void SceneMenu()
     {
+        Scene("UI/UIMainMenu", go => go.GetComponent<UIMainMenu>().DestoryType = UIDestroyType.Hide);
         Scene("UI/UIParentLock", go =>
         {
             UIParentLock parentLock = go.GetComponent<UIParentLock>();
@@ -36,12 +38,14 @@ public static partial class Host
         Scene("UI/UISetting", go =>
         {
             UISetting setting = go.GetComponent<UISetting>();
+            ToggleGroup tabs = go.AddComponent<ToggleGroup>();
             Type[] panels = { typeof(PersonCenterPanel), typeof(SettingChildPanelBase), typeof(FeedBackPanel), typeof(SettingRestTimePanel), typeof(RecFriendPanel), typeof(RecAppPanel) };
             for (int i = 0; i < panels.Length; i++)
             {
                 SettingChildPanelType type = (SettingChildPanelType)(i + 1);
                 setting.TypeList.Add(type);
                 setting.ToggleList.Add(Child(go, type + "Toggle", typeof(Toggle)).GetComponent<Toggle>());
+                setting.ToggleList[i].group = tabs;
                 GameObject panel = Child(go, type + "Panel", panels[i]);
                 panel.SetActive(false);
                 setting.UIPanelList.Add(panel.GetComponent<SettingChildPanelBase>());
@@ -56,14 +60,21 @@ public static partial class Host
             person.BabyPanel.DateP.transform.SetParent(null);
             person.BabyPanel.DateP = Child(person.BabyPanel.gameObject, "DateP", typeof(DatePanel)).GetComponent<DatePanel>();
             person.BabyPanel.DateP.gameObject.SetActive(false);
+            person.BabyPanel.NameInput.transform.SetParent(null);
+            person.BabyPanel.NameInput = Child(person.BabyPanel.gameObject, "NameInput", typeof(InputFieldWrapper)).GetComponent<InputFieldWrapper>();
+            ToggleGroup sex = person.BabyPanel.gameObject.AddComponent<ToggleGroup>();
+            person.BabyPanel.TogglePrince.group = sex;
+            person.BabyPanel.TogglePrincess.group = sex;
 
             Child(setting.UIPanelList[1].gameObject, "Scroll", typeof(ScrollRect), typeof(ScrollAboutUs));
 
             SettingRestTimePanel rest = (SettingRestTimePanel)setting.UIPanelList[3];
+            ToggleGroup times = rest.gameObject.AddComponent<ToggleGroup>();
             foreach (int minutes in new[] { -1, 15, 30, 45, 60, 90 })
             {
                 rest.TimeList.Add(minutes);
                 rest.ToggleList.Add(Child(rest.gameObject, "Time" + minutes, typeof(Toggle)).GetComponent<Toggle>());
+                rest.ToggleList[rest.ToggleList.Count - 1].group = times;
                 GameObject choosed = Child(rest.gameObject, "Choosed" + minutes, typeof(Image));
                 choosed.SetActive(false);
                 rest.ChoosedImg.Add(choosed.GetComponent<Image>());

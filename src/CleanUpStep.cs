@@ -356,7 +356,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 			AudioManager.Instance.PushMusic();
 			BroadcastManager.Broadcast(2013);
 			base.Invoke("DelayEndSound", 1f);
-			// Both end sounds loop, the second starting one second after the first.
+			// The second end sound starts one second after the first, over it.
 			AudioManager.Instance.PlaySound(this._stepClicp["end0"], true, 1, null);
 			UIManager.Instance.OpenUI(EUITYPE.Transition, null);
 		}

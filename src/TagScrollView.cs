@@ -59,6 +59,10 @@ public class TagScrollView : BtnScrollView
 		if(isChoose)
 		{
 			// chooseIndex is set before UnLock, which calls back synchronously.
+			if(lastTag!=null && lastTag!=tagGroup[chooseIndex])
+			{
+				lastTag.OnTgeValueChanged(false);
+			}
 			lastTag = tagGroup[chooseIndex];
 		}
 	}

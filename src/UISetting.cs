@@ -141,8 +141,8 @@ public class UISetting : UIBase
             {
                 // Restores the previous toggle when the panel refused to open. Each isOn
                 // assignment fires onValueChanged and calls this method again.
-                _toggleList[type].isOn = false;
                 _toggleList[_currentType].isOn = true;
+                _toggleList[type].isOn = false;
             }
            
             // Reports _currentType, which is still the previous panel when the switch was refused.

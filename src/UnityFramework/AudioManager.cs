@@ -4,7 +4,7 @@ using UnityEngine;
 namespace UnityFramework
 {
     /// <summary>
-    /// 声音管理器：一个循环的背景音乐，音效各用一个空闲的 AudioSource
+    /// 声音管理器：一个循环的背景音乐；音效用第一个 AudioSource，叠加的音效各用一个空闲的
     /// </summary>
     public class AudioManager : MonoSingleton<AudioManager>
     {
@@ -15,6 +15,7 @@ namespace UnityFramework
         {
             _music = gameObject.AddComponent<AudioSource>();
             _music.loop = true;
+            _sounds.Add(gameObject.AddComponent<AudioSource>());
         }
 
         /// <summary>
@@ -43,14 +44,14 @@ namespace UnityFramework
         }
 
         /// <summary>
-        /// 播放音效（调用方不传 finishAction）
+        /// 播放音效（调用方不传 finishAction）：overlay 时与正在播放的音效一起播放，否则替换当前的音效
         /// </summary>
-        public void PlaySound(AudioClip clip, bool loop = false, float volume = 1f, Callback finishAction = null)
+        public void PlaySound(AudioClip clip, bool overlay = false, float volume = 1f, Callback finishAction = null)
         {
             AudioSource source = null;
             for (int i = 0; i < _sounds.Count; i++)
             {
-                if (!_sounds[i].isPlaying)
+                if (!overlay || (i > 0 && !_sounds[i].isPlaying))
                 {
                     source = _sounds[i];
                     break;
@@ -62,7 +63,6 @@ namespace UnityFramework
                 _sounds.Add(source);
             }
             source.clip = clip;
-            source.loop = loop;
             source.volume = volume;
             source.Play();
         }

@@ -9,10 +9,18 @@ using Xunit;
 public class ActivityTests
 {
     /// <summary>
-    /// Taps the game icon once the menu's intro is over, closing the first-run popups as a child would, and waits
-    /// through the waiting screen until the step takes taps (its mask is off).
+    /// Taps the game icon and waits through the waiting screen until the step takes taps (its mask is off).
     /// </summary>
     private static T Play<T>(int icon, GameObject mask) where T : GameStepBase
+    {
+        Jump(icon);
+        return Started<T>(mask);
+    }
+
+    /// <summary>
+    /// Taps the game icon once the menu's intro is over, closing the first-run popups as a child would.
+    /// </summary>
+    internal static void Jump(int icon)
     {
         Assert.True(GameRun.Until(() => GameRun.Screen<UIMainMenu>() != null && GameRun.Screen<UIMainMenu>().Icons.activeSelf), "no menu icons");
         GameRun.Run(1f);
@@ -30,7 +38,6 @@ public class ActivityTests
             menu.JumpToStep(icon);
             return menu.MainMenuMask.activeSelf;
         }), "the menu never took the tap");
-        return Started<T>(mask);
     }
 
     private static T Started<T>(GameObject mask) where T : GameStepBase
@@ -67,11 +74,12 @@ public class ActivityTests
             step.OnPointerDown();
             GameRun.Run(0.2f);
             step.OnPointerUp();
+            string colour = "color_" + colours.First(c => c.Color.Equals(next)).Id;
+            Assert.True(GameRun.Until(() => Sounds().Contains(colour), 1.5f), "the colour was not named");
             GameRun.Run(1.5f);
             Assert.Equal(i + 1, board.childCount);
             Image ball = board.GetChild(i).GetComponent<ColorBullet>()._img;
             Assert.Equal(next, ball.color);
-            Assert.Contains("color_" + colours.First(c => c.Color.Equals(next)).Id, Sounds());
         }
         Assert.Equal(colours.Count, Enumerable.Range(0, 30).Select(i => board.GetChild(i).GetComponent<ColorBullet>()._img.color).Distinct().Count());
 

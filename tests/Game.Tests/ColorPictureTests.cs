@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Xml;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -15,7 +14,7 @@ public class ColorPictureTests
     private ColorPictureStep _step;
 
     /// <summary>
-    /// From the main menu, once it takes taps, into ColorPicture, until the character waits.
+    /// From the main menu, once its intro is over, into ColorPicture, until the character waits.
     /// </summary>
     private void Play(bool boot = true)
     {
@@ -23,9 +22,7 @@ public class ColorPictureTests
         {
             GameRun.ToMainMenu();
         }
-        FieldInfo handleAble = typeof(UIBase).GetField("_handelAble", BindingFlags.Instance | BindingFlags.NonPublic);
-        Assert.True(GameRun.Until(() => GameRun.Screen<UIMainMenu>() != null && (bool)handleAble.GetValue(GameRun.Screen<UIMainMenu>())), "the menu took no taps");
-        GameRun.Screen<UIMainMenu>().JumpToStep(3);
+        ActivityTests.Jump(3);
         Assert.True(GameRun.Until(() => (_ui = GameRun.Screen<UIColorPicture>()) != null && GameRun.Screen<UIWaiting>() == null && !_ui.Mask.activeSelf), "ColorPicture never took taps");
         _step = (ColorPictureStep)GameManager.Instance.CurrentStep;
     }

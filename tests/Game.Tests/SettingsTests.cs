@@ -26,7 +26,6 @@ public class SettingsTests
     {
         int index = setting.TypeList.IndexOf(type);
         setting.ToggleList[index].isOn = true;
-        setting.ToggleList.ForEach(t => t.isOn = t == setting.ToggleList[index]);
         GameRun.Run(0.2f);
         Assert.True(setting.UIPanelList[index].gameObject.activeSelf);
         return (T)setting.UIPanelList[index];
@@ -124,7 +123,6 @@ public class SettingsTests
         {
             int index = rest.TimeList.IndexOf(choice.Item1);
             rest.ToggleList[index].isOn = true;
-            rest.ToggleList.ForEach(t => t.isOn = t == rest.ToggleList[index]);
             Assert.Equal(choice.Item1, PlayerPrefs.GetInt("RestTime"));
             Assert.True(rest.BottomTip.activeSelf);
             Assert.Equal(choice.Item2, rest.Time.text);

@@ -1,4 +1,5 @@
-// Unity stand-in: UnityEngine.UI controls (Selectable, Button, Toggle, Slider, Scrollbar, InputField).
+// Unity stand-in: UnityEngine.UI controls (Selectable, Button, Toggle, ToggleGroup, Slider, Scrollbar, InputField).
+using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -36,10 +37,24 @@ namespace UnityEngine.UI
         }
 
         bool _isOn;
+        ToggleGroup _group;
 
         public ToggleEvent onValueChanged { get; } = new ToggleEvent();
 
-        // Fires onValueChanged only when the value changes.
+        // Set by the scene data alone.
+        public ToggleGroup group
+        {
+            get { return _group; }
+            set
+            {
+                _group?.toggles.Remove(this);
+                _group = value;
+                _group?.toggles.Add(this);
+            }
+        }
+
+        // Fires onValueChanged only when the value changes. Turning a grouped toggle on first turns
+        // the others of its group off, each firing its change, then fires its own.
         public bool isOn
         {
             get { return _isOn; }
@@ -48,9 +63,22 @@ namespace UnityEngine.UI
                 if (_isOn == value)
                     return;
                 _isOn = value;
-                onValueChanged.Invoke(value);
+                if (value && _group != null)
+                {
+                    foreach (Toggle other in _group.toggles.ToArray())
+                    {
+                        if (other != this)
+                            other.isOn = false;
+                    }
+                }
+                onValueChanged.Invoke(_isOn);
             }
         }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        internal readonly List<Toggle> toggles = new List<Toggle>();
     }
 
     public class Slider : Selectable
