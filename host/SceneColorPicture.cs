@@ -27,9 +27,10 @@ public static partial class Host
             }
             Brush brush = go.GetComponentInChildren<Painter>(true).Brush;
             Inspect(brush, "_rainbowColor", new[] { new Color(1f, 0f, 0f), new Color(1f, 1f, 0f), new Color(0f, 0f, 1f) });
-            // The default tool is the thick pen: one colour, dragged.
+            // The default tool is the thick pen: one colour, dragged, in the first swatch's colour (shown as chosen).
             Inspect(brush, "_defaultColType", EBRUSHCOLORTYPE.OneColor);
             Inspect(brush, "_defaultCanDrag", true);
+            Inspect(brush, "_defaultColor", Swatch(0));
         });
 
         string pictures = Path.Combine(AppContext.BaseDirectory, "Resources", "picture.xml");
@@ -58,7 +59,7 @@ public static partial class Host
             for (int i = 0; i < colors.Length; i++)
             {
                 colors[i] = Item<ColorItem>(colorScroll, "Color" + i, i == 0);
-                colors[i]._icon.color = new Color(i / 12f, 1f - i / 12f, 0.5f);
+                colors[i]._icon.color = Swatch(i);
                 Inspect(colors[i], "_colorId", 10001 + i);
                 colorObjs[i] = colors[i].gameObject;
             }
@@ -125,6 +126,11 @@ public static partial class Host
             ((Button)Field(unlock, "GoonBtn").GetValue(unlock)).transform.SetParent(success.transform);
             success.SetActive(false);
         });
+    }
+
+    private static Color Swatch(int i)
+    {
+        return new Color(i / 12f, 1f - i / 12f, 0.5f);
     }
 
     /// <summary>

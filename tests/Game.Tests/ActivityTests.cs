@@ -62,6 +62,7 @@ public class ActivityTests
         UILaunchBall ui = GameRun.Screen<UILaunchBall>();
         ui.homeBtn.GetComponent<Button>().onClick.Invoke();
         Assert.True(GameRun.Until(() => GameRun.Screen<UIMainMenu>() != null && GameRun.Screen<UILaunchBall>() == null), "home did not return to the menu");
+        Assert.True(GameRun.Screen<UIMainMenu>().Icons.activeSelf && !GameRun.Screen<UIMainMenu>().EnterAni.gameObject.activeSelf, "the intro replayed");
 
         Play<LaunchBallStep>(1, step.Mask);
         ui = GameRun.Screen<UILaunchBall>();
@@ -145,6 +146,9 @@ public class ActivityTests
         Assert.Same(step, Started<LaunchBallStep>(step.Mask));
         Assert.Null(GameRun.Screen<UITransition>());
         Assert.Equal(0, step.drawBoard.BulletParent.childCount);
+        AudioSource[] sources = AudioManager.Instance.GetComponentsInChildren<AudioSource>();
+        Assert.Contains("s1_end0", Sounds());
+        Assert.Equal(new[] { sources[0] }, sources.Where(s => s.loop));
         HalfBoardPhoto(step).CloseBtn.onClick.Invoke();
         Assert.True(GameRun.Until(() => GameRun.Screen<UIMainMenu>() != null && GameRun.Screen<UITransition>() == null), "close did not return to the menu");
         Assert.Null(GameManager.Instance.CurrentStep);

@@ -70,6 +70,22 @@ public class ColorPictureTests
         Painter painter = _step.GetComponentInChildren<Painter>();
         PaintCanvas paint = canvas.GetComponentInChildren<PaintCanvas>();
 
+        // The first stroke, with the thick pen shown as chosen: from the canvas centre, 200 px dragged, in dabs.
+        int dabs = 0;
+        Callback<bool> dab = reset => dabs++;
+        BroadcastManager.AddListener<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureResetGuideTime, dab);
+        PointerEventData pointer = new PointerEventData(EventSystem.current) { position = GameManager.Instance.GameCamera().WorldToScreenPoint(paint.transform.position) };
+        paint.OnPointerDown(pointer);
+        Vector4 centre = painter.Brush.PaintBrushMat.GetVector("_UV");
+        Assert.Equal(new[] { 0.5f, 0.5f }, new[] { centre.x, centre.y });
+        pointer.position += new Vector2(200f, 0f);
+        pointer.pointerCurrentRaycast = new RaycastResult { gameObject = paint.gameObject };
+        paint.OnDrag(pointer);
+        paint.OnPointerUp(pointer);
+        BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureResetGuideTime, dab);
+        Assert.Equal(17, dabs);
+        Assert.Equal(Item<ColorItem>("Color0")._icon.color, painter.Brush.PaintBrushMat.GetColor("_Color"));
+
         ColorItem blue = Item<ColorItem>("Color3");
         Tap(blue._icon.gameObject);
         Assert.Equal(blue._icon.color, painter.Brush.Color);
@@ -80,11 +96,10 @@ public class ColorPictureTests
         Assert.Equal(blue._icon.color, painter.Brush.PaintBrushMat.GetColor("_Color"));
         Tap(Item<ToolItem>("ThinPen").backGround);
 
-        PointerEventData pointer = new PointerEventData(EventSystem.current) { position = new Vector2(100f, 120f) };
+        pointer.position = new Vector2(100f, 120f);
         paint.OnPointerDown(pointer);
         Vector4 first = painter.Brush.PaintBrushMat.GetVector("_UV");
         pointer.position = new Vector2(300f, 120f);
-        pointer.pointerCurrentRaycast = new RaycastResult { gameObject = paint.gameObject };
         paint.OnDrag(pointer);
         paint.OnPointerUp(pointer);
         Vector4 last = painter.Brush.PaintBrushMat.GetVector("_UV");
@@ -105,6 +120,7 @@ public class ColorPictureTests
         GameRun.Run(2f);
         Assert.Equal(new object[] { false, 0, false }, new object[] { locked.Lock.activeSelf, PlayerPrefs.GetInt("Coin"), ProxyPlayer.Instance.TagIsLock(0) });
         Assert.Equal("tag_1", painter.Brush.TagSprite.name);
+        Assert.Equal(new[] { 1f, 1.2f }, new[] { free, locked }.Select(t => t.transform.localScale.x));
         Tap(rainbow.Lock);
         Assert.Contains("s3_lack", Sounds());
         Assert.Equal(new object[] { true, 0, true }, new object[] { rainbow.Lock.activeSelf, ProxyPlayer.Instance.CoinCount, ProxyPlayer.Instance.ToolLock });
@@ -153,9 +169,12 @@ public class ColorPictureTests
         picture.GetComponent<Button>().onClick.Invoke();
         Assert.True(GameRun.Until(() => GameRun.Screen<UIUnLock>() != null));
         GameRun.Run(0.5f);
-        GameRun.Screen<UIUnLock>().transform.Find("WechatBtn").GetComponent<Button>().onClick.Invoke();
+        Transform unlock = GameRun.Screen<UIUnLock>().transform;
+        Assert.False(unlock.Find("SuccessPannel").gameObject.activeSelf);
+        unlock.Find("WechatBtn").GetComponent<Button>().onClick.Invoke();
         Assert.Null(GameRun.Screen<UITipWindow>());
         DeviceEventHandle.Instance.OnShareResult("true");
+        Assert.True(unlock.Find("SuccessPannel/GoonBtn").gameObject.activeInHierarchy);
         GameRun.Screen<UIUnLock>().transform.Find("CloseBtn").GetComponent<Button>().onClick.Invoke();
         Assert.True(GameRun.Until(() => GameRun.Screen<UIUnLock>() == null));
         Assert.Equal(new[] { 1, 1 }, new[] { ProxyPlayer.Instance.PicVersion, PlayerPrefs.GetInt("PicVersion") });

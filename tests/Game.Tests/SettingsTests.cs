@@ -119,7 +119,7 @@ public class SettingsTests
     {
         SettingRestTimePanel rest = Tab<SettingRestTimePanel>(Open(), SettingChildPanelType.Setting);
         Assert.False(rest.BottomTip.activeSelf);
-        foreach (var choice in new[] { (45, "45分钟"), (60, "1小时"), (90, "1小时30分钟") })
+        foreach (var choice in new[] { (60, "1小时"), (90, "1小时30分钟"), (30, "30分钟") })
         {
             int index = rest.TimeList.IndexOf(choice.Item1);
             rest.ToggleList[index].isOn = true;
@@ -174,6 +174,14 @@ public class SettingsTests
         GameRun.Run(0.5f);
         Assert.Equal("网络连接失败", GameRun.Screen<UITipWindow>().Title.text);
         Assert.Empty(MenuRun.Calls);
+        GameRun.Screen<UITipWindow>().BtnOK.onClick.Invoke();
+        GameRun.Run(0.5f);
+
+        UISetting setting = GameRun.Screen<UISetting>();
+        FeedBackPanel feedback = Tab<FeedBackPanel>(setting, SettingChildPanelType.FeedBack);
+        setting.ToggleList[setting.TypeList.IndexOf(SettingChildPanelType.RecApp)].isOn = true;
+        GameRun.Run(0.5f);
+        Assert.True(feedback.gameObject.activeSelf && setting.ToggleList[setting.TypeList.IndexOf(SettingChildPanelType.FeedBack)].isOn, "the open tab did not stay");
         Assert.Empty(GameRun.Errors);
     }
 }

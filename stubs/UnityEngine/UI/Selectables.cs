@@ -78,7 +78,7 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        internal readonly List<Toggle> toggles = new List<Toggle>();
+        internal List<Toggle> toggles = new List<Toggle>();
     }
 
     public class Slider : Selectable
