@@ -57,11 +57,9 @@ public static partial class Host
 
             PersonCenterPanel person = (PersonCenterPanel)setting.UIPanelList[0];
             Child(person.NameBtn.gameObject, "Text", typeof(Text));
-            person.BabyPanel.DateP.transform.SetParent(null);
-            person.BabyPanel.DateP = Child(person.BabyPanel.gameObject, "DateP", typeof(DatePanel)).GetComponent<DatePanel>();
+            Swap(person.BabyPanel, "DateP", Child(person.BabyPanel.gameObject, "DateP", typeof(DatePanel)).GetComponent<DatePanel>());
             person.BabyPanel.DateP.gameObject.SetActive(false);
-            person.BabyPanel.NameInput.transform.SetParent(null);
-            person.BabyPanel.NameInput = Child(person.BabyPanel.gameObject, "NameInput", typeof(InputFieldWrapper)).GetComponent<InputFieldWrapper>();
+            Swap(person.BabyPanel, "NameInput", Child(person.BabyPanel.gameObject, "NameInput", typeof(InputFieldWrapper)).GetComponent<InputFieldWrapper>());
             ToggleGroup sex = person.BabyPanel.gameObject.AddComponent<ToggleGroup>();
             person.BabyPanel.TogglePrince.group = sex;
             person.BabyPanel.TogglePrincess.group = sex;
@@ -85,8 +83,7 @@ public static partial class Host
             friend.WeChatQRBtn.gameObject.AddComponent<Image>();
 
             RecAppPanel apps = (RecAppPanel)setting.UIPanelList[5];
-            apps.RecAppView.transform.SetParent(null);
-            apps.RecAppView = Child(apps.gameObject, "RecAppView", typeof(RecAppScroll)).GetComponent<RecAppScroll>();
+            Swap(apps, "RecAppView", Child(apps.gameObject, "RecAppView", typeof(RecAppScroll)).GetComponent<RecAppScroll>());
             ((List<SongRecommendUI>)Field(apps.RecAppView, "ParentCenterAdObj").GetValue(apps.RecAppView)).Add(Child(apps.RecAppView.Ads, "Ad", typeof(SongRecommendUI)).GetComponent<SongRecommendUI>());
             setting.ImgPanel.gameObject.SetActive(false);
         });

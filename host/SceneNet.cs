@@ -33,7 +33,6 @@ public static partial class Host
     /// </summary>
     private static void Swap(object target, string name, Component value)
     {
-        ((Component)Field(target, name).GetValue(target)).transform.SetParent(null);
-        Field(target, name).SetValue(target, value);
+        Detach(Inspect(target, name, value));
     }
 }

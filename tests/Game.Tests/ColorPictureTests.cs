@@ -175,7 +175,7 @@ public class ColorPictureTests
         Assert.Null(GameRun.Screen<UITipWindow>());
         DeviceEventHandle.Instance.OnShareResult("true");
         Assert.True(unlock.Find("SuccessPannel/GoonBtn").gameObject.activeInHierarchy);
-        GameRun.Screen<UIUnLock>().transform.Find("CloseBtn").GetComponent<Button>().onClick.Invoke();
+        unlock.Find("CloseBtn").GetComponent<Button>().onClick.Invoke();
         Assert.True(GameRun.Until(() => GameRun.Screen<UIUnLock>() == null));
         Assert.Equal(new[] { 1, 1 }, new[] { ProxyPlayer.Instance.PicVersion, PlayerPrefs.GetInt("PicVersion") });
         picture.GetComponent<Button>().onClick.Invoke();
