@@ -118,8 +118,8 @@ public class GameManager : ManagerBase, ISingleton
         AssetItem loadStep = new AssetItem("pfb/step", strSteps).SetHotUpdate().SetFinishCallBack(LoadStepDone);
 
         ResourcesManager.Instance.Load(loadStep);
-        // Blocks until LoadStepDone succeeds; on a failed load the flag is never set and this loop
-        // never ends.
+        // Blocks until LoadStepDone succeeds; on a failed load the flag is never set and the game
+        // quits (a no-op in the editor, where this loop never ends).
         while (!_stepsLoadDone)
         {
             yield return new WaitForFixedUpdate();
@@ -476,6 +476,9 @@ public class GameManager : ManagerBase, ISingleton
         else
         {
             Debug.LogError("加载游戏步骤管理失败");
+            // Every step is initialised below and each menu icon needs its step, so the start
+            // cannot go on without them.
+            Application.Quit();
         }
     }
     #endregion
@@ -496,7 +499,10 @@ public class GameManager : ManagerBase, ISingleton
         }
         else
         {
-            Debug.LogError("加载游戏步骤管理失败");
+            Debug.LogError("加载拍照预设失败");
+            // LaunchBall and ColorPicture end with FixPNG's photo, so the start cannot go on
+            // without it.
+            Application.Quit();
         }
     }
 
