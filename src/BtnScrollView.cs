@@ -76,14 +76,13 @@ public class BtnScrollView : MonoBehaviour
             if (isHorizontal && !isVertical)
             {
                 xError = _touchDownPos.x - _touchUpPos.x;
-                // Scales the threshold from the design screen size to the real screen; with
-                // integer sizes on both sides this division drops any fraction.
-                ratio = Screen.width / DeviceManager.Instance.ScreenWidth;
+                // Scales the threshold from the design screen size to the real screen.
+                ratio = (float)Screen.width / DeviceManager.Instance.ScreenWidth;
             }
             else if (!isHorizontal && isVertical)
             {
                 xError = _touchDownPos.y - _touchUpPos.y;
-                ratio = Screen.height / DeviceManager.Instance.ScreenHeight;
+                ratio = (float)Screen.height / DeviceManager.Instance.ScreenHeight;
             }
             else if (isHorizontal && isVertical)
             {
@@ -91,7 +90,7 @@ public class BtnScrollView : MonoBehaviour
                 // below matters.
                 xError = (_touchDownPos - _touchUpPos).magnitude;
                 //纵横向
-                ratio = Screen.height / Screen.width / (DeviceManager.Instance.ScreenHeight / DeviceManager.Instance.ScreenWidth);
+                ratio = (float)Screen.height / Screen.width / ((float)DeviceManager.Instance.ScreenHeight / DeviceManager.Instance.ScreenWidth);
             }
             else
             {

@@ -1,13 +1,20 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityFramework;
 using Xunit;
 
-public class ActivityTests
+public class ActivityTests : IDisposable
 {
+    public void Dispose()
+    {
+        Screen.width = 1920;
+    }
+
     /// <summary>
     /// Taps the game icon and waits through the waiting screen until the step takes taps (its mask is off).
     /// </summary>
@@ -159,6 +166,35 @@ public class ActivityTests
         Assert.NotNull(GameRun.Screen<UICleanUp>());
         Assert.Null(GameRun.Screen<UILaunchBall>());
         Assert.Equal(coins + 9, PlayerPrefs.GetInt("Coin"));
+        Assert.Empty(GameRun.Errors);
+    }
+
+    /// <summary>
+    /// On a screen narrower than the design width (1024 of 1280) a tap on a colour picks it, with the colour list
+    /// scrolling sideways and with it scrolling both ways.
+    /// </summary>
+    [Fact]
+    public void ColourTapPicksOnANarrowScreen()
+    {
+        GameRun.ToMainMenu();
+        Screen.width = 1024;
+        Jump(3);
+        UIColorPicture ui = null;
+        Assert.True(GameRun.Until(() => (ui = GameRun.Screen<UIColorPicture>()) != null && GameRun.Screen<UIWaiting>() == null && !ui.Mask.activeSelf), "ColorPicture never took taps");
+        ui.ShowMore.onClick.Invoke();
+        GameRun.Run(0.5f);
+        ui.SummaryPage.GetComponentsInChildren<ChoosePicObj>().Single(p => p.name == "Sun").GetComponent<Button>().onClick.Invoke();
+        GameStepBase step = GameManager.Instance.CurrentStep;
+        Assert.True(GameRun.Until(() => step.transform.Find("_canvasBase/Sun") != null), "the picture's shape never loaded");
+        Painter painter = step.GetComponentInChildren<Painter>();
+        foreach (string name in new[] { "Color3", "Color4" })
+        {
+            ColorItem colour = ui.GetComponentsInChildren<ColorItem>(true).Single(i => i.name == name);
+            ui.GetComponentInChildren<ColorScrollView>(true).isVertical = name == "Color4";
+            EventSystem.current.Tap(colour._icon.gameObject);
+            GameRun.Run(0.2f);
+            Assert.Equal(colour._icon.color, painter.Brush.Color);
+        }
         Assert.Empty(GameRun.Errors);
     }
 }
