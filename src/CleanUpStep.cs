@@ -89,8 +89,8 @@ public class CleanUpStep : GameStepBase, IGameStep
 			this._colorSoundAsset = new AssetItem("sound/color", assetObjectNameList3.ToArray()).SetHotUpdate(true).SetFinishCallBack(new Callback<AssetItem>(this.LoadColorSoundAssetDone), null, null);
 		}
 		this.LoadAssetIfNeed(this._colorSoundAsset);
-		// Each finished load lowers the counter; a failed load never lowers it, so this loop keeps
-		// waiting.
+		// Each finished load lowers the counter, a failed one too (its error is logged), so this
+		// loop ends once all three are done.
 		while (this._needLoadResCount > 0)
 		{
 			yield return new WaitForFixedUpdate();
@@ -209,6 +209,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 		else
 		{
 			Debug.LogError(this.StepName + " 加载物品图片资源失败");
+			this._needLoadResCount--;
 		}
 	}
 
@@ -231,6 +232,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 		else
 		{
 			Debug.LogError(this.StepName + " 加载音频资源失败");
+			this._needLoadResCount--;
 		}
 	}
 
@@ -261,6 +263,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 		else
 		{
 			Debug.LogError(this.StepName + " 加载音频资源失败");
+			this._needLoadResCount--;
 		}
 	}
 

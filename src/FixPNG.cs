@@ -32,7 +32,7 @@ public class FixPNG : MonoBehaviour
             var go = Instantiate(board, BoardArchor);
             go.transform.localPosition = Vector3.zero;
             go.transform.localScale = Vector3.one;
-            go.transform.rotation = new Quaternion(0, 0, 0, 0);
+            go.transform.rotation = Quaternion.identity;
             _boardCopy = go;
         }
 
@@ -50,9 +50,13 @@ public class FixPNG : MonoBehaviour
         // The timestamp down to the second keeps names distinct unless two saves happen within one
         // second.
         string path = string.Format("mxsxys{0}.png", time);
-        // Saved at half width and height, e.g. 2048x1536 becomes 1024x768.
+        // Saved at half width and height, e.g. 2048x1536 becomes 1024x768; both textures are
+        // freed once the file is written.
+        Texture2D captured = texture;
         texture = MyWorkTextureAlats.ScaleTexture(texture, texture.width / 2,texture.height/2);
         FileTool.WriteTextureFile(MyWorkFile.SavePath, path, texture);
+        Destroy(captured);
+        Destroy(texture);
         MyWorkFile.Instance.SaveMyWork(path);
         if (_boardCopy != null)
         {

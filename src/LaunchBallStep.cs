@@ -80,8 +80,8 @@ public class LaunchBallStep : GameStepBase, IGameStep {
                 .SetFinishCallBack(LoadStepSoundAssetDone);
         }
         LoadAssetIfNeed(_stepSoundAsset);
-        // Each finished load callback decrements _needLoadResCount; a failed load never
-        // decrements, so this loop keeps waiting.
+        // Each finished load callback decrements _needLoadResCount, a failed one too (its error
+        // is logged), so this loop ends once both are done.
         while (_needLoadResCount > 0) {
             yield return new WaitForFixedUpdate();
         }
@@ -137,9 +137,10 @@ public class LaunchBallStep : GameStepBase, IGameStep {
         CancelInvoke();
 
         _mySequence.Kill();
-        // An all-zero quaternion is used as the reset rotation; BeginRotate then adds 45 degrees
-        // on top of whatever this yields.
-        CannonM.transform.rotation = new Quaternion(0, 0, 0, 0);
+        EyesTween_1.Kill();
+        EyesTween_2.Kill();
+        // The barrel is reset to no rotation; BeginRotate then adds 45 degrees on top.
+        CannonM.transform.rotation = Quaternion.identity;
         if (ShellOutList.Count > 0) {
             for (int i = 0; i < ShellOutList.Count; i++) {
                 Destroy(ShellOutList[i]);
@@ -191,6 +192,7 @@ public class LaunchBallStep : GameStepBase, IGameStep {
         }
         else {
             Debug.LogError(StepName + " 加载音频资源失败");
+            _needLoadResCount--;
         }
     }
     void LoadStepSoundAssetDone(AssetItem item) {
@@ -207,6 +209,7 @@ public class LaunchBallStep : GameStepBase, IGameStep {
         }
         else {
             Debug.LogError(StepName + " 加载音频资源失败");
+            _needLoadResCount--;
         }
     }
     private void InitPosInfo() {
@@ -553,13 +556,14 @@ public class LaunchBallStep : GameStepBase, IGameStep {
         _seq.Append(CannonB.transform.DOScale(new Vector3(1.0f, 1.0f, 1), 0.2f));
         _seq.Play();
     }
+    Tween EyesTween_1, EyesTween_2;
     void EyesAni() {
         float currX = UnityEngine.Random.Range(-8f, 8f);
         float currY = UnityEngine.Random.Range(-8f, 8f);
-        Eyes.transform.DOLocalMoveX(eyesPos.x + currX, 1);
+        EyesTween_1 = Eyes.transform.DOLocalMoveX(eyesPos.x + currX, 1);
         // Chains itself on completion so the eyes wander in random ±8 offsets around their start
-        // position for as long as the step runs.
-        Eyes.transform.DOLocalMoveY(eyesPos.y + currY, 1).OnComplete(EyesAni);
+        // position until QuitStep kills the chain; BeginStep starts it again.
+        EyesTween_2 = Eyes.transform.DOLocalMoveY(eyesPos.y + currY, 1).OnComplete(EyesAni);
     }
 
     private void ScreenShot() {

@@ -44,6 +44,9 @@ public class UILaunchBall : UIBase
         base.OnStop();
         BroadcastManager.RemoveListener((ushort)EBROADCASTEVENT_GAME.LaunchBallScheduleKey, ScheduleHandle);
         BroadcastManager.RemoveListener<GameObject, float>((ushort)EBROADCASTEVENT_UI.ScreenShotKey, ScreenShotHandle);
+        // The endless hint sequences end with the screen; the next schedule notice starts them again.
+        cameraBtnScale.Kill();
+        cameraBtnMove.Kill();
     }
 
     public override void OnResume()
@@ -81,8 +84,8 @@ public class UILaunchBall : UIBase
             cameraBtnScale.Append(ScreenShot.transform.DOScale(1.15f, 1f));
             cameraBtnScale.Append(ScreenShot.transform.DOScale(1f, 0.5f));
             cameraBtnScale.AppendInterval(2f);
-            // A loop count of -1 repeats forever, so both sequences run until ScreenShotHandle
-            // kills them.
+            // A loop count of -1 repeats forever, so both sequences run until ScreenShotHandle or
+            // OnStop kills them.
             cameraBtnScale.SetLoops(-1);
             cameraBtnScale.Play();
 
@@ -117,14 +120,15 @@ public class UILaunchBall : UIBase
         {
             ScreenShotMask.SetActive(true);
             // The copy is parented under BoardAnchor, put on layer 5, centred, reduced to 80% size
-            // and given a zeroed rotation so it shows inside the overlay.
+            // and given no rotation so it shows inside the overlay.
             GameObject board = GameObject.Instantiate(drawBoard, BoardAnchor);
             board.layer = 5;
             board.transform.localPosition = Vector3.zero;
             board.transform.localScale = Vector3.one * 0.8f;
-            board.transform.rotation = new Quaternion(0, 0, 0, 0);
+            board.transform.rotation = Quaternion.identity;
 
-            // After time seconds the copy is hidden and the screenshot-over notice goes out.
+            // After time seconds the copy is hidden and destroyed, and the screenshot-over notice
+            // goes out.
             StartCoroutine(OpenAccountUi(time));
             _boardCopy = board;
         }
@@ -141,6 +145,7 @@ public class UILaunchBall : UIBase
         // Relies on _boardCopy being set in ScreenShotHandle, which happens in the same frame the
         // coroutine starts, before its first wait ends.
         _boardCopy.SetActive(false);
+        Destroy(_boardCopy);
         BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.LaunchBallStep_ScreenShotOver);
     }
 }

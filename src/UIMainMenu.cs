@@ -149,9 +149,9 @@ public class UIMainMenu : UIBase
         ShakeHandAni.Play();
 
         AudioManager.Instance.PlaySound(_welcomeAudio, false);
-        // The hand-shake lasts exactly as long as the welcome clip. This throws if the clip has
-        // not loaded yet, because _welcomeAudio is still null.
-        Invoke("IconChange", _welcomeAudio.length);
+        // The hand-shake lasts exactly as long as the welcome clip; without the clip (still loading
+        // or failed) the intro goes straight on.
+        Invoke("IconChange", _welcomeAudio != null ? _welcomeAudio.length : 0f);
     }
 
     void IconChange()

@@ -17,7 +17,7 @@ public class UIWaiting : UIBase
     public override void OnVisible()
     {
         base.OnVisible();
-        Windmill.rotation = new Quaternion(0, 0, 0, 0);
+        Windmill.rotation = Quaternion.identity;
         rotateTween = DOTween.Sequence();
         // The windmill speeds up: a quarter turn in 0.5 s, then a half turn in 0.6 s, then a full
         // turn every 0.6 s, looping forever.

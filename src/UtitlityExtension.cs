@@ -53,13 +53,13 @@ public static class UtitlityExtension
 
     /// <summary>
     /// Shuffles in place and returns the same list instance. Each position swaps with a random
-    /// index taken from the whole list.
+    /// index from itself to the end, so every order is equally likely.
     /// </summary>
     public static List<T> RandomList<T>( this List<T> list )
     {
         for ( int i = 0; i < list.Count; i++ )
         {
-            int n = UnityEngine.Random.Range( 0, list.Count );
+            int n = UnityEngine.Random.Range( i, list.Count );
             if ( n != i )
             {
                 T tempT = list[n];

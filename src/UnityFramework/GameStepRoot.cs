@@ -79,9 +79,11 @@ namespace UnityFramework
             if (null != step)
             {
                 Transform parent = transform;
-                // TryGetValue sets parent to null when HideRoot is missing, which replaces the
-                // transform default and detaches the step.
-                _rootGroup.TryGetValue(EGAMESTEP.Hide, out parent);
+                // Without a HideRoot the step is parked under the root itself.
+                if (!_rootGroup.TryGetValue(EGAMESTEP.Hide, out parent))
+                {
+                    parent = transform;
+                }
                 step.RectTransform.SetParent(parent);
             }
         }
