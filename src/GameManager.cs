@@ -476,7 +476,7 @@ public class GameManager : ManagerBase, ISingleton
         else
         {
             Debug.LogError("加载游戏步骤管理失败");
-            // Every step is initialised below and each menu icon needs its step, so the start
+            // Prepare initialises every step and each menu icon needs its step, so the start
             // cannot go on without them.
             Application.Quit();
         }
