@@ -42,6 +42,7 @@ public class ColorItem:MonoBehaviour
 		else
 		{
 			_graphic.SetActive(false);
+			_rectTrans.localScale = Vector3.one;
 		}
 	}
 

@@ -600,6 +600,9 @@ public class ColorPictureStep : GameStepBase, IGameStep
         }
         else
         {
+            // The counter is lowered on failure too, or LoadCurrentShape and the next Prepare wait
+            // for it forever.
+            _needLoadResCount--;
             Debug.LogError("涂色图形资源加载失败");
         }
     }

@@ -63,9 +63,10 @@ public class PaintCanvas : CanvasBase, IPointerDownHandler, IPointerUpHandler, I
     }
 
     /// <summary>
-    /// Runs on every enable, but it returns early when a RawImage child was found in Awake, so
-    /// sizes, offsets and the render texture are set up only on the path that builds the layer
-    /// itself.
+    /// Runs on every enable. It returns early when a RawImage child was found in Awake on a canvas
+    /// that was never set up: a copy of a painted canvas (the photo copies) keeps showing the
+    /// original's texture. A canvas enabled again after its set-up gets its sizes, offsets and a
+    /// new render texture.
     /// </summary>
     private void OnInit()
     {
@@ -85,7 +86,7 @@ public class PaintCanvas : CanvasBase, IPointerDownHandler, IPointerUpHandler, I
             _canvasPaint.rectTransform.localScale = Vector3.one;
             _canvasPaint.rectTransform.SetAsFirstSibling();
         }
-        else { return; }
+        else if (_painter == null) { return; }
 
         if (_painter == null)
         {
@@ -258,8 +259,11 @@ public class PaintCanvas : CanvasBase, IPointerDownHandler, IPointerUpHandler, I
             }
         }
         _painter.Brush.PaintBrushMat.SetVector("_UV", uv);
-        // Reads and writes the same texture to stamp one dab at _UV.
-        Graphics.Blit(_renderTex, _renderTex, _painter.Brush.PaintBrushMat);
+        // Stamps one dab at _UV, reading a copy of the texture so it is not read and written at once.
+        RenderTexture temp = RenderTexture.GetTemporary(_renderTex.width, _renderTex.height, 0);
+        Graphics.Blit(_renderTex, temp);
+        Graphics.Blit(temp, _renderTex, _painter.Brush.PaintBrushMat);
+        RenderTexture.ReleaseTemporary(temp);
         BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.ColorPictureResetGuideTime, false);
     }
 

@@ -110,7 +110,7 @@ public class PicSummaryPage : MonoBehaviour
 		if(_callback==null)
 			return;
 		// A null object is passed on as a null name, and the page stays open; a real pick also
-		// closes the page.
+		// closes the page and gives the screen its input back, as the close button does.
 		if(obj==null)
 		{
 			_callback(null);	
@@ -120,6 +120,7 @@ public class PicSummaryPage : MonoBehaviour
 			Debug.Log("PicSummaryPage obj name = "+obj.name);
 			_callback(obj.name);
 			gameObject.SetActive(false);
+			BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_UI.PictureStep_UIAble,true);
 		}
 	}
 }

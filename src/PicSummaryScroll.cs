@@ -124,7 +124,7 @@ public class PicSummaryScroll : MonoBehaviour, IBeginDragHandler,IEndDragHandler
 				index += (int)tempOffset;
 			}
 		}
-		// Clamp here to the last valid page, since LerpToPage allows up to _pageCount.
+		// Clamp here to the pages that exist; LerpToPage clamps the same way.
 		if(index>=_pageCount)
 		{
 			index=_pageCount-1;
@@ -160,9 +160,8 @@ public class PicSummaryScroll : MonoBehaviour, IBeginDragHandler,IEndDragHandler
 	public void
 	LerpToPage(int aPageIndex)
 	{
-		// The upper bound is _pageCount, not _pageCount - 1, so the index is only kept in range by
-		// callers that clamp first.
-		nowindex = Mathf.Clamp(aPageIndex, 0, _pageCount);
+		// Kept between the first page and the last, so paging past either end stays there.
+		nowindex = Mathf.Clamp(aPageIndex, 0, _pageCount - 1);
 		targetPos = listPageValue[System.Convert.ToInt32(nowindex)];
 
 		if(_callback!=null)

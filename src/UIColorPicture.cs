@@ -130,6 +130,13 @@ public class UIColorPicture : UIBase
         BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureResetGuideTime, SetTimeToZore);
         BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureHideUI, HideUIHandle);
         BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_UI.PictureStep_UIAble, HandleAble);
+
+        // The more-pictures pulse started in OnVisible ends with the visit.
+        if (moreBtnScale != null)
+        {
+            moreBtnScale.Kill();
+            moreBtnMove.Kill();
+        }
     }
 
     public override void OnResume()
@@ -225,8 +232,8 @@ public class UIColorPicture : UIBase
     private void OnReturnBtnClicked()
     {
         UIManager.Instance.PlayCommonSound("icon");
-        // Page input is disabled until the dialog closes. CancelBackFun re-enables it, and
-        // OkBackFun leaves it to Part2to1 and the timers.
+        // Page input is disabled until the dialog closes. CancelBackFun re-enables it; after
+        // OkBackFun the focus that this screen gets back (OnResume) does.
         BroadcastManager.Broadcast<bool>((ushort)EBROADCASTEVENT_UI.PictureStep_UIAble, false);
         isTip = false;
         UIManager.Instance.OpenUI(EUITYPE.TipWindow, SetTipWindowData);

@@ -65,6 +65,12 @@ public class ColorPictureTests
         GameRun.Run(0.5f);
         ChoosePicObj[] summary = _ui.SummaryPage.GetComponentsInChildren<ChoosePicObj>();
         Assert.Equal(XmlManager.Instance.PictureData.List.Select(p => p.Shape).OrderBy(s => s), summary.Select(p => p.name).OrderBy(s => s));
+        // Twelve pictures make two pages; paging on from the last one stays there.
+        Button pageDown = _ui.SummaryPage.transform.Find("PageDownBtn").GetComponent<Button>();
+        pageDown.onClick.Invoke();
+        Assert.False(pageDown.interactable);
+        _ui.SummaryPage.GetComponentInChildren<PicSummaryScroll>().NextScreen();
+        Assert.False(pageDown.interactable);
         Choose("Sun");
         Transform canvas = _step.transform.Find("_canvasBase");
         Painter painter = _step.GetComponentInChildren<Painter>();
@@ -135,6 +141,8 @@ public class ColorPictureTests
         Assert.InRange(coins, 6, 10);
 
         Assert.True(GameRun.Until(() => !_ui.Mask.activeSelf), "no next character");
+        // The picture came from the summary page; part 1 takes input again, so its idle hint comes.
+        Assert.True(GameRun.Until(() => _ui.Guide.gameObject.activeSelf, 20f), "no hint in part 1");
         Choose("Fish");
         rainbow = Item<ToolItem>("Rainbow");
         Tap(rainbow.Lock);
@@ -150,6 +158,32 @@ public class ColorPictureTests
         Play(false);
         Choose("Sun");
         Assert.Empty(GameRun.Errors);
+    }
+
+    [Fact]
+    public void AShapeThatFailsToLoadLeavesTheActivityUsable()
+    {
+        GameRun.ToMainMenu();
+        // The first picture's shape has no prefab.
+        XmlDocument xml = new XmlDocument();
+        xml.LoadXml("<item><id>1</id><name>pic_Cup</name><shape>Kite</shape><version>0</version></item>");
+        XmlManager.Instance.PictureData.List[0] = new Picturedata(xml.DocumentElement);
+        Play(false);
+        _ui.ShowMore.onClick.Invoke();
+        GameRun.Run(0.5f);
+        _ui.SummaryPage.GetComponentsInChildren<ChoosePicObj>().Single(p => p.name == "Kite").GetComponent<Button>().onClick.Invoke();
+        GameRun.Run(1f);
+        Assert.Equal(0, _step.transform.Find("_canvasBase").childCount);
+        _ui.transform.Find("_returnBtn").GetComponent<Button>().onClick.Invoke();
+        Assert.True(GameRun.Until(() => GameRun.Screen<UITipWindow>() != null));
+        GameRun.Run(0.5f);
+        GameRun.Screen<UITipWindow>().BtnOK.onClick.Invoke();
+        Assert.True(GameRun.Until(() => _ui.homeBtn.gameObject.activeSelf));
+        _ui.homeBtn.GetComponent<Button>().onClick.Invoke();
+        Assert.True(GameRun.Until(() => GameRun.Screen<UIMainMenu>() != null && GameRun.Screen<UIColorPicture>() == null), "home did not return to the menu");
+        Play(false);
+        Choose("Sun");
+        Assert.Equal(new[] { "ResourcesManager: 找不到资源 gameobject/step3/Kite", "涂色图形资源加载失败" }, GameRun.Errors.Select(e => e.Split('\n')[0]));
     }
 
     [Fact]

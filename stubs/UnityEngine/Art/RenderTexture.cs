@@ -15,10 +15,18 @@ namespace UnityEngine
         {
             return new RenderTexture(width, height);
         }
+
+        public static void ReleaseTemporary(RenderTexture temp)
+        {
+        }
     }
 
     public static class Graphics
     {
+        public static void Blit(Texture source, RenderTexture dest)
+        {
+        }
+
         public static void Blit(Texture source, RenderTexture dest, Material mat)
         {
         }
