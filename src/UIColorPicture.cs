@@ -131,6 +131,13 @@ public class UIColorPicture : UIBase
         BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureHideUI, HideUIHandle);
         BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_UI.PictureStep_UIAble, HandleAble);
 
+        // Coins counted for a photo are saved after their flight; closing before it ends keeps them.
+        if (AddCount > 0)
+        {
+            ProxyPlayer.Instance.SaveCount(ProxyPlayer.Instance.CoinCount + AddCount);
+            AddCount = 0;
+        }
+
         // The more-pictures pulse started in OnVisible ends with the visit.
         if (moreBtnScale != null)
         {
@@ -570,7 +577,7 @@ public class UIColorPicture : UIBase
         objCopy.transform.SetParent(PicAnchor, false);
         objCopy.transform.localPosition = Vector3.zero;
         objCopy.transform.localScale = Vector3.one * 0.8f;
-        objCopy.transform.rotation = new Quaternion(0, 0, 0, 0);
+        objCopy.transform.rotation = Quaternion.identity;
         
         HideGuide();
         // Stops the guide timers and any pending GuideCamera call while the photo plays. Part2to1

@@ -157,6 +157,16 @@ public class ColorPictureTests
         Assert.True(GameRun.Until(() => GameRun.Screen<UIMainMenu>() != null && GameRun.Screen<UIColorPicture>() == null), "home did not return to the menu");
         Play(false);
         Choose("Sun");
+        // An unfinished photo, then home before the character leaves: the coins shown are kept.
+        coins = PlayerPrefs.GetInt("Coin");
+        _ui.transform.Find("_takePhotoBtn").GetComponent<Button>().onClick.Invoke();
+        Assert.True(GameRun.Until(() => GameRun.Screen<UITipWindow>() != null));
+        GameRun.Run(0.5f);
+        GameRun.Screen<UITipWindow>().BtnOK.onClick.Invoke();
+        Assert.True(GameRun.Until(() => _ui.homeBtn.gameObject.activeSelf, 10f), "the photo never ended");
+        _ui.homeBtn.GetComponent<Button>().onClick.Invoke();
+        Assert.True(GameRun.Until(() => GameRun.Screen<UIMainMenu>() != null && GameRun.Screen<UIColorPicture>() == null));
+        Assert.InRange(PlayerPrefs.GetInt("Coin") - coins, 1, 5);
         Assert.Empty(GameRun.Errors);
     }
 
