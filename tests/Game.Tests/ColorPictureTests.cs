@@ -39,6 +39,20 @@ public class ColorPictureTests
         Assert.True(GameRun.Until(() => _step.transform.Find("_canvasBase/" + shape) != null), "the picture's shape never loaded");
     }
 
+    /// <summary>
+    /// Confirms the return dialog of part 2, then goes home.
+    /// </summary>
+    private void ReturnHome()
+    {
+        _ui.transform.Find("_returnBtn").GetComponent<Button>().onClick.Invoke();
+        Assert.True(GameRun.Until(() => GameRun.Screen<UITipWindow>() != null));
+        GameRun.Run(0.5f);
+        GameRun.Screen<UITipWindow>().BtnOK.onClick.Invoke();
+        Assert.True(GameRun.Until(() => _step.transform.Find("_canvasBase").childCount == 0 && _ui.homeBtn.gameObject.activeSelf), "return kept the picture");
+        _ui.homeBtn.GetComponent<Button>().onClick.Invoke();
+        Assert.True(GameRun.Until(() => GameRun.Screen<UIMainMenu>() != null && GameRun.Screen<UIColorPicture>() == null), "home did not return to the menu");
+    }
+
     private static void Tap(GameObject target)
     {
         EventSystem.current.Tap(target);
@@ -148,13 +162,7 @@ public class ColorPictureTests
         Tap(rainbow.Lock);
         Assert.Equal(new object[] { coins - 6, false, ETOOLNAME.Rainbow, EBRUSHCOLORTYPE.Rainbown }, new object[] { PlayerPrefs.GetInt("Coin"), ProxyPlayer.Instance.ToolLock, painter.Brush.ToolName, painter.Brush.ColType });
 
-        _ui.transform.Find("_returnBtn").GetComponent<Button>().onClick.Invoke();
-        Assert.True(GameRun.Until(() => GameRun.Screen<UITipWindow>() != null));
-        GameRun.Run(0.5f);
-        GameRun.Screen<UITipWindow>().BtnOK.onClick.Invoke();
-        Assert.True(GameRun.Until(() => canvas.childCount == 0 && _ui.homeBtn.gameObject.activeSelf), "return kept the picture");
-        _ui.homeBtn.GetComponent<Button>().onClick.Invoke();
-        Assert.True(GameRun.Until(() => GameRun.Screen<UIMainMenu>() != null && GameRun.Screen<UIColorPicture>() == null), "home did not return to the menu");
+        ReturnHome();
         Play(false);
         Choose("Sun");
         // An unfinished photo, then home before the character leaves: the coins shown are kept.
@@ -183,14 +191,7 @@ public class ColorPictureTests
         GameRun.Run(0.5f);
         _ui.SummaryPage.GetComponentsInChildren<ChoosePicObj>().Single(p => p.name == "Kite").GetComponent<Button>().onClick.Invoke();
         GameRun.Run(1f);
-        Assert.Equal(0, _step.transform.Find("_canvasBase").childCount);
-        _ui.transform.Find("_returnBtn").GetComponent<Button>().onClick.Invoke();
-        Assert.True(GameRun.Until(() => GameRun.Screen<UITipWindow>() != null));
-        GameRun.Run(0.5f);
-        GameRun.Screen<UITipWindow>().BtnOK.onClick.Invoke();
-        Assert.True(GameRun.Until(() => _ui.homeBtn.gameObject.activeSelf));
-        _ui.homeBtn.GetComponent<Button>().onClick.Invoke();
-        Assert.True(GameRun.Until(() => GameRun.Screen<UIMainMenu>() != null && GameRun.Screen<UIColorPicture>() == null), "home did not return to the menu");
+        ReturnHome();
         Play(false);
         Choose("Sun");
         Assert.Equal(new[] { "ResourcesManager: 找不到资源 gameobject/step3/Kite", "涂色图形资源加载失败" }, GameRun.Errors.Select(e => e.Split('\n')[0]));
