@@ -130,6 +130,20 @@ public class UIColorPicture : UIBase
         BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureResetGuideTime, SetTimeToZore);
         BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_GAME.ColorPictureHideUI, HideUIHandle);
         BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_UI.PictureStep_UIAble, HandleAble);
+
+        // Coins counted for a photo are saved after their flight; closing before it ends keeps them.
+        if (AddCount > 0)
+        {
+            ProxyPlayer.Instance.SaveCount(ProxyPlayer.Instance.CoinCount + AddCount);
+            AddCount = 0;
+        }
+
+        // The more-pictures pulse started in OnVisible ends with the visit.
+        if (moreBtnScale != null)
+        {
+            moreBtnScale.Kill();
+            moreBtnMove.Kill();
+        }
     }
 
     public override void OnResume()
@@ -225,8 +239,8 @@ public class UIColorPicture : UIBase
     private void OnReturnBtnClicked()
     {
         UIManager.Instance.PlayCommonSound("icon");
-        // Page input is disabled until the dialog closes. CancelBackFun re-enables it, and
-        // OkBackFun leaves it to Part2to1 and the timers.
+        // Page input is disabled until the dialog closes. CancelBackFun re-enables it; after
+        // OkBackFun the focus that this screen gets back (OnResume) does.
         BroadcastManager.Broadcast<bool>((ushort)EBROADCASTEVENT_UI.PictureStep_UIAble, false);
         isTip = false;
         UIManager.Instance.OpenUI(EUITYPE.TipWindow, SetTipWindowData);
@@ -563,7 +577,7 @@ public class UIColorPicture : UIBase
         objCopy.transform.SetParent(PicAnchor, false);
         objCopy.transform.localPosition = Vector3.zero;
         objCopy.transform.localScale = Vector3.one * 0.8f;
-        objCopy.transform.rotation = new Quaternion(0, 0, 0, 0);
+        objCopy.transform.rotation = Quaternion.identity;
         
         HideGuide();
         // Stops the guide timers and any pending GuideCamera call while the photo plays. Part2to1

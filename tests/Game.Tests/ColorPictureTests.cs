@@ -39,6 +39,20 @@ public class ColorPictureTests
         Assert.True(GameRun.Until(() => _step.transform.Find("_canvasBase/" + shape) != null), "the picture's shape never loaded");
     }
 
+    /// <summary>
+    /// Confirms the return dialog of part 2, then goes home.
+    /// </summary>
+    private void ReturnHome()
+    {
+        _ui.transform.Find("_returnBtn").GetComponent<Button>().onClick.Invoke();
+        Assert.True(GameRun.Until(() => GameRun.Screen<UITipWindow>() != null));
+        GameRun.Run(0.5f);
+        GameRun.Screen<UITipWindow>().BtnOK.onClick.Invoke();
+        Assert.True(GameRun.Until(() => _step.transform.Find("_canvasBase").childCount == 0 && _ui.homeBtn.gameObject.activeSelf), "return kept the picture");
+        _ui.homeBtn.GetComponent<Button>().onClick.Invoke();
+        Assert.True(GameRun.Until(() => GameRun.Screen<UIMainMenu>() != null && GameRun.Screen<UIColorPicture>() == null), "home did not return to the menu");
+    }
+
     private static void Tap(GameObject target)
     {
         EventSystem.current.Tap(target);
@@ -65,6 +79,12 @@ public class ColorPictureTests
         GameRun.Run(0.5f);
         ChoosePicObj[] summary = _ui.SummaryPage.GetComponentsInChildren<ChoosePicObj>();
         Assert.Equal(XmlManager.Instance.PictureData.List.Select(p => p.Shape).OrderBy(s => s), summary.Select(p => p.name).OrderBy(s => s));
+        // Twelve pictures make two pages; paging on from the last one stays there.
+        Button pageDown = _ui.SummaryPage.transform.Find("PageDownBtn").GetComponent<Button>();
+        pageDown.onClick.Invoke();
+        Assert.False(pageDown.interactable);
+        _ui.SummaryPage.GetComponentInChildren<PicSummaryScroll>().NextScreen();
+        Assert.False(pageDown.interactable);
         Choose("Sun");
         Transform canvas = _step.transform.Find("_canvasBase");
         Painter painter = _step.GetComponentInChildren<Painter>();
@@ -135,21 +155,46 @@ public class ColorPictureTests
         Assert.InRange(coins, 6, 10);
 
         Assert.True(GameRun.Until(() => !_ui.Mask.activeSelf), "no next character");
+        // The picture came from the summary page; part 1 takes input again, so its idle hint comes.
+        Assert.True(GameRun.Until(() => _ui.Guide.gameObject.activeSelf, 20f), "no hint in part 1");
         Choose("Fish");
         rainbow = Item<ToolItem>("Rainbow");
         Tap(rainbow.Lock);
         Assert.Equal(new object[] { coins - 6, false, ETOOLNAME.Rainbow, EBRUSHCOLORTYPE.Rainbown }, new object[] { PlayerPrefs.GetInt("Coin"), ProxyPlayer.Instance.ToolLock, painter.Brush.ToolName, painter.Brush.ColType });
 
-        _ui.transform.Find("_returnBtn").GetComponent<Button>().onClick.Invoke();
+        ReturnHome();
+        Play(false);
+        Choose("Sun");
+        // An unfinished photo, then home before the character leaves: the coins shown are kept.
+        coins = PlayerPrefs.GetInt("Coin");
+        _ui.transform.Find("_takePhotoBtn").GetComponent<Button>().onClick.Invoke();
         Assert.True(GameRun.Until(() => GameRun.Screen<UITipWindow>() != null));
         GameRun.Run(0.5f);
         GameRun.Screen<UITipWindow>().BtnOK.onClick.Invoke();
-        Assert.True(GameRun.Until(() => canvas.childCount == 0 && _ui.homeBtn.gameObject.activeSelf), "return kept the picture");
+        Assert.True(GameRun.Until(() => _ui.homeBtn.gameObject.activeSelf, 10f), "the photo never ended");
         _ui.homeBtn.GetComponent<Button>().onClick.Invoke();
-        Assert.True(GameRun.Until(() => GameRun.Screen<UIMainMenu>() != null && GameRun.Screen<UIColorPicture>() == null), "home did not return to the menu");
+        Assert.True(GameRun.Until(() => GameRun.Screen<UIMainMenu>() != null && GameRun.Screen<UIColorPicture>() == null));
+        Assert.InRange(PlayerPrefs.GetInt("Coin") - coins, 1, 5);
+        Assert.Empty(GameRun.Errors);
+    }
+
+    [Fact]
+    public void AShapeThatFailsToLoadLeavesTheActivityUsable()
+    {
+        GameRun.ToMainMenu();
+        // The first picture's shape has no prefab.
+        XmlDocument xml = new XmlDocument();
+        xml.LoadXml("<item><id>1</id><name>pic_Cup</name><shape>Kite</shape><version>0</version></item>");
+        XmlManager.Instance.PictureData.List[0] = new Picturedata(xml.DocumentElement);
+        Play(false);
+        _ui.ShowMore.onClick.Invoke();
+        GameRun.Run(0.5f);
+        _ui.SummaryPage.GetComponentsInChildren<ChoosePicObj>().Single(p => p.name == "Kite").GetComponent<Button>().onClick.Invoke();
+        GameRun.Run(1f);
+        ReturnHome();
         Play(false);
         Choose("Sun");
-        Assert.Empty(GameRun.Errors);
+        Assert.Equal(new[] { "ResourcesManager: 找不到资源 gameobject/step3/Kite", "涂色图形资源加载失败" }, GameRun.Errors.Select(e => e.Split('\n')[0]));
     }
 
     [Fact]
