@@ -70,6 +70,7 @@ public class UIDiscovery : UIBase
     public override void OnBackPressed()
     {
         UIManager.Instance.CloseUI(this);
+        Screen.orientation = ScreenOrientation.LandscapeLeft;
     }
 
     private void OnBackBtnClicked()
@@ -193,6 +194,9 @@ public class UIDiscovery : UIBase
     private void OnRequestPageData(string pageKey)
     {
         BroadcastManager.RemoveListener<string>(NOTIFY_REFRESH_DISCOVERY, OnRequestPageData);
+        // 只接收请求的下一页；刷新的第一页或刷新前请求的页不追加
+        if (pageKey != (_currentTablePage + 1).ToString())
+            return;
 
         if (ProxyNetData.Instance.DiscoveryValue.ContainsKey(pageKey))
         {
@@ -215,6 +219,9 @@ public class UIDiscovery : UIBase
     /// <param name="pageKey"></param>
     private void OnRequestRefreshData(string pageKey)
     {
+        // 翻页的回复不是刷新的回复，继续等第一页
+        if (pageKey != "1")
+            return;
         BroadcastManager.RemoveListener<string>(NOTIFY_REFRESH_DISCOVERY, OnRequestRefreshData);
 
         Refresh();

@@ -178,6 +178,13 @@ public class NetTests : IDisposable
         Pull(scroll, 1.2f);
         Assert.True(GameRun.Until(() => grid.childCount == 3));
         Assert.Equal("第1页 画一幅画", last());
+        // A refresh and a next page asked together: whichever answer comes first, the list ends on page 1 alone.
+        int answers = 0;
+        BroadcastManager.AddListener<string>((ushort)EBROADCASTEVENT_UI.Discovery_TablePage, page => answers++);
+        Pull(scroll, 1.2f);
+        Pull(scroll, -0.2f);
+        Assert.True(GameRun.Until(() => answers == 2));
+        Assert.Equal(3, grid.childCount);
         foreach (int page in new[] { 2, 3 })
         {
             Pull(scroll, -0.2f);
@@ -192,6 +199,14 @@ public class NetTests : IDisposable
         Assert.Contains("ShowWebView(" + H + "page/news_202.html, 第2页 颜色怎么混合)", MenuRun.Calls);
         MenuRun.Get<Button>(discovery, "backBtn").onClick.Invoke();
         Assert.True(GameRun.Until(() => GameRun.Screen<UIDiscovery>() == null, 2f));
+        // The back key leaves it turned back to landscape too, as the back button does.
+        MenuRun.Get<Button>(menu, "NewsBtn").onClick.Invoke();
+        Assert.True(GameRun.Until(() => GameRun.Screen<UIDiscovery>() != null));
+        GameRun.Run(0.5f);
+        Screen.orientation = (ScreenOrientation)1; // portrait, which the stand-in does not name
+        Input.PressKey(KeyCode.Escape);
+        Assert.True(GameRun.Until(() => GameRun.Screen<UIDiscovery>() == null, 2f));
+        Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
 
         Application.internetReachability = NetworkReachability.NotReachable;
         GameRun.Run(0.5f);
