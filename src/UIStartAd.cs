@@ -40,6 +40,8 @@ public class UIStartAd : UIBase
 
     private void OnCloseBtnClicked()
     {
+        // A skip or a closed web view ends the countdown, so it cannot call OnAdFinish again.
+        StopCoroutine("WaitTimePass");
         if (OnAdFinish != null)
         {
             OnAdFinish();
@@ -67,7 +69,7 @@ public class UIStartAd : UIBase
     {
         _passTime = 0.0f;
         AdRoot.SetActive(true);
-        // Started by name so OnAdClick can stop it with StopCoroutine(string).
+        // Started by name so OnAdClick and OnCloseBtnClicked can stop it with StopCoroutine(string).
         StartCoroutine("WaitTimePass");
     }
 

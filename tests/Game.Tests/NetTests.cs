@@ -293,7 +293,7 @@ public class NetTests : IDisposable
     }
 
     [Fact]
-    public void StartAdTakesThePictureForTheScreenWidthAndDropsANarrowOne()
+    public void StartAdTakesThePictureForTheScreenWidthDropsANarrowOneAndFinishesOnce()
     {
         GameRun.Reset();
         UIStartAd ad = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/UIStartAd")).GetComponent<UIStartAd>();
@@ -309,9 +309,16 @@ public class NetTests : IDisposable
             GameRun.Run(0.5f);
             Assert.Equal(widths[1], image.texture == null ? 0 : image.texture.width);
         }
-        bool finished = false;
-        ad.OnAdFinish = () => finished = true;
+        int finished = 0;
+        ad.OnAdFinish = () => finished++;
         ad.ShowStartAd();
-        Assert.True(finished);
+        Assert.Equal(1, finished);
+        // A skip during the count-down finishes the ad once: the count-down stops with it.
+        image.texture = new Texture2D(640, 360);
+        ad.ShowStartAd();
+        GameRun.Run(1f);
+        MenuRun.Get<Button>(ad, "CloseAdBtn").onClick.Invoke();
+        GameRun.Run(6f);
+        Assert.Equal(2, finished);
     }
 }
