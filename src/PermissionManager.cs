@@ -61,9 +61,12 @@ public class PermissionManager
     public IEnumerator RequestPermission(string permission, Callback<PermissionData> callback)
     {
         Debug.Log("Manager收到请求授权");
+        // Results left over from earlier requests are dropped before this one is sent, so the
+        // wait below takes this request's reply, which arrives on a later frame.
+        PermissionDatas.Clear();
         UnityFramework.DeviceEventHandle.Instance.CallFunction("RequestPermission", permission, 0);
-        // If earlier results are still buffered when the request is issued, the caller gets null
-        // and the coroutine stops; the native request has already been sent at that point.
+        // A result buffered while the request was being sent gives the caller null and stops the
+        // coroutine.
         while (PermissionDatas.Count > 0)
         {
             callback(null);
@@ -103,8 +106,9 @@ public class PermissionManager
     /// <param name="callback"></param>
     IEnumerator RequestPermissions(string[] permissions, Callback<List<PermissionData>> callback)
     {
-        // Same null and waiting rules as RequestPermission; every buffered result is copied,
-        // whatever permission it names.
+        // Same clearing, null and waiting rules as RequestPermission; every buffered result is
+        // copied, whatever permission it names.
+        PermissionDatas.Clear();
         UnityFramework.DeviceEventHandle.Instance.CallFunction("RequestPermissions", permissions, 0);
         while (PermissionDatas.Count > 0)
         {

@@ -115,6 +115,28 @@ public class FrameworkTests
     }
 
     [Fact]
+    public void PermissionRequestGetsItsOwnAnswerWhenAnEarlierOneIsStillBuffered()
+    {
+        GameRun.Reset(false);
+        PermissionManager.Instance.StartUp();
+        string storage = "android.permission.READ_EXTERNAL_STORAGE";
+        Callback<string> answer = isget => DeviceEventHandle.Instance.OnRequestPermission(
+            $$"""{"msg_type":"request_permission","result_list":"[{\"permission\":\"{{storage}}\",\"isget\":{{isget}}}]"}""");
+        // The phone's answer to an earlier request that nobody waits for any more stays in the buffer.
+        answer("false");
+        List<PermissionData> got = new List<PermissionData>();
+        CoroutineManager.Instance.StartCoroutine(PermissionManager.Instance.RequestPermission(storage, got.Add));
+        GameRun.Run(0.1f);
+        Assert.Empty(got);
+        answer("true");
+        Assert.True(GameRun.Until(() => got.Count > 0, 1f));
+        Assert.Equal(storage, got[0].permission);
+        Assert.True(got[0].isget);
+        PermissionManager.Instance.Dispose();
+        Assert.Empty(GameRun.Errors);
+    }
+
+    [Fact]
     public void HttpAnswerAndFailureReachTheCallbackOnTheLoop()
     {
         GameRun.Reset(true);
