@@ -271,14 +271,16 @@ public static class CmdRequestData
         popAdInfo.ImageURL = result["pic"] as string;
         popAdInfo.imagetype = result["imagetype"] as string;
         string time = result["time"] as string;
-        // TryParse sets its output to zero on failure, so these defaults of 1 never survive a bad
-        // value.
+        // TryParse sets its output to zero on failure, so the defaults of 1 are put back after a
+        // missing or bad value.
         float t = 1f;
-        float.TryParse(time, out t);
+        if (!float.TryParse(time, out t))
+            t = 1f;
         popAdInfo.time = t;
         string number = result["number"] as string;
         int num = 1;
-        int.TryParse(number, out num);
+        if (!int.TryParse(number, out num))
+            num = 1;
         popAdInfo.number = num;
 
         ProxyNetData.Instance.PopAdInfo = popAdInfo;
@@ -447,7 +449,7 @@ public static class CmdRequestData
         str = Decode(str);
         Hashtable dictionary = MiniJSON.jsonDecode(str) as Hashtable;
         hash = null;
-        if (dictionary != null && dictionary.ContainsKey("result"))
+        if (dictionary != null && dictionary.ContainsKey("result") && dictionary["result"] is Hashtable)
         {
             hash = dictionary["result"] as Hashtable;
         }
@@ -468,11 +470,11 @@ public static class CmdRequestData
         str = Decode(str);
         Hashtable dictionary = MiniJSON.jsonDecode(str) as Hashtable;
         list = null;
-        if (dictionary != null && dictionary.ContainsKey("result"))
+        if (dictionary != null && dictionary.ContainsKey("result") && dictionary["result"] is ArrayList)
         {
             list = dictionary["result"] as ArrayList;
         }
-        else if (dictionary != null && dictionary.ContainsKey("Result"))
+        else if (dictionary != null && dictionary.ContainsKey("Result") && dictionary["Result"] is ArrayList)
         {
             list = dictionary["Result"] as ArrayList;
         }

@@ -264,9 +264,9 @@ public class ProxyNetData : ProxyBase
     /// <returns></returns>
     bool CheckDailyUpdate()
     {
-        // Returns true only when a date is stored and it equals today; no key or a different date
-        // gives false.
-        bool needUpdateData = true;
+        // Returns false only when a date is stored and it equals today; no key or a different date
+        // gives true.
+        bool needUpdateData = false;
         // The date is local time in yyyy-MM-dd form, the same format SaveDailyUpdate writes.
         string currentDate = System.DateTime.Now.ToString("yyyy-MM-dd");
         if (PlayerPrefs.HasKey(DailySaveKey))
@@ -274,12 +274,12 @@ public class ProxyNetData : ProxyBase
             string savedDate = PlayerPrefs.GetString(DailySaveKey);
             if (!savedDate.Equals(currentDate))
             {
-                needUpdateData = false;
+                needUpdateData = true;
             }
         }
         else
         {
-            needUpdateData = false;
+            needUpdateData = true;
         }
         return needUpdateData;
     }

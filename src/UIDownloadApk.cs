@@ -51,7 +51,7 @@ public class UIDownloadApk : UIBase
 
     public override void OnStop()
     {
-        base.OnPause();
+        base.OnStop();
 
         BroadcastManager.RemoveListener<ENETWORKTYPE, ENETWORKTYPE>(NOTIFY_SYSTEM_NETWORKSTAGE, NetworkStageChanged);
     }
@@ -354,6 +354,10 @@ public class UIDownloadApk : UIBase
                         if (int.Parse(verValues[j]) > int.Parse(currentValues[j]))
                         {
                             shouldDeleteKey = false;
+                            break;
+                        }
+                        else if (int.Parse(verValues[j]) < int.Parse(currentValues[j]))
+                        {
                             break;
                         }
                     }
