@@ -178,6 +178,13 @@ public class NetTests : IDisposable
         Pull(scroll, 1.2f);
         Assert.True(GameRun.Until(() => grid.childCount == 3));
         Assert.Equal("第1页 画一幅画", last());
+        // A refresh and a next page asked together: whichever answer comes first, the list ends on page 1 alone.
+        int answers = 0;
+        BroadcastManager.AddListener<string>((ushort)EBROADCASTEVENT_UI.Discovery_TablePage, page => answers++);
+        Pull(scroll, 1.2f);
+        Pull(scroll, -0.2f);
+        Assert.True(GameRun.Until(() => answers == 2));
+        Assert.Equal(3, grid.childCount);
         foreach (int page in new[] { 2, 3 })
         {
             Pull(scroll, -0.2f);
@@ -192,6 +199,14 @@ public class NetTests : IDisposable
         Assert.Contains("ShowWebView(" + H + "page/news_202.html, 第2页 颜色怎么混合)", MenuRun.Calls);
         MenuRun.Get<Button>(discovery, "backBtn").onClick.Invoke();
         Assert.True(GameRun.Until(() => GameRun.Screen<UIDiscovery>() == null, 2f));
+        // The back key leaves it turned back to landscape too, as the back button does.
+        MenuRun.Get<Button>(menu, "NewsBtn").onClick.Invoke();
+        Assert.True(GameRun.Until(() => GameRun.Screen<UIDiscovery>() != null));
+        GameRun.Run(0.5f);
+        Screen.orientation = (ScreenOrientation)1; // portrait, which the stand-in does not name
+        Input.PressKey(KeyCode.Escape);
+        Assert.True(GameRun.Until(() => GameRun.Screen<UIDiscovery>() == null, 2f));
+        Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
 
         Application.internetReachability = NetworkReachability.NotReachable;
         GameRun.Run(0.5f);
@@ -278,7 +293,7 @@ public class NetTests : IDisposable
     }
 
     [Fact]
-    public void StartAdTakesThePictureForTheScreenWidthAndDropsANarrowOne()
+    public void StartAdTakesThePictureForTheScreenWidthDropsANarrowOneAndFinishesOnce()
     {
         GameRun.Reset();
         UIStartAd ad = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/UIStartAd")).GetComponent<UIStartAd>();
@@ -294,9 +309,16 @@ public class NetTests : IDisposable
             GameRun.Run(0.5f);
             Assert.Equal(widths[1], image.texture == null ? 0 : image.texture.width);
         }
-        bool finished = false;
-        ad.OnAdFinish = () => finished = true;
+        int finished = 0;
+        ad.OnAdFinish = () => finished++;
         ad.ShowStartAd();
-        Assert.True(finished);
+        Assert.Equal(1, finished);
+        // A skip during the count-down finishes the ad once: the count-down stops with it.
+        image.texture = new Texture2D(640, 360);
+        ad.ShowStartAd();
+        GameRun.Run(1f);
+        MenuRun.Get<Button>(ad, "CloseAdBtn").onClick.Invoke();
+        GameRun.Run(6f);
+        Assert.Equal(2, finished);
     }
 }
