@@ -176,8 +176,8 @@ public class FeedBackPanel : SettingChildPanelBase
 
     private void SendMail()
     {
-        // Guards against a second send while one is pending. It is cleared by success, failure or
-        // jump.
+        // Guards against a second send while one is pending. It is cleared by success, failure,
+        // jump or timeout.
         if (!_mailSent)
         {
             _mailSent = true;
@@ -207,6 +207,7 @@ public class FeedBackPanel : SettingChildPanelBase
             // TLS connection in the app.
             ServicePointManager.ServerCertificateValidationCallback = (s, certificate, chain, sslPolicyErrors) => { return sslPolicyErrors == SslPolicyErrors.None; };
             client.SendCompleted += new SendCompletedEventHandler(SendCompletedCallback);
+            client.SendCompleted += delegate { mail.Dispose(); client.Dispose(); };
             // The user token comes back to SendCompletedCallback as e.UserState.
             client.SendAsync(mail, "sender@feedback.example");
         }
@@ -243,6 +244,8 @@ public class FeedBackPanel : SettingChildPanelBase
         {
             LoadingMask.gameObject.SetActive(false);
             CmdNetStageWarring.ShowToast("超时");
+            // As on a jump: a later submit sends again and the late result is ignored.
+            _mailSent = false;
         }
     }
 

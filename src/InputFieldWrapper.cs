@@ -10,6 +10,7 @@ public class InputFieldWrapper : InputField, ISelectHandler
 {
     protected override void Awake()
     {
+        base.Awake();
         onValueChanged.AddListener(inputEnd);
     }
 
@@ -41,9 +42,9 @@ public class InputFieldWrapper : InputField, ISelectHandler
 
     IEnumerator MoveTextEnd_NextFrame()
     {
-        // Waits so the caret move comes after the base selection, putting the caret at the end
-        // without selecting.
-        yield return new WaitForFixedUpdate();
+        // Waits a frame so the caret move comes after the base selection, putting the caret at the
+        // end without selecting; a frame also passes while time is scaled to zero.
+        yield return null;
         MoveTextEnd(false);
     }
 }

@@ -42,6 +42,10 @@ public class PersonCenterPanel : SettingChildPanelBase
 
     void EventListener()
     {
+        // Removed first, so opening the panel again does not add them twice.
+        WorkBtn.onClick.RemoveListener(OnWorkClick);
+        PortraitBtn.onClick.RemoveListener(OnPortraitClick);
+        NameBtn.onClick.RemoveListener(OnPortraitClick);
         WorkBtn.onClick.AddListener(OnWorkClick);
         PortraitBtn.onClick.AddListener(OnPortraitClick);
         // The name button opens the same edit panel as the portrait.

@@ -31,8 +31,8 @@ public class RecAppPanel : SettingChildPanelBase
     }
 
     /// <summary>
-    /// Open subscribes to the network broadcast and Close unsubscribes, so the two must stay
-    /// paired.
+    /// Open subscribes to the buttons and the network broadcast and Close unsubscribes, so the two
+    /// must stay paired.
     /// </summary>
     public override void Open(Callback callback = null)
     {
@@ -175,6 +175,8 @@ public class RecAppPanel : SettingChildPanelBase
 
     private void RemoveListener()
     {
+        CloseBtn.onClick.RemoveListener(OnCloseClick);
+        JumpBtn.onClick.RemoveListener(OnJumpClick);
         UnityFramework.BroadcastManager.RemoveListener<UnityFramework.ENETWORKTYPE, UnityFramework.ENETWORKTYPE>((ushort)UnityFramework.BroadcastCmd.NetWorkTypeChanged, NetworkStageChanged);
     }
 

@@ -40,6 +40,14 @@ public class RecFriendPanel : SettingChildPanelBase
     public override void Close()
     {
         _handleAble = false;
+        // Undoes EventListener; the next Open adds them again.
+        WechatBtn.onClick.RemoveListener(OnWeChatClick);
+        MomentBtn.onClick.RemoveListener(OnMomentClick);
+        QQBtn.onClick.RemoveListener(OnQQClick);
+        QZoneBtn.onClick.RemoveListener(OnQZoneClick);
+        DownLoadQRBtn.onClick.RemoveListener(OnDownLoadQRClick);
+        WeChatQRBtn.onClick.RemoveListener(OnWeChatQRClick);
+        UnityFramework.BroadcastManager.RemoveListener<bool>((ushort)UnityFramework.BroadcastCmd.AppFocusOrPause, SetShareBackAble);
         base.Close();
     }
 

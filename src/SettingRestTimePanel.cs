@@ -45,8 +45,7 @@ public class SettingRestTimePanel : SettingChildPanelBase
                 // TimeList and ChoosedImg are matched to ToggleList by index.
                 if (ToggleList[i].isOn && (TimeList[i] != _currentTime))
                 {
-                    // ChangeChoosed indexes ChoosedImg directly, so _currentTime must be found in
-                    // TimeList. An index of -1 throws.
+                    // A _currentTime not found in TimeList (-1 when none is saved) has no image to hide.
                     ChangeChoosed(FindIndexByTime(_currentTime), false);
                     ProxyPlayer.Instance.Savetime(TimeList[i]);
                     _currentTime = TimeList[i];
@@ -83,6 +82,8 @@ public class SettingRestTimePanel : SettingChildPanelBase
         {
             for (int i = 0; i < ToggleList.Count; i++)
             {
+                // Removed first, so opening the panel again does not add it twice.
+                ToggleList[i].onValueChanged.RemoveListener(OnTimeClick);
                 ToggleList[i].onValueChanged.AddListener(OnTimeClick);
             }
         }
@@ -101,6 +102,8 @@ public class SettingRestTimePanel : SettingChildPanelBase
 
     private void ChangeChoosed(int index, bool boo)
     {
+        if (index < 0)
+            return;
         if (boo)
         {
             ChoosedImg[index].gameObject.SetActive(true);

@@ -89,6 +89,7 @@ public class UIRest : UIBase
 		_tween.Kill(false);
         CoroutineManager.Instance.onApplicationFocus -= onApplicationFocus;
         CoroutineManager.Instance.onApplicationPause -= onApplicationPause;
+        CloseRest.onClick.RemoveListener(StopRest);
 
         //取消杀死动物消息
         BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_UI.UIRestPanelClosed);
@@ -168,8 +169,10 @@ public class UIRest : UIBase
         else
         {
             // Adds time spent in the background so the break keeps counting while the app is away.
-            // Pause and focus can both fire, and each reuses _pauseTime.
+            // Pause and focus can both fire; each moves _pauseTime up to now, so the second adds
+            // only the moment between them.
             _passedTime += Time.realtimeSinceStartup - _pauseTime;
+            _pauseTime = Time.realtimeSinceStartup;
         }
     }
 	
@@ -182,6 +185,7 @@ public class UIRest : UIBase
         else
         {
             _passedTime += Time.realtimeSinceStartup - _pauseTime;
+            _pauseTime = Time.realtimeSinceStartup;
         }
     }
 

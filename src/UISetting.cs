@@ -143,9 +143,10 @@ public class UISetting : UIBase
                 // assignment fires onValueChanged and calls this method again.
                 _toggleList[_currentType].isOn = true;
                 _toggleList[type].isOn = false;
+                return;
             }
            
-            // Reports _currentType, which is still the previous panel when the switch was refused.
+            // Reports the panel just opened; a refused switch returned above and reports nothing.
             if (_currentType == SettingChildPanelType.AboutUs)
             {
                 UmengHandle.Instance.Event(UmengEvent.home_setting_1);

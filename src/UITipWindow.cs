@@ -54,6 +54,8 @@ public class UITipWindow : UIBase
 	public override void OnStop()
 	{
 		base.OnStop();
+		BtnOK.onClick.RemoveListener(OnOKClick);
+		BtnCancel.onClick.RemoveListener(OnCancelClick);
 	}
 
 	/// <summary>
@@ -121,11 +123,13 @@ public class UITipWindow : UIBase
         Title.text = Content;
         LittleTitle.text = SmallContent;
 
-		// The title is only ever hidden and never re-shown, so an instance that once had empty
-		// content keeps the title hidden.
 		if(Content == string.Empty)
 		{
 			Title.gameObject.SetActive(false);
+		}
+		else
+		{
+			Title.gameObject.SetActive(true);
 		}
 
 		if(SmallContent == string.Empty)
@@ -176,8 +180,7 @@ public class UITipWindow : UIBase
 	}
 
 	/// <summary>
-	/// Called on every OnVisible and never removed, so reopening adds duplicate listeners and a
-	/// single click runs the callback more than once.
+	/// Called on every OnVisible; OnStop removes the listeners again.
 	/// </summary>
 	private void EventListener()
 	{

@@ -235,6 +235,11 @@ public class MenuTests
             Assert.True(PlayerLoop.RunUntil(() => Time.timeScale == 0f, 5f));
             float resting = Time.time;
             float restStart = Time.realtimeSinceStartup;
+            // Two minutes in the background (no frames, the clock goes on) count once.
+            PlayerLoop.SetPaused(true);
+            FieldInfo clock = typeof(Time).GetField("s_Realtime", BindingFlags.Static | BindingFlags.NonPublic);
+            clock.SetValue(null, (double)clock.GetValue(null) + 120);
+            PlayerLoop.SetPaused(false);
             Assert.True(PlayerLoop.RunUntil(() => GameRun.Screen<UIRest>() == null, 310f));
             Assert.InRange(Time.realtimeSinceStartup - restStart, 298f, 303f);
             Assert.Equal(1f, Time.timeScale);
@@ -255,6 +260,29 @@ public class MenuTests
         finally
         {
             PlayerLoop.FrameStep = frameStep;
+        }
+        Assert.Empty(GameRun.Errors);
+    }
+
+    [Fact]
+    public void APromptShownAgainRunsItsCallbackOnceAClick()
+    {
+        MenuRun.Later();
+        int ok = 0;
+        UITipWindow first = null;
+        for (int shown = 1; shown <= 2; shown++)
+        {
+            UIManager.Instance.OpenUI(EUITYPE.TipWindow, ui => ((UITipWindow)ui).SetData(BgType.Normal, "确定退出程序吗？", "确定", "取消", () => ok++));
+            GameRun.Run(0.5f);
+            UITipWindow prompt = GameRun.Screen<UITipWindow>();
+            // A prompt kept when closed, so the second showing is the same one.
+            prompt.DestoryType = UIDestroyType.Hide;
+            Assert.Same(first ?? prompt, prompt);
+            first = prompt;
+            prompt.BtnOK.onClick.Invoke();
+            Assert.Equal(shown, ok);
+            UIManager.Instance.CloseUI(prompt);
+            GameRun.Run(0.5f);
         }
         Assert.Empty(GameRun.Errors);
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -9,11 +10,28 @@ using Xunit;
 public class SettingsTests
 {
     /// <summary>
+    /// The analytics events since the settings opened.
+    /// </summary>
+    static readonly List<string> Events = new List<string>();
+
+    static SettingsTests()
+    {
+        Application.logMessageReceived += (condition, stackTrace, type) =>
+        {
+            if (condition.StartsWith("Umeng.Analytics.Event "))
+            {
+                Events.Add(condition.Substring(22));
+            }
+        };
+    }
+
+    /// <summary>
     /// Settings behind the parent lock, on a later start.
     /// </summary>
     static UISetting Open(Action before = null)
     {
         UIParentLock parentLock = MenuTests.OpenLock(MenuRun.Later(before));
+        Events.Clear();
         parentLock.OnClick(MenuTests.Answer(parentLock, true).gameObject);
         GameRun.Run(0.5f);
         return GameRun.Screen<UISetting>();
@@ -40,7 +58,11 @@ public class SettingsTests
         Assert.True(person.GirlFrame.activeSelf);
         Assert.Same(person.GirlDefaultHead, person.PortraitImg.sprite);
 
+        // Opened a second time: one tap still opens my works once.
+        Tab<SettingChildPanelBase>(setting, SettingChildPanelType.AboutUs);
+        Tab<PersonCenterPanel>(setting, SettingChildPanelType.PersonCenter);
         person.WorkBtn.onClick.Invoke();
+        Assert.Single(Events, e => e == "home_setting_2_Mywork");
         GameRun.Run(0.5f);
         UIColorAlbum album = GameRun.Screen<UIColorAlbum>();
         MenuRun.Get<Button>(album, "HomeBtn").onClick.Invoke();
@@ -129,6 +151,25 @@ public class SettingsTests
             Assert.True(rest.ChoosedImg[index].gameObject.activeSelf);
             Assert.Single(rest.ChoosedImg, i => i.gameObject.activeSelf);
         }
+        Assert.Empty(GameRun.Errors);
+    }
+
+    [Fact]
+    public void RestTimeOpensWithNoTimeSavedWhenTheListHoldsTimesOnly()
+    {
+        UISetting setting = Open();
+        SettingRestTimePanel rest = (SettingRestTimePanel)setting.UIPanelList[setting.TypeList.IndexOf(SettingChildPanelType.Setting)];
+        // Times only: the -1 of no saved time is in none of the lists.
+        rest.TimeList.RemoveAt(0);
+        rest.ToggleList.RemoveAt(0);
+        rest.ChoosedImg.RemoveAt(0);
+        Tab<SettingRestTimePanel>(setting, SettingChildPanelType.Setting);
+        Assert.False(rest.BottomTip.activeSelf);
+        Assert.DoesNotContain(rest.ChoosedImg, i => i.gameObject.activeSelf);
+        rest.ToggleList[rest.TimeList.IndexOf(45)].isOn = true;
+        Assert.Equal(45, PlayerPrefs.GetInt("RestTime"));
+        Assert.Equal("45分钟", rest.Time.text);
+        Assert.Single(rest.ChoosedImg, i => i.gameObject.activeSelf);
         Assert.Empty(GameRun.Errors);
     }
 
