@@ -87,7 +87,7 @@ public class ColorPictureStep : GameStepBase, IGameStep
 
     /// <summary>
     /// Builds each asset bundle request only once and waits until every load callback has counted
-    /// _needLoadResCount back down. A failed load never decrements it, so this loop keeps waiting.
+    /// _needLoadResCount back down; a failed load counts down too (its error is logged).
     /// </summary>
     public override IEnumerator Prepare(object customPar = null)
     {
@@ -294,13 +294,14 @@ public class ColorPictureStep : GameStepBase, IGameStep
                 }
             }
 
-            // Decremented only on success. Prepare and LoadCurrentShape wait for this counter to
-            // reach zero.
+            // Decremented on success and on failure. Prepare and LoadCurrentShape wait for this
+            // counter to reach zero.
             _needLoadResCount--;
         }
         else
         {
             Debug.LogError(StepName + " 加载音频资源失败");
+            _needLoadResCount--;
         }
     }
 
@@ -325,6 +326,7 @@ public class ColorPictureStep : GameStepBase, IGameStep
         else
         {
             Debug.LogError(StepName + " 加载音频资源失败");
+            _needLoadResCount--;
         }
     }
 
@@ -352,6 +354,7 @@ public class ColorPictureStep : GameStepBase, IGameStep
         else
         {
             Debug.LogError(StepName + " 加载音频资源失败");
+            _needLoadResCount--;
         }
     }
 
@@ -374,6 +377,7 @@ public class ColorPictureStep : GameStepBase, IGameStep
         else
         {
             Debug.LogError(StepName + " 加载音频资源失败");
+            _needLoadResCount--;
         }
     }
 
