@@ -278,10 +278,10 @@ public static class CmdRequestData
             t = 1f;
         popAdInfo.time = t;
         string number = result["number"] as string;
-        int num = 1;
-        if (!int.TryParse(number, out num))
-            num = 1;
-        popAdInfo.number = num;
+        int count = 1;
+        if (!int.TryParse(number, out count))
+            count = 1;
+        popAdInfo.number = count;
 
         ProxyNetData.Instance.PopAdInfo = popAdInfo;
 
@@ -367,9 +367,9 @@ public static class CmdRequestData
             return;
         // Reads the result key directly instead of using TryGetResult; a flag only ever turns on
         // here and is never reset to false.
-        string a = handle.Result;
-        a = Decode(a);
-        Hashtable hash = MiniJSON.jsonDecode(a) as Hashtable;
+        string json = handle.Result;
+        json = Decode(json);
+        Hashtable hash = MiniJSON.jsonDecode(json) as Hashtable;
         hash = (Hashtable)hash["result"];
         string code = hash["dong_hua_cheng"] as string;
         if (code.Equals("1"))
@@ -405,8 +405,8 @@ public static class CmdRequestData
         string subtitle = hash["subtitle"] as string;
         // A missing daily_show_number converts to 0, because Convert.ToInt32 of a null string
         // returns 0.
-        int dske  = Convert.ToInt32( hash["daily_show_number"] as string);
-        AppRecommend appInfo = new AppRecommend(subtitle, dske);
+        int dailyShowNumber  = Convert.ToInt32( hash["daily_show_number"] as string);
+        AppRecommend appInfo = new AppRecommend(subtitle, dailyShowNumber);
 
         ArrayList appList = hash["app"] as ArrayList;
 
