@@ -96,10 +96,10 @@ public static class UtitlityExtension
     public static Vector3 GetPointRect( RectTransform root, RectTransform obj )
     {
         Vector3 endVec = new Vector3();
-        var list1 = root.GetComponentsInChildren<RectTransform>();
-        for ( int i = 0; i < list1.Length; i++ )
+        var rectArr = root.GetComponentsInChildren<RectTransform>();
+        for ( int i = 0; i < rectArr.Length; i++ )
         {
-            Debug.Log( "rectArr[" + i + "] = " + list1[i].name );
+            Debug.Log( "rectArr[" + i + "] = " + rectArr[i].name );
         }
         return endVec;
     }
