@@ -7,9 +7,9 @@ namespace UnityFramework
         /// <summary>
         /// 去掉实例化后名字里的 "(Clone)"
         /// </summary>
-        public static void ReplaceNameWithoutClone(this GameObject obj)
+        public static void ReplaceNameWithoutClone(this GameObject go)
         {
-            obj.name = obj.name.Replace("(Clone)", string.Empty);
+            go.name = go.name.Replace("(Clone)", string.Empty);
         }
     }
 }

@@ -15,9 +15,9 @@ namespace UnityFramework
             {
                 if (mInstance == null)
                 {
-                    GameObject obj = new GameObject(typeof(T).Name);
-                    DontDestroyOnLoad(obj);
-                    mInstance = obj.AddComponent<T>();
+                    GameObject go = new GameObject(typeof(T).Name);
+                    DontDestroyOnLoad(go);
+                    mInstance = go.AddComponent<T>();
                 }
                 return mInstance;
             }

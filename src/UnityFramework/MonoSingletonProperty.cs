@@ -28,23 +28,23 @@ namespace UnityFramework
             MonoSingletonPathAttribute path = (MonoSingletonPathAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(MonoSingletonPathAttribute));
             string[] names = (path != null ? path.PathInHierarchy : typeof(T).Name).Split('/');
 
-            GameObject obj = GameObject.Find(names[0]);
-            if (obj == null)
+            GameObject go = GameObject.Find(names[0]);
+            if (go == null)
             {
-                obj = new GameObject(names[0]);
-                UnityEngine.Object.DontDestroyOnLoad(obj);
+                go = new GameObject(names[0]);
+                UnityEngine.Object.DontDestroyOnLoad(go);
             }
             for (int i = 1; i < names.Length; i++)
             {
-                Transform child = obj.transform.Find(names[i]);
+                Transform child = go.transform.Find(names[i]);
                 if (child == null)
                 {
                     child = new GameObject(names[i]).transform;
-                    child.SetParent(obj.transform);
+                    child.SetParent(go.transform);
                 }
-                obj = child.gameObject;
+                go = child.gameObject;
             }
-            return obj;
+            return go;
         }
     }
 }

@@ -40,15 +40,15 @@ namespace UnityFramework
             for (int i = 0; i < item.AssetNameList.Count; i++)
             {
                 string name = item.AssetNameList[i];
-                UnityEngine.Object obj = Resources.Load(item.AssetPath + "/" + name, type);
-                if (obj == null)
+                UnityEngine.Object asset = Resources.Load(item.AssetPath + "/" + name, type);
+                if (asset == null)
                 {
                     failed = true;
                     Debug.LogError("ResourcesManager: 找不到资源 " + item.AssetPath + "/" + name);
                 }
                 else
                 {
-                    item.AssetObjectDic[name] = obj;
+                    item.AssetObjectDic[name] = asset;
                 }
                 yield return null;
             }

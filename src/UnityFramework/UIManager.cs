@@ -224,11 +224,11 @@ namespace UnityFramework
                 Debug.LogError("UIManager: 找不到界面 " + UIPath(type));
                 return null;
             }
-            GameObject obj = Instantiate(prefab);
-            obj.ReplaceNameWithoutClone();
-            UIBase ui = obj.GetComponent<UIBase>();
+            GameObject go = Instantiate(prefab);
+            go.ReplaceNameWithoutClone();
+            UIBase ui = go.GetComponent<UIBase>();
             ui.UIType = type;
-            obj.transform.SetParent(_levelRoots[(int)ui.UILevelType], false);
+            go.transform.SetParent(_levelRoots[(int)ui.UILevelType], false);
             _uiDic[type] = ui;
             ui.OnCreate();
             return ui;
