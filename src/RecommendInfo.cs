@@ -95,7 +95,7 @@ public class RecommendInfo
 
                 // The download starts even when callBack is null, so passing null just warms the
                 // cache.
-                NetworkManager.Instance.HttpLoadFileAction(url, Define_Path.NetPicSavePath, fileName, false, RequestPic);
+                NetworkManager.Instance.HttpLoadFileAction(url, Define_Path.NetPicSavePath, fileName, false, OnPicDownloadDone);
             }
         }
         else
@@ -109,7 +109,7 @@ public class RecommendInfo
     /// Invokes every callback queued for this file name, then removes the entry so a later request
     /// downloads again.
     /// </summary>
-    private void RequestPic(HttpHandle handle)
+    private void OnPicDownloadDone(HttpHandle handle)
     {
         if (handle != null)
         {
