@@ -736,17 +736,17 @@ public class ColorPictureStep : GameStepBase, IGameStep
     /// <summary>
     /// 请求播放UI音效
     /// </summary>
-    void PlayUIAudio(string _clipName, bool overlay = false)
+    void PlayUIAudio(string clipName, bool overlay = false)
     {
         // overlay=true passes true as the second argument to PlaySound, which the end clips also
         // use so they can play over one another.
         if (!overlay)
         {
-            AudioManager.Instance.PlaySound(_stepClicp[_clipName]);
+            AudioManager.Instance.PlaySound(_stepClicp[clipName]);
         }
         else
         {
-            AudioManager.Instance.PlaySound(_stepClicp[_clipName], true);
+            AudioManager.Instance.PlaySound(_stepClicp[clipName], true);
         }
     }
 }
