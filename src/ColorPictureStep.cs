@@ -69,7 +69,7 @@ public class ColorPictureStep : GameStepBase, IGameStep
 
     /// <summary>
     /// Whole seconds of painting, counted by SetOverTime. ScreenShotOver reads it to choose the
-    /// reaction index.
+    /// coin count.
     /// </summary>
     int colorTime = 0;
     bool setTime;
@@ -463,10 +463,10 @@ public class ColorPictureStep : GameStepBase, IGameStep
 
     void PlayEndAudio()
     {
-        // The upper bound is exclusive, so a is 0 or 1 and picks "end_0" or "end_1".
-        int a = UnityEngine.Random.Range(0, 2);
+        // The upper bound is exclusive, so endIndex is 0 or 1 and picks "end_0" or "end_1".
+        int endIndex = UnityEngine.Random.Range(0, 2);
         AudioManager.Instance.PlaySound(_stepClicp["end"], true);
-        AudioManager.Instance.PlaySound(_stepClicp["end_" + a], true);
+        AudioManager.Instance.PlaySound(_stepClicp["end_" + endIndex], true);
     }
 
     void ScreenShotOver()
@@ -475,19 +475,19 @@ public class ColorPictureStep : GameStepBase, IGameStep
 
         CharHappyAni();
 
-        int index;
-        // Painting for more than 15 seconds gives an index in 6..10; 15 seconds or less gives
+        int coinCount;
+        // Painting for more than 15 seconds gives a coin count in 6..10; 15 seconds or less gives
         // 1..5. Both upper bounds are exclusive. colorTime is then reset for the next picture.
         if (colorTime > 15)
         {
-             index =  UnityEngine.Random.Range(6, 11);
+             coinCount =  UnityEngine.Random.Range(6, 11);
         }
         else
         {
-            index = UnityEngine.Random.Range(1, 6);
+            coinCount = UnityEngine.Random.Range(1, 6);
         }
         colorTime = 0;
-        BroadcastManager.Broadcast<int>((ushort)EBROADCASTEVENT_GAME.ColorPictureCoinCount, index);
+        BroadcastManager.Broadcast<int>((ushort)EBROADCASTEVENT_GAME.ColorPictureCoinCount, coinCount);
     }
 
     public void ScreenShot()
