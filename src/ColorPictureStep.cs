@@ -584,10 +584,10 @@ public class ColorPictureStep : GameStepBase, IGameStep
             go.transform.SetParent(_canvasBase);
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;
-            CanvasBase[] cb = go.GetComponentsInChildren<CanvasBase>(true);
-            for (int i = 0; i < cb.Length; i++)
+            CanvasBase[] canvases = go.GetComponentsInChildren<CanvasBase>(true);
+            for (int i = 0; i < canvases.Length; i++)
             {
-                cb[i].enabled = true;
+                canvases[i].enabled = true;
             }
 
             _paintCanvas.SetActive(true);

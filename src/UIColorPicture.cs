@@ -567,10 +567,10 @@ public class UIColorPicture : UIBase
         GameObject objCopy = GameObject.Instantiate(obj);
         // The true argument also finds CanvasBase on inactive children. Every one is stripped from
         // the copy only, and the source object keeps its own.
-        CanvasBase[] temp = objCopy.GetComponentsInChildren<CanvasBase>(true);
-        for (int i = 0; i < temp.Length; i++)
+        CanvasBase[] canvases = objCopy.GetComponentsInChildren<CanvasBase>(true);
+        for (int i = 0; i < canvases.Length; i++)
         {
-            Destroy(temp[i].gameObject.GetComponent<CanvasBase>());
+            Destroy(canvases[i].gameObject.GetComponent<CanvasBase>());
         }
 
         ScreenShotMask.SetActive(true);
