@@ -182,7 +182,7 @@ public class UIColorPicture : UIBase
 
     private void OnSelectColorChanged(Color col, int id)
     {
-        BroadcastManager.Broadcast<Color, int>((ushort)EBROADCASTEVENT_UI.PictureStep_ColorChange, col, id); ;
+        BroadcastManager.Broadcast<Color, int>((ushort)EBROADCASTEVENT_UI.PictureStep_ColorChange, col, id);
         SetTimeToZore();
     }
 
@@ -385,14 +385,14 @@ public class UIColorPicture : UIBase
         // coin is destroyed.
         if(coinList.Count > 0 && !isMoveing)
         {
-            float count = 0;
+            float delay = 0;
             // Iterates backwards with a growing delay, so the last coin leaves first, after 0.05
             // s, and the first coin leaves last, after 0.05 * n s.
             for (int i = coinList.Count - 1; i >= 0 ; i--)
             {
                 coinList[i].transform.SetParent(transform);
-                count += 0.05f;
-                StartCoroutine(MoveCoinSingle(coinList[i].transform, count, 0.5f));
+                delay += 0.05f;
+                StartCoroutine(MoveCoinSingle(coinList[i].transform, delay, 0.5f));
             }
 
             if (AddCount < 6)
