@@ -30,7 +30,7 @@ public class UIColorPicture : UIBase
 
     public PicSummaryPage SummaryPage;
 
-    float xPos;
+    float takePhotoBtnX;
     private ETOOLNAME _currentTool;
     private string _picName = string.Empty;
     private bool isTip = true;
@@ -85,7 +85,7 @@ public class UIColorPicture : UIBase
         isGuide = false;
 
         CoinCount.text = ProxyPlayer.Instance.CoinCount.ToString();
-        xPos = _takePhotoBtn.transform.position.x;
+        takePhotoBtnX = _takePhotoBtn.transform.position.x;
 
         showMoreBtnX = ShowMore.transform.position.x;
 
@@ -538,12 +538,12 @@ public class UIColorPicture : UIBase
         cameraBtnScale.Play();
 
         cameraBtnMove = DOTween.Sequence();
-        // The shake swings 5 units either side of xPos, the x taken in OnVisible, and always comes
+        // The shake swings 5 units either side of takePhotoBtnX, the x taken in OnVisible, and always comes
         // back to exactly that x.
-        cameraBtnMove.Append(_takePhotoBtn.transform.DOMoveX(xPos - 5f, 0.2f));
-        cameraBtnMove.Append(_takePhotoBtn.transform.DOMoveX(xPos + 5f, 0.3f));
-        cameraBtnMove.Append(_takePhotoBtn.transform.DOMoveX(xPos - 5f, 0.2f));
-        cameraBtnMove.Append(_takePhotoBtn.transform.DOMoveX(xPos, 0.3f));
+        cameraBtnMove.Append(_takePhotoBtn.transform.DOMoveX(takePhotoBtnX - 5f, 0.2f));
+        cameraBtnMove.Append(_takePhotoBtn.transform.DOMoveX(takePhotoBtnX + 5f, 0.3f));
+        cameraBtnMove.Append(_takePhotoBtn.transform.DOMoveX(takePhotoBtnX - 5f, 0.2f));
+        cameraBtnMove.Append(_takePhotoBtn.transform.DOMoveX(takePhotoBtnX, 0.3f));
         cameraBtnMove.AppendInterval(2.5f);
         cameraBtnMove.SetLoops(-1);
         cameraBtnMove.Play();
