@@ -348,18 +348,18 @@ public class UIColorPicture : UIBase
         {
             for (int i = 0; i < AddCount; i++)
             {
-                GameObject tempObj = GameObject.Instantiate(Coin, _1to5.transform);
-                tempObj.SetActive(true);
-                coinList.Add(tempObj);
+                GameObject coin = GameObject.Instantiate(Coin, _1to5.transform);
+                coin.SetActive(true);
+                coinList.Add(coin);
             }
         }
         else
         {
             for (int i = 0; i < AddCount; i++)
             {
-                GameObject tempObj = GameObject.Instantiate(Coin, _6to10.transform);
-                tempObj.SetActive(true);
-                coinList.Add(tempObj);
+                GameObject coin = GameObject.Instantiate(Coin, _6to10.transform);
+                coin.SetActive(true);
+                coinList.Add(coin);
             }
         }
     }
