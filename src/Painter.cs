@@ -175,7 +175,7 @@ public class Painter : MonoBehaviour
         RectTransformUtility.ScreenPointToLocalPointInRectangle(_shapeTrans, screenPos, _camera, out pos);
 
         //没有符合条件的贴纸
-        bool isNull = false;
+        bool reused = false;
         // Tags hidden by the eraser are inactive; the first one found is reused.
         for(int i = 0; i < _tagList.Count; ++i)
         {
@@ -191,14 +191,13 @@ public class Painter : MonoBehaviour
             {
                 _tagList[i].gameObject.SetActive(true);
                 _tagList[i].OnInit(Brush.TagSprite, pos);
-                // Despite its name, this flag is true when a pooled tag was reused.
-                isNull = true;
+                reused = true;
                 break;
             }
         }
 
         //无贴纸，创建
-        if (!isNull)
+        if (!reused)
         {
             GameObject go = new GameObject("Tag");
             TagCanvas tag = go.AddComponent<TagCanvas>();
