@@ -232,8 +232,8 @@ public class PaintCanvas : CanvasBase, IPointerDownHandler, IPointerUpHandler, I
             Vector2 dir = (point - _lastPoint).normalized;
             // Fills gaps with evenly spaced dabs, e.g. a distance of 25 with step 10 gives 2 extra
             // dabs at 10 and 20.
-            int num = (int)(dis / _brushLerpSize);
-            for(int i = 0; i < num; ++i)
+            int dabCount = (int)(dis / _brushLerpSize);
+            for(int i = 0; i < dabCount; ++i)
             {
                 Vector2 p = _lastPoint + dir * (i + 1) * _brushLerpSize;
                 Paint(p);
