@@ -91,15 +91,15 @@ public class ToolItem : MonoBehaviour
 	{
 		if (isOn && _toolAction != null)
 		{
-			int tex = _toolTex.Length;
-			if (tex > 1)
+			int texCount = _toolTex.Length;
+			if (texCount > 1)
 			{
-				// Range with int bounds excludes the max, so the index is always 0..tex-1 and each
+				// Range with int bounds excludes the max, so the index is always 0..texCount-1 and each
 				// texture is equally likely.
-				int randomIndex = UnityEngine.Random.Range(0, tex);
+				int randomIndex = UnityEngine.Random.Range(0, texCount);
 				_toolAction(_toolName, _toolTex[randomIndex]);
 			}
-			else if (tex < 1)
+			else if (texCount < 1)
 			{
 				_toolAction(_toolName, null);
 			}
@@ -120,13 +120,13 @@ public class ToolItem : MonoBehaviour
 	{
 		if (_toolAction != null)
 		{
-			int tex = _toolTex.Length;
-			if (tex > 1)
+			int texCount = _toolTex.Length;
+			if (texCount > 1)
 			{
-				int randomIndex = UnityEngine.Random.Range(0, tex);
+				int randomIndex = UnityEngine.Random.Range(0, texCount);
 				_toolAction(_toolName, _toolTex[randomIndex]);
 			}
-			else if (tex < 1)
+			else if (texCount < 1)
 			{
 				_toolAction(_toolName, null);
 			}
