@@ -40,7 +40,7 @@ public class FixPNG : MonoBehaviour
         // A new CameraRender is added per photo and removed in the callback; the capture covers
         // the whole screen.
         var cameraRender = renderCamera.gameObject.AddComponent<CameraRender>();
-        cameraRender.TakeScreenshot(rect.x, rect.y, (rect.width * 1) + rect.x, rect.height + rect.y - 0, ShotScreenCallback);
+        cameraRender.TakeScreenshot(rect.x, rect.y, rect.width + rect.x, rect.height + rect.y, ShotScreenCallback);
     }
 
     public void ShotScreenCallback(Texture2D texture)
