@@ -27,17 +27,17 @@ public class ColorScrollView : BtnScrollView
 	/// </summary>
 	public Transform GuideTran()
 	{
-		GameObject tempItem =  colliderObj.TriggerObj;
+		GameObject triggerItem =  colliderObj.TriggerObj;
 		int id = 0;
 		for(int i=0;i<Items.Length;i++)
 		{
-			if(tempItem==Items[i])
+			if(triggerItem==Items[i])
 			{
 				id = i;
 			}
 		}
-		int index = UnityEngine.Random.Range(1,6); 
-		return Items[id+index].transform;
+		int offset = UnityEngine.Random.Range(1,6); 
+		return Items[id+offset].transform;
 	}
 
 	/// <summary>
