@@ -30,7 +30,7 @@ public class UIColorPicture : UIBase
 
     public PicSummaryPage SummaryPage;
 
-    float xPos;
+    float takePhotoBtnX;
     private ETOOLNAME _currentTool;
     private string _picName = string.Empty;
     private bool isTip = true;
@@ -85,7 +85,7 @@ public class UIColorPicture : UIBase
         isGuide = false;
 
         CoinCount.text = ProxyPlayer.Instance.CoinCount.ToString();
-        xPos = _takePhotoBtn.transform.position.x;
+        takePhotoBtnX = _takePhotoBtn.transform.position.x;
 
         showMoreBtnX = ShowMore.transform.position.x;
 
@@ -182,7 +182,7 @@ public class UIColorPicture : UIBase
 
     private void OnSelectColorChanged(Color col, int id)
     {
-        BroadcastManager.Broadcast<Color, int>((ushort)EBROADCASTEVENT_UI.PictureStep_ColorChange, col, id); ;
+        BroadcastManager.Broadcast<Color, int>((ushort)EBROADCASTEVENT_UI.PictureStep_ColorChange, col, id);
         SetTimeToZore();
     }
 
@@ -348,18 +348,18 @@ public class UIColorPicture : UIBase
         {
             for (int i = 0; i < AddCount; i++)
             {
-                GameObject tempObj = GameObject.Instantiate(Coin, _1to5.transform);
-                tempObj.SetActive(true);
-                coinList.Add(tempObj);
+                GameObject coin = GameObject.Instantiate(Coin, _1to5.transform);
+                coin.SetActive(true);
+                coinList.Add(coin);
             }
         }
         else
         {
             for (int i = 0; i < AddCount; i++)
             {
-                GameObject tempObj = GameObject.Instantiate(Coin, _6to10.transform);
-                tempObj.SetActive(true);
-                coinList.Add(tempObj);
+                GameObject coin = GameObject.Instantiate(Coin, _6to10.transform);
+                coin.SetActive(true);
+                coinList.Add(coin);
             }
         }
     }
@@ -385,14 +385,14 @@ public class UIColorPicture : UIBase
         // coin is destroyed.
         if(coinList.Count > 0 && !isMoveing)
         {
-            float count = 0;
+            float delay = 0;
             // Iterates backwards with a growing delay, so the last coin leaves first, after 0.05
             // s, and the first coin leaves last, after 0.05 * n s.
             for (int i = coinList.Count - 1; i >= 0 ; i--)
             {
                 coinList[i].transform.SetParent(transform);
-                count += 0.05f;
-                StartCoroutine(MoveCoinSingle(coinList[i].transform, count, 0.5f));
+                delay += 0.05f;
+                StartCoroutine(MoveCoinSingle(coinList[i].transform, delay, 0.5f));
             }
 
             if (AddCount < 6)
@@ -538,12 +538,12 @@ public class UIColorPicture : UIBase
         cameraBtnScale.Play();
 
         cameraBtnMove = DOTween.Sequence();
-        // The shake swings 5 units either side of xPos, the x taken in OnVisible, and always comes
+        // The shake swings 5 units either side of takePhotoBtnX, the x taken in OnVisible, and always comes
         // back to exactly that x.
-        cameraBtnMove.Append(_takePhotoBtn.transform.DOMoveX(xPos - 5f, 0.2f));
-        cameraBtnMove.Append(_takePhotoBtn.transform.DOMoveX(xPos + 5f, 0.3f));
-        cameraBtnMove.Append(_takePhotoBtn.transform.DOMoveX(xPos - 5f, 0.2f));
-        cameraBtnMove.Append(_takePhotoBtn.transform.DOMoveX(xPos, 0.3f));
+        cameraBtnMove.Append(_takePhotoBtn.transform.DOMoveX(takePhotoBtnX - 5f, 0.2f));
+        cameraBtnMove.Append(_takePhotoBtn.transform.DOMoveX(takePhotoBtnX + 5f, 0.3f));
+        cameraBtnMove.Append(_takePhotoBtn.transform.DOMoveX(takePhotoBtnX - 5f, 0.2f));
+        cameraBtnMove.Append(_takePhotoBtn.transform.DOMoveX(takePhotoBtnX, 0.3f));
         cameraBtnMove.AppendInterval(2.5f);
         cameraBtnMove.SetLoops(-1);
         cameraBtnMove.Play();
@@ -567,10 +567,10 @@ public class UIColorPicture : UIBase
         GameObject objCopy = GameObject.Instantiate(obj);
         // The true argument also finds CanvasBase on inactive children. Every one is stripped from
         // the copy only, and the source object keeps its own.
-        CanvasBase[] temp = objCopy.GetComponentsInChildren<CanvasBase>(true);
-        for (int i = 0; i < temp.Length; i++)
+        CanvasBase[] canvases = objCopy.GetComponentsInChildren<CanvasBase>(true);
+        for (int i = 0; i < canvases.Length; i++)
         {
-            Destroy(temp[i].gameObject.GetComponent<CanvasBase>());
+            Destroy(canvases[i].gameObject.GetComponent<CanvasBase>());
         }
 
         ScreenShotMask.SetActive(true);
