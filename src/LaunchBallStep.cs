@@ -290,9 +290,9 @@ public class LaunchBallStep : GameStepBase, IGameStep {
     private void Launch(float Angles, float minDis, float maxDis, bool isRight) {
         // Random travel between the bottom-edge distance and the far-edge distance, so the ball
         // always lands inside the board along this aim.
-        float speed = UnityEngine.Random.Range(minDis, Mathf.Abs(maxDis));
-        float x = speed * Mathf.Sin(Mathf.Abs(Angles * Mathf.Deg2Rad));
-        float y = speed * Mathf.Cos(Mathf.Abs(Angles * Mathf.Deg2Rad));
+        float distance = UnityEngine.Random.Range(minDis, Mathf.Abs(maxDis));
+        float x = distance * Mathf.Sin(Mathf.Abs(Angles * Mathf.Deg2Rad));
+        float y = distance * Mathf.Cos(Mathf.Abs(Angles * Mathf.Deg2Rad));
         Vector3 pos;
         if (isRight) {
             pos = new Vector3(MouthTrans.position.x + x, MouthTrans.position.y + y, MouthTrans.position.z);
