@@ -63,20 +63,20 @@ public class LaunchBallStep : GameStepBase, IGameStep {
         _colordata = new List<Colordata>();
         _colordata = colortodata.List;
         if (_colorSoundAsset == null) {
-            List<string> list = new List<string>();
+            List<string> soundNames = new List<string>();
             for (int i = 0; i < _colordata.Count; i++) {
-                list.Add(_colorSoundHead + _colordata[i].Id);
+                soundNames.Add(_colorSoundHead + _colordata[i].Id);
             }
-            _colorSoundAsset = new AssetItem("sound/color", list.ToArray()).SetHotUpdate()
+            _colorSoundAsset = new AssetItem("sound/color", soundNames.ToArray()).SetHotUpdate()
                 .SetFinishCallBack(LoadColorSoundAssetDone);
         }
         LoadAssetIfNeed(_colorSoundAsset);
         if (_stepSoundAsset == null) {
-            List<string> list = new List<string>();
+            List<string> soundNames = new List<string>();
             for (int i = 0; i < _clipName.Length; i++) {
-                list.Add(_stepSoundHead + _clipName[i]);
+                soundNames.Add(_stepSoundHead + _clipName[i]);
             }
-            _stepSoundAsset = new AssetItem("sound/step1", list.ToArray()).SetHotUpdate()
+            _stepSoundAsset = new AssetItem("sound/step1", soundNames.ToArray()).SetHotUpdate()
                 .SetFinishCallBack(LoadStepSoundAssetDone);
         }
         LoadAssetIfNeed(_stepSoundAsset);
@@ -184,8 +184,7 @@ public class LaunchBallStep : GameStepBase, IGameStep {
             if (_colorClip == null) {
                 _colorClip = new AudioClip[_colordata.Count];
                 for (int i = 0; i < _colorClip.Length; i++) {
-                    AudioClip a = item.AssetObjectDic[_colorSoundHead + _colordata[i].Id] as AudioClip;
-                    _colorClip[i] = a;
+                    _colorClip[i] = item.AssetObjectDic[_colorSoundHead + _colordata[i].Id] as AudioClip;
                 }
             }
             _needLoadResCount--;
@@ -201,8 +200,7 @@ public class LaunchBallStep : GameStepBase, IGameStep {
                 _stepClicp = new Dictionary<string, AudioClip>();
             for (int i = 0; i < _clipName.Length; i++) {
                     string name = _stepSoundHead + _clipName[i];
-                    AudioClip a = item.AssetObjectDic[name] as AudioClip;
-                    _stepClicp.Add(_clipName[i], a);
+                    _stepClicp.Add(_clipName[i], item.AssetObjectDic[name] as AudioClip);
                 }
             }
             _needLoadResCount--;
