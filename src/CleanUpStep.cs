@@ -106,7 +106,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 	public override void BeginStep()
 	{
 		UIManager.Instance.OpenUI(EUITYPE.Waiting, new Callback<UIBase>(this.UIWaitingAppeared));
-		BroadcastManager.AddListener(1009, new Callback(this.OnHomeClick));
+		BroadcastManager.AddListener((ushort)EBROADCASTEVENT_UI.CleanUpStep_HomeBtnClick, new Callback(this.OnHomeClick));
 		this.Mask.SetActive(false);
 		this.RandomPath();
 		this.MxsAniHandle(0);
@@ -139,7 +139,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 		// Pending invokes are cancelled first so delayed sounds or question changes cannot run
 		// after leaving.
 		base.CancelInvoke();
-		BroadcastManager.RemoveListener(1009, new Callback(this.OnHomeClick));
+		BroadcastManager.RemoveListener((ushort)EBROADCASTEVENT_UI.CleanUpStep_HomeBtnClick, new Callback(this.OnHomeClick));
 		this._articalePath.Clear();
 		this._schedule = 0;
 		this.guideTime = 0f;
@@ -281,7 +281,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 	private void OnHomeClick()
 	{
 		base.CancelInvoke();
-		BroadcastManager.Broadcast<int>(2017, 0);
+		BroadcastManager.Broadcast<int>((ushort)EBROADCASTEVENT_GAME.JumpToStep, 0);
 	}
 
 	private void HideUIWaiting()
@@ -357,7 +357,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 		else
 		{
 			AudioManager.Instance.PushMusic();
-			BroadcastManager.Broadcast(2013);
+			BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.CleanUpOver);
 			base.Invoke("DelayEndSound", 1f);
 			// The second end sound starts one second after the first, over it.
 			AudioManager.Instance.PlaySound(this._stepClicp["end0"], true, 1, null);
@@ -383,7 +383,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 		if (this._schedule < this.ArticalePath.Count)
 		{
 			// Sends the 1-based question number.
-			BroadcastManager.Broadcast<int>(2014, this._schedule + 1);
+			BroadcastManager.Broadcast<int>((ushort)EBROADCASTEVENT_GAME.CleanUpScheduleKey, this._schedule + 1);
 			if (this._schedule + 1 < this.ArticalePath.Count)
 			{
 				this._tempQus.GetOneQuestion(this._schedule + 1);
