@@ -446,53 +446,53 @@ public class CleanUpStep : GameStepBase, IGameStep
 	/// </summary>
 	private void RandomPath()
 	{
-		List<int> list = new List<int>();
-		Dictionary<int, List<Articledata>> dictionary = new Dictionary<int, List<Articledata>>();
+		List<int> roundColors = new List<int>();
+		Dictionary<int, List<Articledata>> articlesLeft = new Dictionary<int, List<Articledata>>();
 		for (int i = 0; i < this._colorArr.Length; i++)
 		{
-			List<Articledata> list2 = new List<Articledata>();
+			List<Articledata> articles = new List<Articledata>();
 			for (int j = 0; j < this._colorArticleDic[this._colorArr[i]].Count; j++)
 			{
-				list2.Add(this._colorArticleDic[this._colorArr[i]][j]);
+				articles.Add(this._colorArticleDic[this._colorArr[i]][j]);
 			}
-			dictionary.Add(this._colorArr[i], list2);
+			articlesLeft.Add(this._colorArr[i], articles);
 		}
 		this._articalePath.Clear();
-		int num = -1;
+		int lastColor = -1;
 		// Needs at least four items per colour, or RemoveAt leaves a list empty and Random.Range
 		// returns 0 into an empty list.
 		for (int i = 0; i < 4; i++)
 		{
-			int num2 = i * 5 - 1;
-			if (num2 >= 0 && list != null && list.Count == 5)
+			int lastIndex = i * 5 - 1;
+			if (lastIndex >= 0 && roundColors != null && roundColors.Count == 5)
 			{
-				num = list[4];
+				lastColor = roundColors[4];
 			}
-			list.Clear();
+			roundColors.Clear();
 			for (int k = 0; k < this._colorArr.Length; k++)
 			{
-				list.Add(this._colorArr[k]);
+				roundColors.Add(this._colorArr[k]);
 			}
-			UtitlityExtension.RandomList<int>(list);
+			UtitlityExtension.RandomList<int>(roundColors);
 			// If a round would start with the colour that ended the last round, that colour moves
 			// to a random later spot so the same colour never comes twice in a row.
-			if (num != -1 && list[0] == num)
+			if (lastColor != -1 && roundColors[0] == lastColor)
 			{
 				// Index 2 to 5 is chosen before the first item is removed, so the colour ends up
 				// at position 1 to 4.
 				int index = Random.Range(2, 6);
-				list.Insert(index, num);
-				list.RemoveAt(0);
-				num = list[4];
+				roundColors.Insert(index, lastColor);
+				roundColors.RemoveAt(0);
+				lastColor = roundColors[4];
 			}
-			for (int l = 0; l < list.Count; l++)
+			for (int l = 0; l < roundColors.Count; l++)
 			{
 				// Items are drawn from a copy, so the shared per-colour lists stay intact across
 				// runs.
-				List<Articledata> list3 = dictionary[list[l]];
-				int index2 = Random.Range(0, list3.Count);
-				this._articalePath.Add(list3[index2]);
-				dictionary[list[l]].RemoveAt(index2);
+				List<Articledata> articles = articlesLeft[roundColors[l]];
+				int pick = Random.Range(0, articles.Count);
+				this._articalePath.Add(articles[pick]);
+				articlesLeft[roundColors[l]].RemoveAt(pick);
 			}
 		}
 	}
