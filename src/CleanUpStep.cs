@@ -71,22 +71,22 @@ public class CleanUpStep : GameStepBase, IGameStep
 		this.LoadAssetIfNeed(this._stepSoundAsset);
 		if (this._articaleAsset == null)
 		{
-			List<string> assetObjectNameList2 = new List<string>();
+			List<string> articleNames = new List<string>();
 			for (int i = 0; i < this._articaleDataList.Count; i++)
 			{
-				assetObjectNameList2.Add(this._articaleHead + this._articaleDataList[i].Id);
+				articleNames.Add(this._articaleHead + this._articaleDataList[i].Id);
 			}
-			this._articaleAsset = new AssetItem("uitexture/step2", assetObjectNameList2.ToArray()).SetHotUpdate(true).SetFinishCallBack(new Callback<AssetItem>(this.LoadArticleAssetDone), null, null);
+			this._articaleAsset = new AssetItem("uitexture/step2", articleNames.ToArray()).SetHotUpdate(true).SetFinishCallBack(new Callback<AssetItem>(this.LoadArticleAssetDone), null, null);
 		}
 		this.LoadAssetIfNeed(this._articaleAsset);
 		if (this._colorSoundAsset == null)
 		{
-			List<string> assetObjectNameList3 = new List<string>();
+			List<string> colorSoundNames = new List<string>();
 			for (int i = 0; i < this._colorId.Length; i++)
 			{
-				assetObjectNameList3.Add(this._colorSoundHead + this._colorId[i]);
+				colorSoundNames.Add(this._colorSoundHead + this._colorId[i]);
 			}
-			this._colorSoundAsset = new AssetItem("sound/color", assetObjectNameList3.ToArray()).SetHotUpdate(true).SetFinishCallBack(new Callback<AssetItem>(this.LoadColorSoundAssetDone), null, null);
+			this._colorSoundAsset = new AssetItem("sound/color", colorSoundNames.ToArray()).SetHotUpdate(true).SetFinishCallBack(new Callback<AssetItem>(this.LoadColorSoundAssetDone), null, null);
 		}
 		this.LoadAssetIfNeed(this._colorSoundAsset);
 		// Each finished load lowers the counter, a failed one too (its error is logged), so this
@@ -200,8 +200,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 				this._articaleSprite = new Texture[this._articaleDataList.Count];
 				for (int i = 0; i < this._articaleSprite.Length; i++)
 				{
-					Texture value = item.AssetObjectDic[this._articaleHead + this._articaleDataList[i].Id] as Texture;
-					this._articaleSprite[i] = value;
+					this._articaleSprite[i] = item.AssetObjectDic[this._articaleHead + this._articaleDataList[i].Id] as Texture;
 				}
 			}
 			this._needLoadResCount--;
