@@ -129,12 +129,12 @@ public class UILaunchBall : UIBase
 
             // After time seconds the copy is hidden and destroyed, and the screenshot-over notice
             // goes out.
-            StartCoroutine(OpenAccountUi(time));
+            StartCoroutine(ShowBoardCopyFor(time));
             _boardCopy = board;
         }
     }
 
-    IEnumerator OpenAccountUi(float time)
+    IEnumerator ShowBoardCopyFor(float time)
     {
         yield return new WaitForSeconds(time);
         ScreenShotOver();
