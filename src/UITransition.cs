@@ -37,8 +37,7 @@ public class UITransition : UIBase
 		// The old total is shown first, the new one is saved, and the label updates only after the
 		// animation, so the player sees the jump.
 		CoinCount.text = ProxyPlayer.Instance.CoinCount.ToString();
-        int num = ProxyPlayer.Instance.CoinCount;
-        ProxyPlayer.Instance.SaveCount(num + 3);
+        ProxyPlayer.Instance.SaveCount(ProxyPlayer.Instance.CoinCount + 3);
         Invoke("ShowNum", 0.5f);
     }
 
