@@ -69,7 +69,7 @@ public class UISharePanel : UIBase
 
         // Listeners are added on OnVisible and removed on OnStop, so showing the panel again does
         // not stack duplicate handlers.
-        BroadcastManager.AddListener<bool>(1004, SetShareBackAble);
+        BroadcastManager.AddListener<bool>((ushort)EBROADCASTEVENT_UI.ShareBackKey, SetShareBackAble);
     }
 
     private void RemoveListener()
@@ -80,7 +80,7 @@ public class UISharePanel : UIBase
         QQBtn.onClick.RemoveListener(OnQQBtnClick);
         QZoneBtn.onClick.RemoveListener(OnQZoneBtnClick);
 
-        BroadcastManager.RemoveListener<bool>(1004, SetShareBackAble);
+        BroadcastManager.RemoveListener<bool>((ushort)EBROADCASTEVENT_UI.ShareBackKey, SetShareBackAble);
     }
     // 点击关闭按钮
     private void OnCloseBtnClick()
