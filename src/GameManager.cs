@@ -330,7 +330,7 @@ public class GameManager : ManagerBase, ISingleton
     private IEnumerator Launch(EGAMESTEP toStep)
     {
 
-        yield return CoroutineManager.Instance.StartCoroutine(GetGameStep(toStep).Prepare((object)toStep));
+        yield return CoroutineManager.Instance.StartCoroutine(GetGameStep(toStep).Prepare(toStep));
         Debug.Log(toStep.ToString() + " Prepared");
         GoStep(toStep);
         Debug.Log(toStep.ToString() + "Begin");
@@ -377,7 +377,7 @@ public class GameManager : ManagerBase, ISingleton
             this.StepRoot.HideGameStep(_lastStep);
         }
         //退出任何动画关卡，进入主菜单
-        if (toStep == 0)
+        if (toStep == EGAMESTEP.None)
         {
             _currentStep = null;
             UIManager.Instance.OpenUI(EUITYPE.MainMenu, null);
@@ -457,8 +457,8 @@ public class GameManager : ManagerBase, ISingleton
         {
             for (int i = 0; i < loadItem.AssetNameList.Count; i++)
             {
-                GameObject obj = GameObject.Instantiate((loadItem.AssetObjectDic[loadItem.AssetNameList[i]] as GameObject));
-                obj.ReplaceNameWithoutClone();
+                GameObject stepObj = GameObject.Instantiate((loadItem.AssetObjectDic[loadItem.AssetNameList[i]] as GameObject));
+                stepObj.ReplaceNameWithoutClone();
                 EGAMESTEP eGameStep = StringToEGAMESTEP(loadItem.AssetNameList[i]);
                 // A duplicate name overwrites the earlier entry; every name outside the switch
                 // maps to None.
@@ -466,7 +466,7 @@ public class GameManager : ManagerBase, ISingleton
                 {
                     _gameSteps.Add(eGameStep, null);
                 }
-                _gameSteps[eGameStep] = obj.GetComponent<GameStepBase>();
+                _gameSteps[eGameStep] = stepObj.GetComponent<GameStepBase>();
             }
 
             ResourcesManager.Instance.UnLoad(loadItem);
@@ -489,9 +489,9 @@ public class GameManager : ManagerBase, ISingleton
     {
         if (loadItem.AssetStage == EASSETSTAGE.RESOURCES_OBJECT_LOADED)
         {
-            GameObject obj = GameObject.Instantiate((loadItem.AssetObjectDic[loadItem.AssetNameList[0]] as GameObject));
-            obj.ReplaceNameWithoutClone();
-            obj.transform.SetParent(this.transform);
+            GameObject takePhoto = GameObject.Instantiate((loadItem.AssetObjectDic[loadItem.AssetNameList[0]] as GameObject));
+            takePhoto.ReplaceNameWithoutClone();
+            takePhoto.transform.SetParent(this.transform);
 
             ResourcesManager.Instance.UnLoad(loadItem);
 
@@ -576,7 +576,7 @@ public class GameManager : ManagerBase, ISingleton
         {
             // Next is the current step's enum value plus one, so the enum order defines the level
             // order.
-            StartCoroutine(Launch((EGAMESTEP)((ushort)((ushort)StringToEGAMESTEP(_currentStep.StepName) + 1))));
+            StartCoroutine(Launch(StringToEGAMESTEP(_currentStep.StepName) + 1));
             if (_currentStep.StepName == "LaunchBall")
             {
                 UmengHandle.Instance.Event(UmengEvent.Module_1_End_Next, null);
