@@ -322,8 +322,8 @@ public class ProxyPlayer : ProxyBase
         _guide = new List<bool>();
         if (PlayerPrefs.HasKey(_guideKey))
         {
-            string lockStr = PlayerPrefs.GetString(_guideKey);
-            string[] strs = lockStr.Split('/');
+            string guideStr = PlayerPrefs.GetString(_guideKey);
+            string[] strs = guideStr.Split('/');
             // Here "1" means the guide has been seen, the opposite polarity from the tags.
             for (int i = 0; i < guideCount; i++)
             {
@@ -350,20 +350,20 @@ public class ProxyPlayer : ProxyBase
     {
         _guide[index] = true;
 
-        string lockStr = string.Empty;
+        string guideStr = string.Empty;
         for (int i = 0; i < guideCount; i++)
         {
             if (_guide[i])
             {
-                lockStr += "1/";
+                guideStr += "1/";
             }
             else
             {
-                lockStr += "0/";
+                guideStr += "0/";
             }
         }
 
-        PlayerPrefs.SetString(_guideKey, lockStr);
+        PlayerPrefs.SetString(_guideKey, guideStr);
         PlayerPrefs.Save();
     }
 
@@ -384,8 +384,8 @@ public class ProxyPlayer : ProxyBase
         _camera = new List<int>();
         if (PlayerPrefs.HasKey(_cameraKey))
         {
-            string lockStr = PlayerPrefs.GetString(_cameraKey);
-            string[] strs = lockStr.Split('/');
+            string cameraStr = PlayerPrefs.GetString(_cameraKey);
+            string[] strs = cameraStr.Split('/');
             for (int i = 0; i < camCount; i++)
             {
                 if (strs[i] != null)
@@ -408,21 +408,21 @@ public class ProxyPlayer : ProxyBase
     {
         _camera[index]++;
 
-        string lockStr = string.Empty;
+        string cameraStr = string.Empty;
         // The camera counts are joined with no trailing slash, for example "3/0".
         for (int i = 0; i < camCount; i++)
         {
             if (i == camCount - 1)
             {
-                lockStr += _camera[i];
+                cameraStr += _camera[i];
             }
             else
             {
-                lockStr += _camera[i] + "/";
+                cameraStr += _camera[i] + "/";
             }
         }
 
-        PlayerPrefs.SetString(_cameraKey, lockStr);
+        PlayerPrefs.SetString(_cameraKey, cameraStr);
         PlayerPrefs.Save();
     }
 
