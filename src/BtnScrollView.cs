@@ -25,9 +25,9 @@ public class BtnScrollView : MonoBehaviour
 		eventData.pressPosition = Input.mousePosition;
 		eventData.position = Input.mousePosition;
 
-		List<RaycastResult> list = new List<RaycastResult>();
-		EventSystem.current.RaycastAll(eventData, list);
-		return list.Count > 0;
+		List<RaycastResult> results = new List<RaycastResult>();
+		EventSystem.current.RaycastAll(eventData, results);
+		return results.Count > 0;
 	}
 
 	public static bool IsPointerInGameObject(GameObject needClickObj)
@@ -36,12 +36,12 @@ public class BtnScrollView : MonoBehaviour
 		eventData.pressPosition = Input.mousePosition;
 		eventData.position = Input.mousePosition;
 
-		List<RaycastResult> list = new List<RaycastResult>();
-		EventSystem.current.RaycastAll(eventData, list);
+		List<RaycastResult> results = new List<RaycastResult>();
+		EventSystem.current.RaycastAll(eventData, results);
 		List<GameObject> tempList =  new List<GameObject>();
-		for(int i=0;i<list.Count;i++)
+		for(int i=0;i<results.Count;i++)
 		{
-			tempList.Add(list[i].gameObject);
+			tempList.Add(results[i].gameObject);
 		}
 
 		return tempList.Contains(needClickObj);
