@@ -71,22 +71,22 @@ public class CleanUpStep : GameStepBase, IGameStep
 		this.LoadAssetIfNeed(this._stepSoundAsset);
 		if (this._articaleAsset == null)
 		{
-			List<string> assetObjectNameList2 = new List<string>();
+			List<string> articleNames = new List<string>();
 			for (int i = 0; i < this._articaleDataList.Count; i++)
 			{
-				assetObjectNameList2.Add(this._articaleHead + this._articaleDataList[i].Id);
+				articleNames.Add(this._articaleHead + this._articaleDataList[i].Id);
 			}
-			this._articaleAsset = new AssetItem("uitexture/step2", assetObjectNameList2.ToArray()).SetHotUpdate(true).SetFinishCallBack(new Callback<AssetItem>(this.LoadArticleAssetDone), null, null);
+			this._articaleAsset = new AssetItem("uitexture/step2", articleNames.ToArray()).SetHotUpdate(true).SetFinishCallBack(new Callback<AssetItem>(this.LoadArticleAssetDone), null, null);
 		}
 		this.LoadAssetIfNeed(this._articaleAsset);
 		if (this._colorSoundAsset == null)
 		{
-			List<string> assetObjectNameList3 = new List<string>();
+			List<string> colorSoundNames = new List<string>();
 			for (int i = 0; i < this._colorId.Length; i++)
 			{
-				assetObjectNameList3.Add(this._colorSoundHead + this._colorId[i]);
+				colorSoundNames.Add(this._colorSoundHead + this._colorId[i]);
 			}
-			this._colorSoundAsset = new AssetItem("sound/color", assetObjectNameList3.ToArray()).SetHotUpdate(true).SetFinishCallBack(new Callback<AssetItem>(this.LoadColorSoundAssetDone), null, null);
+			this._colorSoundAsset = new AssetItem("sound/color", colorSoundNames.ToArray()).SetHotUpdate(true).SetFinishCallBack(new Callback<AssetItem>(this.LoadColorSoundAssetDone), null, null);
 		}
 		this.LoadAssetIfNeed(this._colorSoundAsset);
 		// Each finished load lowers the counter, a failed one too (its error is logged), so this
@@ -106,7 +106,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 	public override void BeginStep()
 	{
 		UIManager.Instance.OpenUI(EUITYPE.Waiting, new Callback<UIBase>(this.UIWaitingAppeared));
-		BroadcastManager.AddListener(1009, new Callback(this.OnHomeClick));
+		BroadcastManager.AddListener((ushort)EBROADCASTEVENT_UI.CleanUpStep_HomeBtnClick, new Callback(this.OnHomeClick));
 		this.Mask.SetActive(false);
 		this.RandomPath();
 		this.MxsAniHandle(0);
@@ -139,7 +139,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 		// Pending invokes are cancelled first so delayed sounds or question changes cannot run
 		// after leaving.
 		base.CancelInvoke();
-		BroadcastManager.RemoveListener(1009, new Callback(this.OnHomeClick));
+		BroadcastManager.RemoveListener((ushort)EBROADCASTEVENT_UI.CleanUpStep_HomeBtnClick, new Callback(this.OnHomeClick));
 		this._articalePath.Clear();
 		this._schedule = 0;
 		this.guideTime = 0f;
@@ -200,8 +200,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 				this._articaleSprite = new Texture[this._articaleDataList.Count];
 				for (int i = 0; i < this._articaleSprite.Length; i++)
 				{
-					Texture value = item.AssetObjectDic[this._articaleHead + this._articaleDataList[i].Id] as Texture;
-					this._articaleSprite[i] = value;
+					this._articaleSprite[i] = item.AssetObjectDic[this._articaleHead + this._articaleDataList[i].Id] as Texture;
 				}
 			}
 			this._needLoadResCount--;
@@ -281,7 +280,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 	private void OnHomeClick()
 	{
 		base.CancelInvoke();
-		BroadcastManager.Broadcast<int>(2017, 0);
+		BroadcastManager.Broadcast<int>((ushort)EBROADCASTEVENT_GAME.JumpToStep, 0);
 	}
 
 	private void HideUIWaiting()
@@ -357,7 +356,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 		else
 		{
 			AudioManager.Instance.PushMusic();
-			BroadcastManager.Broadcast(2013);
+			BroadcastManager.Broadcast((ushort)EBROADCASTEVENT_GAME.CleanUpOver);
 			base.Invoke("DelayEndSound", 1f);
 			// The second end sound starts one second after the first, over it.
 			AudioManager.Instance.PlaySound(this._stepClicp["end0"], true, 1, null);
@@ -383,7 +382,7 @@ public class CleanUpStep : GameStepBase, IGameStep
 		if (this._schedule < this.ArticalePath.Count)
 		{
 			// Sends the 1-based question number.
-			BroadcastManager.Broadcast<int>(2014, this._schedule + 1);
+			BroadcastManager.Broadcast<int>((ushort)EBROADCASTEVENT_GAME.CleanUpScheduleKey, this._schedule + 1);
 			if (this._schedule + 1 < this.ArticalePath.Count)
 			{
 				this._tempQus.GetOneQuestion(this._schedule + 1);
@@ -446,53 +445,53 @@ public class CleanUpStep : GameStepBase, IGameStep
 	/// </summary>
 	private void RandomPath()
 	{
-		List<int> list = new List<int>();
-		Dictionary<int, List<Articledata>> dictionary = new Dictionary<int, List<Articledata>>();
+		List<int> roundColors = new List<int>();
+		Dictionary<int, List<Articledata>> articlesLeft = new Dictionary<int, List<Articledata>>();
 		for (int i = 0; i < this._colorArr.Length; i++)
 		{
-			List<Articledata> list2 = new List<Articledata>();
+			List<Articledata> articles = new List<Articledata>();
 			for (int j = 0; j < this._colorArticleDic[this._colorArr[i]].Count; j++)
 			{
-				list2.Add(this._colorArticleDic[this._colorArr[i]][j]);
+				articles.Add(this._colorArticleDic[this._colorArr[i]][j]);
 			}
-			dictionary.Add(this._colorArr[i], list2);
+			articlesLeft.Add(this._colorArr[i], articles);
 		}
 		this._articalePath.Clear();
-		int num = -1;
+		int lastColor = -1;
 		// Needs at least four items per colour, or RemoveAt leaves a list empty and Random.Range
 		// returns 0 into an empty list.
 		for (int i = 0; i < 4; i++)
 		{
-			int num2 = i * 5 - 1;
-			if (num2 >= 0 && list != null && list.Count == 5)
+			int lastIndex = i * 5 - 1;
+			if (lastIndex >= 0 && roundColors != null && roundColors.Count == 5)
 			{
-				num = list[4];
+				lastColor = roundColors[4];
 			}
-			list.Clear();
+			roundColors.Clear();
 			for (int k = 0; k < this._colorArr.Length; k++)
 			{
-				list.Add(this._colorArr[k]);
+				roundColors.Add(this._colorArr[k]);
 			}
-			UtitlityExtension.RandomList<int>(list);
+			UtitlityExtension.RandomList<int>(roundColors);
 			// If a round would start with the colour that ended the last round, that colour moves
 			// to a random later spot so the same colour never comes twice in a row.
-			if (num != -1 && list[0] == num)
+			if (lastColor != -1 && roundColors[0] == lastColor)
 			{
 				// Index 2 to 5 is chosen before the first item is removed, so the colour ends up
 				// at position 1 to 4.
 				int index = Random.Range(2, 6);
-				list.Insert(index, num);
-				list.RemoveAt(0);
-				num = list[4];
+				roundColors.Insert(index, lastColor);
+				roundColors.RemoveAt(0);
+				lastColor = roundColors[4];
 			}
-			for (int l = 0; l < list.Count; l++)
+			for (int l = 0; l < roundColors.Count; l++)
 			{
 				// Items are drawn from a copy, so the shared per-colour lists stay intact across
 				// runs.
-				List<Articledata> list3 = dictionary[list[l]];
-				int index2 = Random.Range(0, list3.Count);
-				this._articalePath.Add(list3[index2]);
-				dictionary[list[l]].RemoveAt(index2);
+				List<Articledata> articles = articlesLeft[roundColors[l]];
+				int pick = Random.Range(0, articles.Count);
+				this._articalePath.Add(articles[pick]);
+				articlesLeft[roundColors[l]].RemoveAt(pick);
 			}
 		}
 	}
