@@ -56,7 +56,7 @@ public class UIMainMenu : UIBase
         ColorAlbumBtn.onClick.AddListener(OnColorAlbumClick);
         MoreApp.onClick.AddListener(OnMoreAppClick);
         //加载音频  主菜单音频改为从后台拉取
-        Coroutine CrtLoadAsset = StartCoroutine(LoadAsset());
+        StartCoroutine(LoadAsset());
 	}
 
     /// <summary>
@@ -287,13 +287,13 @@ public class UIMainMenu : UIBase
     /// Results arrive only while this screen is listening, which is between OnVisible and OnStop. A
     /// false result re-enables input, and a true one opens settings.
     /// </summary>
-    private void ParentLockResult(bool boo)
+    private void ParentLockResult(bool passed)
     {
         if (isHandleParentLock)
         {
             isHandleParentLock = false;
             UIManager.Instance.CloseUI(EUITYPE.ParentLock);
-            if (!boo)
+            if (!passed)
             {
                 _handelAble = true;
                 UmengHandle.Instance.Event(UmengEvent.home_setting_close);
@@ -320,7 +320,7 @@ public class UIMainMenu : UIBase
 
             // Converts the int to EGAMESTEP and matches on its name. Only three steps send an
             // analytics event, and any other step does nothing here.
-            switch (((EGAMESTEP)(ushort)stepIndex).ToString())
+            switch (((EGAMESTEP)stepIndex).ToString())
             {
                 case "LaunchBall":
                     UmengHandle.Instance.Event(UmengEvent.homepage_Module_1);
