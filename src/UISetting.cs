@@ -79,13 +79,13 @@ public class UISetting : UIBase
 	public override void OnVisible()
 	{
 		base.OnVisible();
-		BroadcastManager.AddListener<Sprite>(1003, OpenBigImgPanel);
+		BroadcastManager.AddListener<Sprite>((ushort)EBROADCASTEVENT_UI.OpenBigImgPanelKey, OpenBigImgPanel);
 	}
 
 	public override void OnStop()
 	{
 		base.OnStop();
-		BroadcastManager.RemoveListener<Sprite>(1003, OpenBigImgPanel);
+		BroadcastManager.RemoveListener<Sprite>((ushort)EBROADCASTEVENT_UI.OpenBigImgPanelKey, OpenBigImgPanel);
 	}
 
 	public override void OnResume()
@@ -120,7 +120,7 @@ public class UISetting : UIBase
     /// The argument is ignored. The type is read from the toggles, the last one that is on wins,
     /// and AboutUs is used when none is on.
     /// </summary>
-    private void ToggleChanged(bool boo)
+    private void ToggleChanged(bool isOn)
     {
         var type = SettingChildPanelType.AboutUs;
         var keys = new List<SettingChildPanelType>(_toggleList.Keys);
@@ -131,8 +131,7 @@ public class UISetting : UIBase
         }
         if (_currentType!=type)
         {
-            var bl=ChangedPanel(type, true);
-            if (bl)
+            if (ChangedPanel(type, true))
             {
                 ChangedPanel(_currentType, false);
                 _currentType = type;
@@ -207,7 +206,7 @@ public class UISetting : UIBase
             }
         }
     }
-    private bool ChangedPanel(SettingChildPanelType type, bool boo)
+    private bool ChangedPanel(SettingChildPanelType type, bool open)
     {
         if (type==SettingChildPanelType.None)
         {
@@ -215,12 +214,12 @@ public class UISetting : UIBase
         }
         // Panels whose title contains "Rec" need a network connection and refuse to open offline.
         // The bullet prefix does not affect this check.
-        if (_titleList[type].text.Contains("Rec")&&boo && DeviceManager.Instance.NetworkStage == ENETWORKTYPE.None)
+        if (_titleList[type].text.Contains("Rec")&&open && DeviceManager.Instance.NetworkStage == ENETWORKTYPE.None)
         {
             return false;
         }
         var color = Color.white;
-        if (boo)
+        if (open)
         {
             // Highlight yellow, about RGB 255, 253, 94.
             color = new Color(1f, 0.99215686f, 0.36862746f);
