@@ -32,13 +32,13 @@ public class SettingRestTimePanel : SettingChildPanelBase
         base.Open();
     }
 
-    private void OnTimeClick(bool boo)
+    private void OnTimeClick(bool isOn)
     {
         if (!_handleAble)
             return;
         // Every toggle change arrives here. Only a toggle turning on matters, and re-picking the
         // current time does nothing.
-        if (boo)
+        if (isOn)
         {
             for (int i = 0; i < ToggleList.Count; i++)
             {
@@ -100,11 +100,11 @@ public class SettingRestTimePanel : SettingChildPanelBase
         ChangeText(_currentTime);
     }
 
-    private void ChangeChoosed(int index, bool boo)
+    private void ChangeChoosed(int index, bool show)
     {
         if (index < 0)
             return;
-        if (boo)
+        if (show)
         {
             ChoosedImg[index].gameObject.SetActive(true);
         }
@@ -122,21 +122,21 @@ public class SettingRestTimePanel : SettingChildPanelBase
             return;
         }
 
-        string text = string.Empty;
+        string timeText = string.Empty;
         // For example, 45 gives "45分钟", 120 gives "2小时" and 90 gives "1小时30分钟".
         if (time < 60)
         {
-            text = time + "分钟";
+            timeText = time + "分钟";
         }
         else if (time % 60 == 0)
         {
-            text = (time / 60) + "小时";
+            timeText = (time / 60) + "小时";
         }
         else
         {
-            text = (time / 60) + "小时" + (time % 60) + "分钟";
+            timeText = (time / 60) + "小时" + (time % 60) + "分钟";
         }
-        Time.text = text;
+        Time.text = timeText;
         BottomTip.SetActive(true);
     }
 
