@@ -81,7 +81,7 @@ public class PersonCenterPanel : SettingChildPanelBase
     {
         if (_handleAble)
         {
-            UIManager.Instance.OpenUI(EUITYPE.ColorAlbum, SetCakeAlbumCallback);
+            UIManager.Instance.OpenUI(EUITYPE.ColorAlbum, SetColorAlbumCallback);
             UmengHandle.Instance.Event(UmengEvent.home_setting_2_Mywork);
         }
     }
@@ -106,18 +106,18 @@ public class PersonCenterPanel : SettingChildPanelBase
 
     private void SetName(string name)
     {
-        Text text = NameBtn.GetComponentInChildren<Text>(true);
+        Text nameText = NameBtn.GetComponentInChildren<Text>(true);
         Regex reg = new Regex(@"\p{Cs}");
         // Empty names and 3-unit names with a surrogate show the placeholder. Otherwise surrogate
         // units are removed, so 3 letters plus one emoji (5 units) show as 3 letters.
         if (name == string.Empty || (reg.IsMatch(name) && name.Length == 3))
         {
-            text.text = "宝宝的名字";
+            nameText.text = "宝宝的名字";
         }
         else if (name != string.Empty)
         {
             name = Regex.Replace(name, @"\p{Cs}", string.Empty);
-            text.text = name;
+            nameText.text = name;
         }
 
     }
@@ -143,13 +143,13 @@ public class PersonCenterPanel : SettingChildPanelBase
         string dataPath = string.Empty;
         dataPath = Application.persistentDataPath;
 
-        string name = string.Empty;
+        string headImagePath = string.Empty;
         if (System.IO.File.Exists(dataPath + "/userHeadImage.png"))
         {
-            name = dataPath + "/userHeadImage.png";
+            headImagePath = dataPath + "/userHeadImage.png";
         }
 
-        if (name != string.Empty)
+        if (headImagePath != string.Empty)
         {
             headImage = FileTool.LoadTextureFile(dataPath, "userHeadImage.png");
 
@@ -157,8 +157,7 @@ public class PersonCenterPanel : SettingChildPanelBase
             {
                 Debug.Log(" SetPortrait  img.width = " + headImage.width + "  img.height = " + headImage.height);
 
-                Sprite sp = Sprite.Create(headImage, new Rect(0, 0, headImage.width, headImage.height), new Vector2(0.5f, 0.5f));
-                PortraitImg.sprite = sp;
+                PortraitImg.sprite = Sprite.Create(headImage, new Rect(0, 0, headImage.width, headImage.height), new Vector2(0.5f, 0.5f));
             }
         }
 
@@ -177,7 +176,7 @@ public class PersonCenterPanel : SettingChildPanelBase
         }
     }
 
-    private void SetCakeAlbumCallback(UIBase uI)
+    private void SetColorAlbumCallback(UIBase uI)
     {
         var colorAlum = (UIColorAlbum)uI;
 
