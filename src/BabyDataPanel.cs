@@ -164,12 +164,12 @@ public class BabyDataPanel : MonoBehaviour
         _babyDataList[0] = text;
     }
 
-    void OnTogPriceChanged (bool boo)
+    void OnTogPriceChanged (bool isOn)
     {
         if (_handleAble)
         {
             // Only the toggle turning on changes the sex; turning off is ignored.
-            if (boo)
+            if (isOn)
             {
                 GirlTog.gameObject.SetActive(false);
                 BoyTog.gameObject.SetActive(true);
@@ -178,11 +178,11 @@ public class BabyDataPanel : MonoBehaviour
         }
     }
 
-    void OnTogPricessChanged(bool boo)
+    void OnTogPricessChanged(bool isOn)
     {
         if (_handleAble)
         {
-            if (boo)
+            if (isOn)
             {
                 GirlTog.gameObject.SetActive(true);
                 BoyTog.gameObject.SetActive(false);
@@ -228,8 +228,7 @@ public class BabyDataPanel : MonoBehaviour
             {
                 Debug.Log("img.width = " + headImage.width + "  img.height = " + headImage.height);
 
-                Sprite sp = Sprite.Create(headImage, new Rect(0, 0, headImage.width, headImage.height), new Vector2(0.5f, 0.5f));
-                Head.sprite = sp;
+                Head.sprite = Sprite.Create(headImage, new Rect(0, 0, headImage.width, headImage.height), new Vector2(0.5f, 0.5f));
             }
         }
     }
@@ -253,11 +252,11 @@ public class BabyDataPanel : MonoBehaviour
         }
     }
 
-    void SetDate(string x, string y, string z)
+    void SetDate(string year, string month, string day)
     {
-        DateInput.text = x + "-" + y + "-" + z;
-        // Stored as the three parts joined in the order given, as "x-y-z".
-        _babyDataList[1] = x + "-" + y + "-" + z;
+        DateInput.text = year + "-" + month + "-" + day;
+        // Stored as the three parts joined in the order given, as "year-month-day".
+        _babyDataList[1] = year + "-" + month + "-" + day;
     }
     IEnumerator LoadTexture(string name)
     {
@@ -269,8 +268,7 @@ public class BabyDataPanel : MonoBehaviour
         {
             Debug.Log("texture.width = " + headImage.width + "  texture.height = " + headImage.height);
 
-            Sprite sp = Sprite.Create(headImage, new Rect(0, 0, headImage.width, headImage.height), new Vector2(0.5f, 0.5f));
-            Head.sprite = sp;
+            Head.sprite = Sprite.Create(headImage, new Rect(0, 0, headImage.width, headImage.height), new Vector2(0.5f, 0.5f));
         }
         yield return null;
     }
