@@ -144,8 +144,6 @@ public class FeedBackPanel : SettingChildPanelBase
     /// </summary>
     private void SendCompletedCallback(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
     {
-        String token = (string)e.UserState;
-
         if (_mailSent)
         {
             if (e.Cancelled == false && e.Error == null)
