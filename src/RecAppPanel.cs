@@ -136,9 +136,7 @@ public class RecAppPanel : SettingChildPanelBase
         Vector2 currSize = new Vector2(Screen.width, Screen.height);
         // This reduces to toolbar height / 1440, independent of screen size. For example, a
         // toolbar height of 90 gives 0.0625.
-        float val = currSize.y / rawSize.y / ((currSize.y / toolBarRect.rect.height * 2));
-
-        return val;
+        return currSize.y / rawSize.y / ((currSize.y / toolBarRect.rect.height * 2));
     }
 
     private IEnumerator LateGo()
