@@ -70,9 +70,9 @@ public class RecAppScroll : MonoBehaviour
 	{
 		if (ProxyNetData.Instance.ParentCenterAd != null)
 		{
-			List<ParentCenter> vs = new List<ParentCenter>();
-			vs.AddRange(ProxyNetData.Instance.ParentCenterAd);
-			ParentCenterAd = vs.ToArray();
+			List<ParentCenter> ads = new List<ParentCenter>();
+			ads.AddRange(ProxyNetData.Instance.ParentCenterAd);
+			ParentCenterAd = ads.ToArray();
 		}
 		else
 		{
@@ -81,9 +81,9 @@ public class RecAppScroll : MonoBehaviour
 
 		if (ProxyNetData.Instance.ParentCenterValue != null)
 		{
-			List<ParentCenter> vs = new List<ParentCenter>();
-			vs.AddRange(ProxyNetData.Instance.ParentCenterValue);
-			ParentCenterValue = vs.ToArray();
+			List<ParentCenter> values = new List<ParentCenter>();
+			values.AddRange(ProxyNetData.Instance.ParentCenterValue);
+			ParentCenterValue = values.ToArray();
 		}
 
 
