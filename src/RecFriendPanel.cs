@@ -73,10 +73,10 @@ public class RecFriendPanel : SettingChildPanelBase
         // values, empty on first open.
         if (ProxyNetData.Instance.ShareData != null)
         {
-            var temp = ProxyNetData.Instance.ShareData;
-            _text = temp.Title;
-            _url = temp.URL;
-            _imageUrl = temp.ImageURL;
+            var shareData = ProxyNetData.Instance.ShareData;
+            _text = shareData.Title;
+            _url = shareData.URL;
+            _imageUrl = shareData.ImageURL;
 
             // A QR picture is fetched only for a non-empty URL. Otherwise the button keeps its
             // existing sprite.
