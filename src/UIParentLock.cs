@@ -68,7 +68,7 @@ public class UIParentLock : UIBase
 		{
 			xml.ResetCount();
 		}
-		var list = new List<int>();
+		var shapeIds = new List<int>();
 		var oldlist = xml.LastID;
 		if (oldlist != null)
 		{
@@ -82,17 +82,17 @@ public class UIParentLock : UIBase
 			// Random.Range with ints excludes the upper bound, so the index is valid while the
 			// pool is non-empty.
 			var random = UnityEngine.Random.Range(0, _shapeList.Count);
-			list.Add(_shapeList[random]);
+			shapeIds.Add(_shapeList[random]);
 			_shapeList.Remove(_shapeList[random]);
 		}
-		xml.SetList(list);
-		LoadImage(list);
-		var right = UnityEngine.Random.Range(0, list.Count);
+		xml.SetList(shapeIds);
+		LoadImage(shapeIds);
+		var right = UnityEngine.Random.Range(0, shapeIds.Count);
 		// IDs are 1-based and index _shapedata as Id-1, so the data list must be ordered by Id
 		// starting at 1.
-		_right = list[right] - 1;
-		SetQusText(list, right);
-		_shapeList.AddRange(list);
+		_right = shapeIds[right] - 1;
+		SetQusText(shapeIds, right);
+		_shapeList.AddRange(shapeIds);
 		if (oldlist != null)
 		{
 			for (var i = 0; i < oldlist.Count; i++)
@@ -104,25 +104,25 @@ public class UIParentLock : UIBase
 	
 	public void OnClick(GameObject ob)
 	{
-		int path;
+		int shapeId;
 		// A name that isn't a number parses to 0, giving -1, which never matches _right.
-		int.TryParse(ob.name, out path);
+		int.TryParse(ob.name, out shapeId);
 		if (_handelAble)
 		{
-			if ((path - 1) == _right)
+			if ((shapeId - 1) == _right)
 			{
-				BroadcastManager.Broadcast<bool>(1005, true);
+				BroadcastManager.Broadcast<bool>((ushort)EBROADCASTEVENT_UI.ParentLockResult, true);
 			}
 			else
 			{
-				BroadcastManager.Broadcast<bool>(1005, false);
+				BroadcastManager.Broadcast<bool>((ushort)EBROADCASTEVENT_UI.ParentLockResult, false);
 			}		
 		}
 	}
 
 	public void OnCloseClick()
 	{
-		BroadcastManager.Broadcast<bool>(1005, false);
+		BroadcastManager.Broadcast<bool>((ushort)EBROADCASTEVENT_UI.ParentLockResult, false);
 	}
 	private void Init()
 	{
