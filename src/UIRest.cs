@@ -138,25 +138,20 @@ public class UIRest : UIBase
         }
         else
         {
-            // Worked example: 125.7s left gives fen "2" → "02" and miao "5" → "05", shown as
+            // Worked example: 125.7s left gives minutes "2" → "02" and seconds "5" → "05", shown as
             // "02:05". Minutes wrap at 60 because of % 3600.
             float time = RestTime * 60 - _passedTime;
-            string fen = ((int)(time % 3600 / 60)).ToString();
-            string miao = ((int)(time % 60)).ToString();
-            if (fen.Length < 2)
+            string minutes = ((int)(time % 3600 / 60)).ToString();
+            string seconds = ((int)(time % 60)).ToString();
+            if (minutes.Length < 2)
             {
-                fen = "0" + fen;
+                minutes = "0" + minutes;
             }
-            if (miao.Length < 2)
+            if (seconds.Length < 2)
             {
-                miao = "0" + miao;
+                seconds = "0" + seconds;
             }
-            string f0 = fen.ToString().Substring(0, 1);
-            string f1 = fen.ToString().Substring(1);
-            string m0 = miao.ToString().Substring(0, 1);
-            string m1 = miao.ToString().Substring(1);
-            string showTime = f0 + f1 + ":" + m0 + m1;
-            timeText.text = showTime;
+            timeText.text = minutes + ":" + seconds;
         }
     }
 
@@ -212,13 +207,13 @@ public class UIRest : UIBase
         Time.timeScale = 0;
     }
 
-    private void ParentLockResult(bool boo)
+    private void ParentLockResult(bool passed)
     {
         if(isHandleParentLock)
         {
             isHandleParentLock = false;
             UIManager.Instance.CloseUI(EUITYPE.ParentLock);
-            if (!boo)
+            if (!passed)
             {
                 _handelAble = true;
             }
