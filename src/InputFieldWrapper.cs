@@ -17,18 +17,18 @@ public class InputFieldWrapper : InputField, ISelectHandler
 
     public void inputEnd(string value)
     {
-        string c = text;
+        string current = text;
         Regex reg = new Regex(@"\p{Cs}");
         // This reads text, not value. Assigning text can raise onValueChanged again, and that pass
         // finds no surrogates.
-        if (reg.IsMatch(c) && c.Length == 3)
+        if (reg.IsMatch(current) && current.Length == 3)
         {
             text = null;
         }
         else
         {
-            c = Regex.Replace(c, @"\p{Cs}", string.Empty);
-            text = c;
+            current = Regex.Replace(current, @"\p{Cs}", string.Empty);
+            text = current;
         }
 
 
