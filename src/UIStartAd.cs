@@ -27,15 +27,15 @@ public class UIStartAd : UIBase
         AdImage.gameObject.SetActive(false);
         InitAdPic();
 
-        BroadcastManager.AddListener<StartAdInfo>(2015, OnRequestAdData);
-        BroadcastManager.AddListener(3,OnCloseBtnClicked);
+        BroadcastManager.AddListener<StartAdInfo>((ushort)EBROADCASTEVENT_GAME.RequestAdData, OnRequestAdData);
+        BroadcastManager.AddListener((ushort)BroadcastCmd.WebViewClosed,OnCloseBtnClicked);
     }
 
     public override void OnDestroy()
     {
         base.OnDestroy();
-        BroadcastManager.RemoveListener<StartAdInfo>(2015, OnRequestAdData);
-        BroadcastManager.RemoveListener(3, OnCloseBtnClicked);
+        BroadcastManager.RemoveListener<StartAdInfo>((ushort)EBROADCASTEVENT_GAME.RequestAdData, OnRequestAdData);
+        BroadcastManager.RemoveListener((ushort)BroadcastCmd.WebViewClosed, OnCloseBtnClicked);
     }
 
     private void OnCloseBtnClicked()
