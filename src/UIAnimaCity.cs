@@ -62,14 +62,14 @@ public class UIAnimaCity : UIBase
 
     private void AddListener()
     {
-        BroadcastManager.AddListener<ENETWORKTYPE, ENETWORKTYPE>(2, NetworkStageChanged);
-        BroadcastManager.AddListener(3, DeviceWebViewClosed);
+        BroadcastManager.AddListener<ENETWORKTYPE, ENETWORKTYPE>((ushort)BroadcastCmd.NetWorkTypeChanged, NetworkStageChanged);
+        BroadcastManager.AddListener((ushort)BroadcastCmd.WebViewClosed, DeviceWebViewClosed);
     }
 
     private void RemoveListener()
     {
-        BroadcastManager.RemoveListener<ENETWORKTYPE, ENETWORKTYPE>(2, NetworkStageChanged);
-        BroadcastManager.RemoveListener(3, DeviceWebViewClosed);
+        BroadcastManager.RemoveListener<ENETWORKTYPE, ENETWORKTYPE>((ushort)BroadcastCmd.NetWorkTypeChanged, NetworkStageChanged);
+        BroadcastManager.RemoveListener((ushort)BroadcastCmd.WebViewClosed, DeviceWebViewClosed);
     }
 
     private void NetworkStageChanged(ENETWORKTYPE lastStage, ENETWORKTYPE currentType)
