@@ -4,7 +4,7 @@ using UnityFramework;
 
 public class UIDiscovery : UIBase
 {
-    private const ushort NOTIFY_REFRESH_DISCOVERY = 1024;
+    private const ushort NOTIFY_REFRESH_DISCOVERY = (ushort)EBROADCASTEVENT_UI.Discovery_TablePage;
 
     [SerializeField]
     private Button backBtn;

@@ -9,8 +9,8 @@ public class UIDownloadApk : UIBase
     const string _apkSaveKey = "apkLenghtSaveKey";
     const string _showDownLoadTimesKey = "showDownLoadTimesKey";
 
-    private const ushort NOTIFY_SYSTEM_NETWORKSTAGE = 2;
-    private const ushort NOTIFY_CONFIG_PROXY_NEXTSTEP = 1025;
+    private const ushort NOTIFY_SYSTEM_NETWORKSTAGE = (ushort)BroadcastCmd.NetWorkTypeChanged;
+    private const ushort NOTIFY_CONFIG_PROXY_NEXTSTEP = (ushort)EBROADCASTEVENT_UI.DownLoadApkCheckDone;
 
     [SerializeField]
     private Slider ProSlider;
