@@ -106,17 +106,17 @@ public class UITipAd : UIBase
 
     private static int TodayShowedTimes(int addTimes = 0)
     {
-        int num = 0;
+        int showedTimes = 0;
         // There is one key per day, built from the current culture's short date, so the count
         // starts at zero each day. Returns the count before addTimes is added.
         string todayShowedTimesKey = _tipAdShowTimesKey + System.DateTime.Now.ToShortDateString();
         if (PlayerPrefs.HasKey(todayShowedTimesKey))
         {
-            num = PlayerPrefs.GetInt(todayShowedTimesKey);
+            showedTimes = PlayerPrefs.GetInt(todayShowedTimesKey);
         }
-        PlayerPrefs.SetInt(todayShowedTimesKey, num + addTimes);
+        PlayerPrefs.SetInt(todayShowedTimesKey, showedTimes + addTimes);
         PlayerPrefs.Save();
-        return num;
+        return showedTimes;
     }
 
     public static bool CheckShowTimes()
