@@ -29,21 +29,21 @@ public class ScrollAboutUs : MonoBehaviour
         float currposY = _scrollRect.verticalNormalizedPosition;
         if (_prPosY != currposY)
         {
-            int num = 0;
+            int pageIndex = 0;
 
             if (_prPosY > currposY && currposY > 0.5f)
             {
-                num = 1;
+                pageIndex = 1;
             }
             else if (_prPosY > currposY && currposY < 0.5f)
             {
-                num = 2;
+                pageIndex = 2;
             }
             else if (_prPosY < currposY && currposY < 0.5f)
             {
-                num = 1;
+                pageIndex = 1;
             }
-            _targetPos = _pageArr[num];
+            _targetPos = _pageArr[pageIndex];
         }
 
         _isDrag = false;
@@ -58,11 +58,11 @@ public class ScrollAboutUs : MonoBehaviour
         }
         if (!_isDrag && !Input.GetMouseButton(0))
         {
-            float num = _scrollRect.verticalNormalizedPosition;
+            float posY = _scrollRect.verticalNormalizedPosition;
             // Moves 10% of the remaining distance each frame, so the view eases in toward the page
             // and never quite reaches it exactly.
-            num = Mathf.Lerp(num, _targetPos, 0.1f);
-            _scrollRect.verticalNormalizedPosition = num;
+            posY = Mathf.Lerp(posY, _targetPos, 0.1f);
+            _scrollRect.verticalNormalizedPosition = posY;
         }
         if (Input.GetMouseButtonDown(0))
         {
