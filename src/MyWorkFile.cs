@@ -38,9 +38,9 @@ public class MyWorkFile
 
     public void SaveMyWork(string fileName)
     {
-        List<string> list = WorkList;
-        list.Insert(0, fileName);
-        PlayerPrefs.SetString(_myWorkKey, string.Join("/", list));
+        List<string> works = WorkList;
+        works.Insert(0, fileName);
+        PlayerPrefs.SetString(_myWorkKey, string.Join("/", works));
         PlayerPrefs.Save();
     }
 }
