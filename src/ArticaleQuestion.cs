@@ -81,38 +81,38 @@ public class ArticaleQuestion : MonoBehaviour
 
 	public void GetOneQuestion(int schedule)
 	{
-		List<Articledata> list = new List<Articledata>();
+		List<Articledata> choices = new List<Articledata>();
 		// Throws if the question's colour is not one of the five in _colorArr.
 		this.BoxImg.sprite = this.boxDic[this._articalePath[schedule].Color];
-		list.Add(this._articalePath[schedule]);
-		List<int> list2 = new List<int>();
+		choices.Add(this._articalePath[schedule]);
+		List<int> otherColors = new List<int>();
 		for (int i = 0; i < this._colorArr.Length; i++)
 		{
 			if (this._colorArr[i] != this._articalePath[schedule].Color)
 			{
-				list2.Add(this._colorArr[i]);
+				otherColors.Add(this._colorArr[i]);
 			}
 		}
 		// Picks two distractors of different colours that also differ from the answer, so the
 		// three options never share a colour.
 		for (int j = 0; j < 2; j++)
 		{
-			int index = Random.Range(0, list2.Count);
-			int key = list2[index];
-			List<Articledata> list3 = this._colorArticleDic[key];
+			int index = Random.Range(0, otherColors.Count);
+			int key = otherColors[index];
+			List<Articledata> colorArticles = this._colorArticleDic[key];
 			// Throws if a chosen colour has no items.
-			list.Add(list3[Random.Range(0, list3.Count)]);
-			list2.RemoveAt(index);
+			choices.Add(colorArticles[Random.Range(0, colorArticles.Count)]);
+			otherColors.RemoveAt(index);
 		}
-		UtitlityExtension.RandomList<Articledata>(list);
-		for (int k = 0; k < list.Count; k++)
+		UtitlityExtension.RandomList<Articledata>(choices);
+		for (int k = 0; k < choices.Count; k++)
 		{
 			// Options are reset to their slot and full scale because a correct answer scaled the
 			// last one to zero.
 			this.articaleOption[k].transform.localPosition = this.optionPosList[this.articaleOption[k].index].localPosition;
 			this.articaleOption[k].transform.localScale = Vector3.one;
 			// Item ids are 1-based, so id 1 uses texture index 0.
-			this.articaleOption[k].Refresh(list[k].Color, this._articaleSprite[list[k].Id - 1]);
+			this.articaleOption[k].Refresh(choices[k].Color, this._articaleSprite[choices[k].Id - 1]);
 		}
 	}
 
