@@ -51,44 +51,44 @@ public class PicScrollView : MonoBehaviour
 
 	private void ShowPic(Texture[] pictureTexture)
 	{
-		var cortureList = new List<Picturedata>(XmlManager.Instance.PictureData.List);
-		var List = new List<Picturedata>();
-        foreach(var item in cortureList)
+		var allPictures = new List<Picturedata>(XmlManager.Instance.PictureData.List);
+		var candidates = new List<Picturedata>();
+        foreach(var item in allPictures)
 		{
 			// Pictures whose version is above the player's count as new.
 			if(ProxyPlayer.Instance.PicVersion<item.Version)
 			{
-				List.Add(item);
+				candidates.Add(item);
 			}
 		}
         
-		if(List.Count>0)
+		if(candidates.Count>0)
 		{
 
-			int index = UnityEngine.Random.Range(0,List.Count);
-			PicObj_1.name = List[index].Shape;
+			int index = UnityEngine.Random.Range(0,candidates.Count);
+			PicObj_1.name = candidates[index].Shape;
 			// Texture lookup assumes picture ids start at 1 and match texture order.
-			PicObj_1.InitPicture(PicOnClick,pictureTexture[List[index].Id-1],9999);
-			List.RemoveAt(index);
+			PicObj_1.InitPicture(PicOnClick,pictureTexture[candidates[index].Id-1],9999);
+			candidates.RemoveAt(index);
 			// With exactly one new picture, the second one is one the player already has.
-			if(List.Count==0)
+			if(candidates.Count==0)
 			{
-				List = cortureList.FindAll(p => p.Version <= ProxyPlayer.Instance.PicVersion);
+				candidates = allPictures.FindAll(p => p.Version <= ProxyPlayer.Instance.PicVersion);
 			}
-			index = UnityEngine.Random.Range(0,List.Count);
-			PicObj_2.name = List[index].Shape;
-			PicObj_2.InitPicture(PicOnClick,pictureTexture[List[index].Id-1],List[index].Version > ProxyPlayer.Instance.PicVersion ? 9999 : 0);
+			index = UnityEngine.Random.Range(0,candidates.Count);
+			PicObj_2.name = candidates[index].Shape;
+			PicObj_2.InitPicture(PicOnClick,pictureTexture[candidates[index].Id-1],candidates[index].Version > ProxyPlayer.Instance.PicVersion ? 9999 : 0);
 		}
 		else
 		{
 			// No new pictures: fall back to any two from the full list, passing version 0.
-			int index = UnityEngine.Random.Range(0,cortureList.Count);
-			PicObj_1.name = cortureList[index].Shape;
-			PicObj_1.InitPicture(PicOnClick,pictureTexture[cortureList[index].Id-1],0);
-			cortureList.RemoveAt(index);
-			index = UnityEngine.Random.Range(0,cortureList.Count);
-			PicObj_2.name = cortureList[index].Shape;
-			PicObj_2.InitPicture(PicOnClick,pictureTexture[cortureList[index].Id-1],0);
+			int index = UnityEngine.Random.Range(0,allPictures.Count);
+			PicObj_1.name = allPictures[index].Shape;
+			PicObj_1.InitPicture(PicOnClick,pictureTexture[allPictures[index].Id-1],0);
+			allPictures.RemoveAt(index);
+			index = UnityEngine.Random.Range(0,allPictures.Count);
+			PicObj_2.name = allPictures[index].Shape;
+			PicObj_2.InitPicture(PicOnClick,pictureTexture[allPictures[index].Id-1],0);
 		}		
 	}
 }
