@@ -175,14 +175,14 @@ public class PicSummaryScroll : MonoBehaviour, IBeginDragHandler,IEndDragHandler
 
 		// Both lists are reversed together so each texture stays paired with the picture data at
 		// the same index.
-		var List = new List<Picturedata>(XmlManager.Instance.PictureData.List);
+		var pictureList = new List<Picturedata>(XmlManager.Instance.PictureData.List);
 		var textList = new List<Texture>(pictureTexture);
 		textList.Reverse();
-		List.Reverse();
+		pictureList.Reverse();
 
 		for(int i=0;i<_pageCount;i++)
 		{
-			GameObject page = GameObject.Instantiate(PageTemp.gameObject) as GameObject;	
+			GameObject page = GameObject.Instantiate(PageTemp.gameObject);	
 
 			page.SetActive(true);
 			page.name = i.ToString();
@@ -196,12 +196,12 @@ public class PicSummaryScroll : MonoBehaviour, IBeginDragHandler,IEndDragHandler
                 // The last page may be partly filled; stop once pictures run out.
                 if(index>=textList.Count)
 					break;
-				GameObject pic = GameObject.Instantiate(ImageTemp) as GameObject;				
+				GameObject pic = GameObject.Instantiate(ImageTemp);				
 				pic.SetActive(true);
-				pic.name = List[index].Shape;
+				pic.name = pictureList[index].Shape;
                 pic.transform.SetParent(page.transform);				
 				pic.transform.localScale = Vector3.one;
-				pic.GetComponent<ChoosePicObj>().InitPicture(CallBack, textList[index],List[index].Version);
+				pic.GetComponent<ChoosePicObj>().InitPicture(CallBack, textList[index],pictureList[index].Version);
 			}
 		}  
 
