@@ -83,13 +83,13 @@ public class ScreenAdaptTool
 		ScreenAdaptTool.RealScreenVector2 = new Vector2(w, h);
 	}
 
-	public static Vector2 BuildScreenVector2 = new Vector2((float)DeviceManager.Instance.ScreenWidth, (float)DeviceManager.Instance.ScreenHeight);
+	public static Vector2 BuildScreenVector2 = new Vector2(DeviceManager.Instance.ScreenWidth, DeviceManager.Instance.ScreenHeight);
 
 	/// <summary>
 	/// Captured when the class first initialises, so it does not follow later screen changes unless
 	/// SetCurrentScreenSize is called.
 	/// </summary>
-	public static Vector2 RealScreenVector2 = new Vector2((float)Screen.width, (float)Screen.height);
+	public static Vector2 RealScreenVector2 = new Vector2(Screen.width, Screen.height);
 
 	private static float _buildRatio = 0f;
 
