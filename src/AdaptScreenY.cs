@@ -9,8 +9,8 @@ public class AdaptScreenY : UnityEngine.MonoBehaviour
 		base.transform.position = new UnityEngine.Vector3(position.x, ScreenAdaptTool.UnAdapt(position.y), position.z);
 		if (this.SizeY)
 		{
-			UnityEngine.RectTransform component = base.GetComponent<UnityEngine.RectTransform>();
-			component.sizeDelta = new UnityEngine.Vector2(component.sizeDelta.x, ScreenAdaptTool.UnAdapt(component.sizeDelta.y));
+			UnityEngine.RectTransform rectTransform = base.GetComponent<UnityEngine.RectTransform>();
+			rectTransform.sizeDelta = new UnityEngine.Vector2(rectTransform.sizeDelta.x, ScreenAdaptTool.UnAdapt(rectTransform.sizeDelta.y));
 		}
 	}
 }

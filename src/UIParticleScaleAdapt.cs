@@ -6,12 +6,12 @@ public class UIParticleScaleAdapt : MonoBehaviour
 	{
 		// Multiplies each particle system's scale by the device ratio over the build ratio, so a
 		// screen wider than the build grows the effects.
-		float num = ScreenAdaptTool.RealRatio / ScreenAdaptTool.BuildRatio;
+		float scale = ScreenAdaptTool.RealRatio / ScreenAdaptTool.BuildRatio;
 		ParticleSystem[] componentsInChildren = base.GetComponentsInChildren<ParticleSystem>();
 		foreach (ParticleSystem particleSystem in componentsInChildren)
 		{
 			Vector3 localScale = particleSystem.gameObject.transform.localScale;
-			particleSystem.gameObject.transform.localScale = localScale * num;
+			particleSystem.gameObject.transform.localScale = localScale * scale;
 		}
 	}
 }
